@@ -184,7 +184,7 @@ public class AnimationManager : MonoBehaviour {
         this.m_ThrowStone.gameObject.SetActive(false);
 
         // 死亡アニメーションでカメラを揺らす
-        Invoke("CameraEffectStart", 1.0f);
+        GameManager.Instance.FollowCamera.Invoke("CameraShakeAction", 1.0f);
     }
 
 	public void Play( string name )

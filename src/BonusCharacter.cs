@@ -140,7 +140,7 @@ public class BonusCharacter : Character
 
         m_TargetCharacter = GameManager.Instance.Player;
 
-        Stage2Script stage = GameManager.Instance.Stage;
+        Stage stage = GameManager.Instance.Stage;
         // Start position is on the stage radius at height 1; the pre-game branch of Update pins
         // the character here every frame.
         m_StartPosition = new Vector3(stage.Radius, 1.0f, 0.0f);

@@ -261,7 +261,7 @@ public class ChaserManager : Character
             }
 
             // 空気状態がモルに切り替り
-            if (m_MltChaseActive == false && (int)GameManager.Instance.SkyManager.SkyKind >= (int)SkyManager.SkyKindTypes.Mltwait )
+            if (m_MltChaseActive == false && (int)GameManager.Instance.SkyManager.SkyKind >= (int)SkyManager.Kind.HighLayer )
             {
                 // 切り替り
                 m_MltDigMode = false;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AssemblyCSharp;
 
 /// <summary>
 /// Runs data migration after an app update. Progress is kept in the "UpdateApp" pref as Checking,

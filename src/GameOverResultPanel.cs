@@ -335,7 +335,7 @@ public class GameOverResultPanel : GameOverBasePanel
         GameManager.Instance.AudioSEManager.GetAudioSource( AudioSEManager.SEType.UITap ).Play();
         // シェアする
         GameManager.Instance.ShareScreenShot(
-            GameManager.GameStatus.GameOver, null );
+            GameManager.GameStatus.GameOver, (ScreenShotCamera.StartSocialConnecter)null );
     }
 
     //----------------------------------------------------------

@@ -99,7 +99,7 @@ public class GamePanel : MonoBehaviour {
 		if ( Input.GetKeyDown(KeyCode.Alpha2) )	GameManager.Instance.AddCoin( 100, Coin.Type.Silver );
 
 		// 通常モードチュートリアル
-		if(StatusManager.Instance.PlayCounterManager.Mode == PlayCounterManager.PlayMode.Endless) {
+		if(StatusManager.Instance.PlayCounterManager.Mode == PlayCounterManager.PlayMode.Tutorial1) {
 			
 			// 現在の高さ
 			float fPlayerMaxHeight = GameManager.Instance.Player.MaxHeight;

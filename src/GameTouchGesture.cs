@@ -67,7 +67,7 @@ public class GameTouchGesture : MonoBehaviour {
 			if(m_Timer >= m_fFirstLockTime){
 				if(StatusManager.Instance != null){
 					// Modes other than Normal skip the tutorial and go straight to free play.
-					if(StatusManager.Instance.PlayCounterManager.Mode != StatusManager.Mode.Normal){
+					if(StatusManager.Instance.PlayCounterManager.Mode != PlayCounterManager.PlayMode.Tutorial1){
 						m_Status = Status.Normal;
 					}else{
 						m_Status = Status.JumpS;
@@ -78,7 +78,7 @@ public class GameTouchGesture : MonoBehaviour {
 			m_Timer += Time.deltaTime;
 			if(m_Timer >= m_fTutorialJumpLockTime){
 				if(StatusManager.Instance != null){
-					if(StatusManager.Instance.PlayCounterManager.Mode != StatusManager.Mode.Normal){
+					if(StatusManager.Instance.PlayCounterManager.Mode != PlayCounterManager.PlayMode.Tutorial1){
 						m_Status = Status.Normal;
 					}else{
 						GameManager.Instance.Player.LimitJumpMode = PlayerCharacter.LimitJumpType.JumpL;
@@ -188,7 +188,7 @@ public class GameTouchGesture : MonoBehaviour {
 		m_Status = Status.FirstLock;
 		m_Timer = 0;
 		if(StatusManager.Instance != null){
-			if(StatusManager.Instance.PlayCounterManager.Mode != StatusManager.Mode.Normal){
+			if(StatusManager.Instance.PlayCounterManager.Mode != PlayCounterManager.PlayMode.Tutorial1){
 				if(m_TapIconAnimation.gameObject.activeSelf){
 					m_TapIconAnimation.gameObject.SetActive(false);
 				}
@@ -221,7 +221,7 @@ public class GameTouchGesture : MonoBehaviour {
 	/// </summary>
 	public void SetupTutorial(){
 		if(StatusManager.Instance != null){
-			if(StatusManager.Instance.PlayCounterManager.Mode == StatusManager.Mode.Normal){
+			if(StatusManager.Instance.PlayCounterManager.Mode == PlayCounterManager.PlayMode.Tutorial1){
 				m_TapIconAnimation.Reset();
 				if(!m_TapIconAnimation.gameObject.activeSelf){
 					m_TapIconAnimation.gameObject.SetActive(true);
@@ -268,7 +268,7 @@ public class GameTouchGesture : MonoBehaviour {
 	/// </summary>
 	private void JumpLock(){
 		if(StatusManager.Instance != null){
-			if(StatusManager.Instance.PlayCounterManager.Mode == StatusManager.Mode.Normal){
+			if(StatusManager.Instance.PlayCounterManager.Mode == PlayCounterManager.PlayMode.Tutorial1){
 				if(m_Status == Status.JumpS){
 					// The short-jump step ends only after a landing with MaxHeight above 10.5 by
 					// default, then switches to long jumps after a short lock.

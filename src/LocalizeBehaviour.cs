@@ -3,7 +3,7 @@ using UnityEngine;
 public class LocalizeBehaviour : MonoBehaviour
 {
 	[SerializeField] private UILabel m_Label;
-	[SerializeField] private LocalizedParam.LocalizeType m_Type = LocalizedParam.LocalizeType.Title;
+	[SerializeField] private LocalizedParam.LocalizeType m_Type = LocalizedParam.LocalizeType.Text;
 	[SerializeField] private string m_ID;
 	[SerializeField] private string m_Defalut;
 	public string ID

@@ -1272,7 +1272,7 @@ public class PlayerCharacter : Character
 						//日付変更線はポップアップ以外の障害物に当たるとアニメーション非表示なので、条件で非表示になっているアニメーション以外は、クラッシュのさせる
 						ResetWaitAnime();
 						AnimatorStateInfo animatorInfo = m_AnimationManager.GetCurrentAnimatorStateInfo(0);
-						if( ReActionController.ReAction.Fluffy == m_ReceiveReAction )
+						if( ReActionController.ReAction.FallStone == m_ReceiveReAction )
 						{
 							if( !animatorInfo.IsName("Wait.BounceLittle") )
 							{
@@ -1390,7 +1390,7 @@ public class PlayerCharacter : Character
 		{
 			switch( s )
 			{
-				case CharacterStatus.Non:
+				case CharacterStatus.Wait:
 					break;
 				case CharacterStatus.Walk:
 					break;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Character;
 
 /// <summary>
 /// パワーアップ走行
@@ -102,7 +101,7 @@ public class PowerUpRunController : PlayerEventController
 						float rayHight = 6.0f;
 						// Probes 6 units down from the advanced position; only a hit on an object
 						// named floorCollider counts as ground.
-						iscd = Physics.Raycast (movedPos, Vector3.down, out m_hs, rayHight, Character.LayerMasks.Stage);
+						iscd = Physics.Raycast (movedPos, Vector3.down, out m_hs, rayHight, LayerMasks.Stage);
 
 						if (iscd && m_hs.collider.name == "floorCollider") {
 								//地面までの距離を縮める処理　加算量を定義

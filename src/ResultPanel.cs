@@ -355,7 +355,7 @@ public class ResultPanel : MonoBehaviour
 
 	public void OnShareButton_Click()
     {
-        GameManager.Instance.ShareScreenShot(GameManager.GameStatus.GameOver, null);
+        GameManager.Instance.ShareScreenShot(GameManager.GameStatus.GameOver, (ScreenShotCamera.StartSocialConnecter)null);
     }
 
 	public void OnAchievementButton_Click()

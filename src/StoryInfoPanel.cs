@@ -1,6 +1,5 @@
 using UnityEngine;
 using RMC.JSON;
-using UI;
 
 public class StoryInfoPanel : MonoBehaviour {
   //--------------------

@@ -10,7 +10,7 @@ public class UIButtonFirstShow : MonoBehaviour
      * private serialized property
      *************************************************************************/
     [SerializeField]
-    private PlayCounterManager.PlayMode m_UnlockMode = PlayCounterManager.PlayMode.FirstPlay;   // アンロックのゲームモード
+    private PlayCounterManager.PlayMode m_UnlockMode = PlayCounterManager.PlayMode.Tutorial1;   // アンロックのゲームモード
     [SerializeField]
     private GameObject m_NewIcon = null;    // なんかマークの画像
     [SerializeField]

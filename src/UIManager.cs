@@ -144,7 +144,7 @@ public class UIManager : MonoBehaviour
 		m_TitlePanel.gameObject.SetActive(true);
 
 		// ベリはじめの時のみ表示させる
-		if (StatusManager.Instance.PlayCounterManager.Mode == PlayCounterManager.PlayMode.Berubi)
+		if (StatusManager.Instance.PlayCounterManager.Mode == PlayCounterManager.PlayMode.Tutorial1)
 		{
 			m_InfoPanel.gameObject.SetActive(true);
 
@@ -203,7 +203,7 @@ public class UIManager : MonoBehaviour
 
 				// Gold rewards apply to every UnityAds close and to AdMob closes whose status
 				// contains "Movie"; every other close falls through to the silver table.
-				if (m_BufKind == AdSenceManager.ShowKind.UnityAds || (m_BufKind == AdSenceManager.ShowKind.AdMob && m_BufStatus.IndexOf("Movie") >= 0))
+				if (m_BufKind == AdSenceManager.ShowKind.UnityAd || (m_BufKind == AdSenceManager.ShowKind.AdMob && m_BufStatus.IndexOf("Movie") >= 0))
 				{
 					// randValue is 0..99, so the gold odds are 40% 5, 35% 8, 10% 10, 10% 15 and 5%
 					// 20.
@@ -925,7 +925,7 @@ public class UIManager : MonoBehaviour
 		GameManager.Instance.Reset();
 
 		// ベリはじめの時のみ表示させる
-		if (StatusManager.Instance.PlayCounterManager.Mode == PlayCounterManager.PlayMode.Berubi && !StatusManager.Instance.IsShowPlayInfoPanel)
+		if (StatusManager.Instance.PlayCounterManager.Mode == PlayCounterManager.PlayMode.Tutorial1 && !StatusManager.Instance.IsShowPlayInfoPanel)
 		{
 			m_InfoPanel.gameObject.SetActive(true);
 
@@ -994,7 +994,7 @@ public class UIManager : MonoBehaviour
 		GameManager.Instance.Reset();
 
 		// ベリはじめの時のみ表示させる
-		if (StatusManager.Instance.PlayCounterManager.Mode == PlayCounterManager.PlayMode.Berubi && !StatusManager.Instance.IsShowPlayInfoPanel)
+		if (StatusManager.Instance.PlayCounterManager.Mode == PlayCounterManager.PlayMode.Tutorial1 && !StatusManager.Instance.IsShowPlayInfoPanel)
 		{
 			m_InfoPanel.gameObject.SetActive(true);
 

@@ -74,6 +74,15 @@ namespace UnityEngine
 			return (ReturnType)Invoke(methodName, args);
 		}
 
+		/// <summary>
+		/// A static method call (src/LocaleNotificationManager.cs); none of this device's classes has
+		/// a static method, so it throws NoSuchMethodError.
+		/// </summary>
+		public void CallStatic(string methodName, params object[] args)
+		{
+			throw new AndroidJavaException("java.lang.NoSuchMethodError: no static method with name='" + methodName + "' in class " + m_ClassName);
+		}
+
 		public FieldType Get<FieldType>(string fieldName)
 		{
 			throw NoSuchField(fieldName);

@@ -69,6 +69,14 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>The legacy animation component: the clip played last.</summary>
+    public class Animation : Behaviour
+    {
+        public bool isPlaying { get; private set; }
+        public bool Play() { isPlaying = true; return true; }
+        public void Stop() { isPlaying = false; }
+    }
+
     public class AudioClip : Object { public float length { get; set; } = 1f; }
 
     public class AudioSource : Behaviour
@@ -89,6 +97,9 @@ namespace UnityEngine
         public void Pause() { m_Playing = false; }
         public void UnPause() { m_Playing = true; }
     }
+
+    /// <summary>The engine's master volume.</summary>
+    public static class AudioListener { public static float volume { get; set; } = 1f; }
 
     public class ParticleSystem : Component
     {
@@ -213,7 +224,8 @@ namespace UnityEngine
         public RenderTexture targetTexture { get; set; }
         public int cullingMask { get; set; } = -1;
         public Color backgroundColor { get; set; }
-        public float aspect { get { return pixelWidth / (float)pixelHeight; } }
+        float m_Aspect = -1f;
+        public float aspect { get { return m_Aspect > 0 ? m_Aspect : pixelWidth / (float)pixelHeight; } set { m_Aspect = value; } }
         float pixelWidth { get { return Screen.width * rect.width; } }
         float pixelHeight { get { return Screen.height * rect.height; } }
         Vector3 ViewDir(Vector3 screen)
@@ -263,6 +275,7 @@ namespace UnityEngine
         public static bool isSupported { get { return false; } }
         public string text { get; set; } = "";
         public bool done { get; set; } = true;
+        public bool wasCanceled { get; set; }
         public bool active { get; set; }
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false)
         {

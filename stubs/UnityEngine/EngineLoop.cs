@@ -30,7 +30,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
         static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
         static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
-        static readonly List<string> s_PendingScenes = new List<string>();
+        static readonly List<AsyncOperation> s_PendingScenes = new List<AsyncOperation>();
         static bool s_InFixed;
 
         class InvokeEntry { public MonoBehaviour Owner; public string Name; public float At; public float Rate; }
@@ -45,7 +45,8 @@ namespace UnityEngine
         internal static Object FindAsset(string path) { Object o; return s_Assets.TryGetValue(path, out o) ? o : null; }
 
         internal static void Register(GameObject go) { if (!go.m_IsAsset) s_Objects.Add(go); }
-        internal static IEnumerable<GameObject> SceneObjects() { return s_Objects.Where(g => !g.m_Destroyed).ToArray(); }
+        /// <summary>Every object of the loaded scenes, active or not.</summary>
+        public static IEnumerable<GameObject> SceneObjects() { return s_Objects.Where(g => !g.m_Destroyed).ToArray(); }
 
         /// <summary>Loads a registered scene; without additive, the objects not kept with DontDestroyOnLoad go first.</summary>
         public static void LoadScene(string name, bool additive)
@@ -60,7 +61,8 @@ namespace UnityEngine
             LoadedScene = name;
             build();
         }
-        internal static void LoadSceneLater(string name) { s_PendingScenes.Add(name); }
+        internal static void LoadSceneLater(string name) { s_PendingScenes.Add(new AsyncOperation { m_Scene = name }); }
+        internal static AsyncOperation LoadSceneAsync(string name) { var op = new AsyncOperation { m_Scene = name }; s_PendingScenes.Add(op); return op; }
 
         // ---- messages ----
         public static MethodInfo FindMethod(Type type, string name)
@@ -173,7 +175,8 @@ namespace UnityEngine
         /// <summary>One frame of the engine: Start, FixedUpdate and physics, Update, coroutines, Invoke, LateUpdate, end of frame.</summary>
         public static void Step(float dt)
         {
-            foreach (string scene in s_PendingScenes.ToArray()) { s_PendingScenes.Remove(scene); LoadScene(scene, true); }
+            foreach (AsyncOperation op in s_PendingScenes.ToArray())
+                if (op.allowSceneActivation) { s_PendingScenes.Remove(op); LoadScene(op.m_Scene, true); op.m_Done = true; }
             Time.Advance(dt);
             Input.BeginFrame();
             RunStarts();

@@ -127,7 +127,7 @@ namespace UnityEngine
 
         public static void LoadLevel(string name) { EngineLoop.LoadScene(name, false); }
         public static void LoadLevelAdditive(string name) { EngineLoop.LoadSceneLater(name); }
-        public static AsyncOperation LoadLevelAdditiveAsync(string name) { EngineLoop.LoadSceneLater(name); return new AsyncOperation { m_Frame = Time.frameCount + 1 }; }
+        public static AsyncOperation LoadLevelAdditiveAsync(string name) { return EngineLoop.LoadSceneAsync(name); }
         public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); }
         public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("Application.OpenURL " + url); }
     }
@@ -205,7 +205,7 @@ namespace UnityEngine
             return null;
         }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_Done = true }; }
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -242,11 +242,13 @@ namespace UnityEngine
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction { public abstract bool keepWaiting { get; } }
+    /// <summary>A scene load in progress: it stops at 0.9 until activation is allowed, then the scene loads in the next frame.</summary>
     public class AsyncOperation : YieldInstruction
     {
-        internal int m_Frame;
-        public bool isDone { get { return Time.frameCount >= m_Frame; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
+        internal string m_Scene;
+        internal bool m_Done;
+        public bool isDone { get { return m_Done; } }
+        public float progress { get { return m_Done ? 1f : 0.9f; } }
         public bool allowSceneActivation { get; set; } = true;
     }
 

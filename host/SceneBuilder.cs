@@ -1,0 +1,193 @@
+// The start's scene building: the engine would load these objects from the scene files; here they are built in
+// code with the game's own components, and each serialized field that the code reads is filled by reflection,
+// field type by field type: a game manager or panel is the one shared instance, an engine or NGUI object is the
+// field's own child object, a field named "...Base" is a prefab (a template outside the scene).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class SceneBuilder
+{
+    static readonly Assembly s_Game = typeof(GameManager).Assembly;
+    static readonly Dictionary<Type, Component> s_Building = new Dictionary<Type, Component>();
+    static readonly BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+    /// <summary>The values that the code can't run without, by "Type.field" (or ".field" for any type).</summary>
+    public static readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+    /// <summary>Extra components for the object of a field, by "Type.field" or ".field".</summary>
+    public static readonly Dictionary<string, Type[]> Extra = new Dictionary<string, Type[]>();
+    /// <summary>Object names that the code looks up with Find, by "Type.field" or ".field".</summary>
+    public static readonly Dictionary<string, string> Names = new Dictionary<string, string>();
+    /// <summary>Array lengths, by "Type.field" or ".field"; two elements otherwise.</summary>
+    public static readonly Dictionary<string, int> Counts = new Dictionary<string, int>();
+
+    /// <summary>NGUI's widgets are compiled with the game's scripts; each field of theirs gets its own object.</summary>
+    static readonly HashSet<string> s_Ngui = new HashSet<string>(("UIButtonColor UIButton UIToggle UIProgressBar UIScrollBar UISlider UIPopupList UIScrollView "
+        + "UICenterOnChild UIWrapContent UIRect UIWidget UILabel UIAtlas UISprite UITexture UIPanel UICamera").Split(' '));
+
+    static bool IsGameType(Type t) { return t.Assembly == s_Game && t.Namespace == null && !s_Ngui.Contains(t.Name); }
+    /// <summary>The scene has one of these (a manager, a panel, the player...): every field of the type gets that one.</summary>
+    public static readonly System.Text.RegularExpressions.Regex SharedNames = new System.Text.RegularExpressions.Regex("(Manager|Panel|Panal|Character|Camera|Stage|Helper|Charger)$");
+    static bool IsShared(Type t)
+    {
+        return SharedNames.IsMatch(t.Name) || t.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy) != null;
+    }
+
+    static T Lookup<T>(Dictionary<string, T> table, Type owner, string field, T fallback)
+    {
+        T v;
+        for (Type t = owner; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            if (table.TryGetValue(t.Name + "." + field, out v)) return v;
+        return table.TryGetValue("." + field, out v) ? v : fallback;
+    }
+
+    /// <summary>A scene's root objects are built inactive, filled, then activated together: Awake sees filled fields.</summary>
+    public static GameObject Root(string name, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        foreach (Type t in components) Add(go, t);
+        return go;
+    }
+
+    public static Component Add(GameObject go, Type t)
+    {
+        Component c = go.AddComponent(t);
+        if (IsGameType(t)) s_Building[t] = c;
+        return c;
+    }
+
+    /// <summary>Fills every component under the roots, then activates them.</summary>
+    public static void Finish(params GameObject[] roots)
+    {
+        var done = new HashSet<Component>();
+        bool more = true;
+        while (more)
+        {
+            more = false;
+            foreach (GameObject root in roots)
+                foreach (Component c in root.GetComponentsInChildren<Component>(true))
+                    if (done.Add(c) && IsGameType(c.GetType())) { Fill(c, root.transform); more = true; }
+        }
+        s_Building.Clear();
+        foreach (GameObject root in roots) root.SetActive(true);
+    }
+
+    /// <summary>The one instance of a game type: already loaded, being built, or made now under the root.</summary>
+    public static Component Shared(Type t, Transform root)
+    {
+        Component c;
+        if (s_Building.TryGetValue(t, out c)) return c;
+        foreach (GameObject go in EngineLoop.SceneObjects())
+        {
+            c = go.GetComponent(t);
+            if (c != null) return c;
+        }
+        if (t.IsAbstract) t = s_Game.GetTypes().First(x => t.IsAssignableFrom(x) && !x.IsAbstract);
+        var obj = new GameObject(t.Name);
+        obj.transform.SetParent(root, false);
+        return Add(obj, t);
+    }
+
+    static IEnumerable<FieldInfo> SerializedFields(Type type)
+    {
+        for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+            foreach (FieldInfo f in t.GetFields(Fields))
+                if (!f.IsInitOnly && !f.IsNotSerialized && !f.IsLiteral && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null))
+                    yield return f;
+    }
+
+    static void Fill(object owner, Transform root)
+    {
+        Component comp = owner as Component;
+        Type type = owner.GetType();
+        foreach (FieldInfo f in SerializedFields(type))
+        {
+            object cur = f.GetValue(owner);
+            object v;
+            if (TryLookup(type, f.Name, out v)) { f.SetValue(owner, v); continue; }
+            if (cur != null && !(cur is Array && ((Array)cur).Length == 0) && !(cur is Object && !(Object)cur)) continue;
+            v = Make(f.FieldType, f.Name, type, comp != null ? comp.transform : root, root);
+            if (v != null) f.SetValue(owner, v);
+        }
+    }
+    static bool TryLookup(Type owner, string field, out object v)
+    {
+        v = Lookup<object>(Values, owner, field, null);
+        return v != null;
+    }
+
+    static string FieldName(string f) { return f.StartsWith("m_") ? f.Substring(2) : f.TrimStart('_'); }
+
+    static object Make(Type t, string field, Type ownerType, Transform parent, Transform root)
+    {
+        if (t == typeof(string)) return "";
+        bool prefab = field.Contains("Base") && !field.Contains("Database");
+        if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
+        {
+            Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+            if (e.IsValueType || e == typeof(string)) return t.IsArray ? Array.CreateInstance(e, 0) : Activator.CreateInstance(t);
+            int n = Lookup(Counts, ownerType, field, 2);
+            IList list = t.IsArray ? (IList)Array.CreateInstance(e, n) : (IList)Activator.CreateInstance(t);
+            for (int i = 0; i < n; i++)
+            {
+                object item = Own(e, field + i, ownerType, field, parent, root, prefab);
+                if (t.IsArray) list[i] = item; else list.Add(item);
+            }
+            return list;
+        }
+        if (typeof(Component).IsAssignableFrom(t) && IsGameType(t) && IsShared(t) && !prefab) return Shared(t, root);
+        if (typeof(Object).IsAssignableFrom(t) || (t.IsClass && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t)))
+            return Own(t, field, ownerType, field, parent, root, prefab);
+        return null;
+    }
+
+    /// <summary>The field's own object: a child named after the field with the component, or an asset, or a filled [Serializable] value.</summary>
+    static object Own(Type t, string name, Type ownerType, string field, Transform parent, Transform root, bool prefab)
+    {
+        if (t == typeof(GameObject) || t == typeof(Transform) || typeof(Component).IsAssignableFrom(t))
+        {
+            int depth = 0;
+            for (Transform p = parent; p != null; p = p.parent) depth++;
+            if (depth > 12) return null;
+            bool saved = EngineLoop.CreatingAssets;
+            EngineLoop.CreatingAssets = saved || prefab;
+            var go = new GameObject(Lookup(Names, ownerType, field, FieldName(name)));
+            if (!prefab) go.transform.SetParent(parent, false);
+            Component result = go.transform;
+            if (typeof(Component).IsAssignableFrom(t) && t != typeof(Transform))
+                result = go.AddComponent(Concrete(t));
+            foreach (Type x in Lookup(Extra, ownerType, field, new Type[0])) Add(go, x);
+            Type named = s_Game.GetType(go.name);
+            if (named != null && IsGameType(named) && typeof(MonoBehaviour).IsAssignableFrom(named) && !prefab && go.GetComponent(named) == null
+                && !s_Building.ContainsKey(named) && !EngineLoop.SceneObjects().Any(o => o.GetComponent(named) != null)) Add(go, named);
+            if (prefab) foreach (Component c in go.GetComponents<Component>()) if (IsGameType(c.GetType())) Fill(c, go.transform);
+            EngineLoop.CreatingAssets = saved;
+            return t == typeof(GameObject) ? (object)go : result;
+        }
+        if (t == typeof(Material)) return new Material(Shader.Find("Standard")) { name = FieldName(name) };
+        if (typeof(Object).IsAssignableFrom(t))
+        {
+            if (t.IsAbstract || t.GetConstructor(Type.EmptyTypes) == null) return null;
+            var o = (Object)Activator.CreateInstance(t);
+            o.name = FieldName(name);
+            return o;
+        }
+        if (t.GetConstructor(Type.EmptyTypes) == null) return null;
+        object value = Activator.CreateInstance(t);
+        Fill(value, parent);
+        return value;
+    }
+
+    static Type Concrete(Type t)
+    {
+        if (!t.IsAbstract) return t;
+        if (t == typeof(Collider)) return typeof(BoxCollider);
+        if (t == typeof(Renderer)) return typeof(MeshRenderer);
+        return t.Assembly.GetTypes().Concat(s_Game.GetTypes()).First(x => t.IsAssignableFrom(x) && !x.IsAbstract);
+    }
+}
