@@ -72,7 +72,7 @@ public class BpAnalyticsManager : MonoBehaviour {
 	/// Any coin type other than bronze, silver or gold sends nothing.
 	/// </summary>
 	public void SendGachaClickEvent (Coin.Type type) {
-		if (type == Coin.Type.Copper) {
+		if (type == Coin.Type.Bronze) {
 			m_AnalyticsManager.SendEvent ("Game", GetEventNameToString (BpAnalyticsManager.EventName.Gacha_Bronze), "play", 1);
 		} else if (type == Coin.Type.Silver) {
 			m_AnalyticsManager.SendEvent ("Game", GetEventNameToString (BpAnalyticsManager.EventName.Gacha_Silver), "play", 1);

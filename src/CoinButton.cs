@@ -190,7 +190,7 @@ public class CoinButton : MonoBehaviour
 	/// </summary>
 	public void SetCoinType (int type)
 	{
-		if (type == (int)Coin.Type.Copper) {
+		if (type == (int)Coin.Type.Bronze) {
 			if( m_GoldCoin != null){
 				m_GoldCoin.SetActive( false);
 			}
