@@ -30,7 +30,7 @@ public static class Program
         return 0;
     }
 
-    public static void Run(int frames) { for (int i = 0; i < frames; i++) EngineLoop.Step(Frame); }
+    public static void Run(int frames) { for (int i = 0; i < frames; i++) { var sw = System.Diagnostics.Stopwatch.StartNew(); EngineLoop.Step(Frame); if (Environment.GetEnvironmentVariable("HOST_TRACE") != null) { Console.Error.WriteLine("frame " + Time.frameCount + " " + sw.ElapsedMilliseconds + "ms objects " + EngineLoop.SceneObjects().Count()); if (EngineLoop.SceneObjects().Count() > 1000) foreach (var g in EngineLoop.SceneObjects().GroupBy(o => (o.transform.parent != null ? o.transform.parent.name : "") + "/" + o.name).OrderByDescending(g => g.Count()).Take(40)) Console.Error.WriteLine(g.Count() + " " + g.Key); } } }
 
     /// <summary>One typed command; false ends the start.</summary>
     public static bool Command(string[] a)
@@ -130,7 +130,7 @@ public static class Program
         {
             w.WriteLine("[" + p.name + "]");
             foreach (UILabel l in p.GetComponentsInChildren<UILabel>())
-                if (l.GetComponentInParent<UIPanel>() == p && !string.IsNullOrEmpty(l.text)) w.WriteLine("  " + l.name + ": " + l.text.Replace("\n", " / "));
+                if (l.GetComponentInParent<UIPanel>() == p) w.WriteLine("  " + l.name + ": " + l.text.Replace("\n", " / "));
         }
         return w.ToString();
     }

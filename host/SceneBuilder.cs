@@ -22,7 +22,17 @@ public static class SceneBuilder
     public static readonly Dictionary<string, Type[]> Extra = new Dictionary<string, Type[]>();
     /// <summary>Object names that the code looks up with Find, by "Type.field" or ".field".</summary>
     public static readonly Dictionary<string, string> Names = new Dictionary<string, string>();
-    /// <summary>Array lengths, by "Type.field" or ".field"; two elements otherwise.</summary>
+    /// <summary>Components that a game type looks up on its own object (as [RequireComponent] would add them), by type name.</summary>
+    public static readonly Dictionary<string, Type[]> Requires = new Dictionary<string, Type[]>();
+    /// <summary>The fields that hold prefabs (the code instantiates them), by "Type.field" or ".field".</summary>
+    public static readonly HashSet<string> Prefabs = new HashSet<string>();
+    /// <summary>Children that a game type finds by name under its own object: "path" => components, by type name.</summary>
+    public static readonly Dictionary<string, Dictionary<string, Type[]>> Children = new Dictionary<string, Dictionary<string, Type[]>>();
+    /// <summary>What the scene sets up on a filled component that its fields alone don't say, by type name.</summary>
+    public static readonly Dictionary<string, Action<Component>> Fixups = new Dictionary<string, Action<Component>>();
+    /// <summary>Fields left empty, as the scene leaves them, by "Type.field" or ".field".</summary>
+    public static readonly HashSet<string> Empty = new HashSet<string>();
+    /// <summary>Array lengths, by "Type.field" or ".field"; one element otherwise.</summary>
     public static readonly Dictionary<string, int> Counts = new Dictionary<string, int>();
 
     /// <summary>NGUI's widgets are compiled with the game's scripts; each field of theirs gets its own object.</summary>
@@ -31,7 +41,7 @@ public static class SceneBuilder
 
     static bool IsGameType(Type t) { return t.Assembly == s_Game && t.Namespace == null && !s_Ngui.Contains(t.Name); }
     /// <summary>The scene has one of these (a manager, a panel, the player...): every field of the type gets that one.</summary>
-    public static readonly System.Text.RegularExpressions.Regex SharedNames = new System.Text.RegularExpressions.Regex("(Manager|Panel|Panal|Character|Camera|Stage|Helper|Charger)$");
+    public static readonly System.Text.RegularExpressions.Regex SharedNames = new System.Text.RegularExpressions.Regex("(Manager|Panel|Panal|Character|Camera|Stage|Helper|Charger|Generator)$");
     static bool IsShared(Type t)
     {
         return SharedNames.IsMatch(t.Name) || t.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy) != null;
@@ -57,27 +67,77 @@ public static class SceneBuilder
     public static Component Add(GameObject go, Type t)
     {
         Component c = go.AddComponent(t);
-        if (IsGameType(t)) s_Building[t] = c;
+        if (IsGameType(t) && !EngineLoop.CreatingAssets) s_Building[t] = c;
+        Type[] required;
+        if (Requires.TryGetValue(t.Name, out required))
+            foreach (Type r in required) if (go.GetComponent(r) == null) Add(go, r);
+        if (c is Renderer) ((Renderer)c).sharedMaterial = new Material(Shader.Find("Standard"));
+        Dictionary<string, Type[]> children;
+        if (Children.TryGetValue(t.Name, out children))
+            foreach (var child in children) Add(Path(go.transform, child.Key), child.Value);
         return c;
+    }
+
+    /// <summary>The object at the path under the parent, made where missing.</summary>
+    public static GameObject Path(Transform parent, string path)
+    {
+        foreach (string name in path.Split('/'))
+        {
+            Transform next = parent.Find(name);
+            if (next == null) { next = new GameObject(name).transform; next.SetParent(parent, false); }
+            parent = next;
+        }
+        return parent.gameObject;
+    }
+
+    public static void Add(GameObject go, params Type[] components)
+    {
+        foreach (Type t in components) if (go.GetComponent(t) == null) Add(go, t);
+    }
+
+    /// <summary>Sets a field that the scene would set.</summary>
+    public static void Set(object owner, string field, object value)
+    {
+        for (Type t = owner.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, Fields);
+            if (f != null) { f.SetValue(owner, value); return; }
+        }
+        throw new ArgumentException(owner.GetType().Name + " has no field " + field);
     }
 
     /// <summary>Fills every component under the roots, then activates them.</summary>
     public static void Finish(params GameObject[] roots)
     {
+        foreach (GameObject root in roots) FillTree(root);
+        s_Building.Clear();
+        EngineLoop.Activate(roots);
+    }
+
+    /// <summary>Fills the game's components in the tree, and those that filling adds, until none is left.</summary>
+    static void FillTree(GameObject root)
+    {
+        Transform saved = s_Root;
+        s_Root = root.transform;
         var done = new HashSet<Component>();
         bool more = true;
         while (more)
         {
             more = false;
-            foreach (GameObject root in roots)
-                foreach (Component c in root.GetComponentsInChildren<Component>(true))
-                    if (done.Add(c) && IsGameType(c.GetType())) { Fill(c, root.transform); more = true; }
+            foreach (Component c in root.GetComponentsInChildren<Component>(true))
+                if (done.Add(c) && IsGameType(c.GetType())) { Fill(c, root.transform); more = true; }
         }
-        s_Building.Clear();
-        foreach (GameObject root in roots) root.SetActive(true);
+        foreach (Component c in root.GetComponentsInChildren<Component>(true))
+        {
+            Action<Component> fix;
+            if (Fixups.TryGetValue(c.GetType().Name, out fix)) fix(c);
+        }
+        s_Root = saved;
     }
 
     /// <summary>The one instance of a game type: already loaded, being built, or made now under the root.</summary>
+    public static T Shared<T>() where T : Component { return (T)Shared(typeof(T), s_Root); }
+    static Transform s_Root;
     public static Component Shared(Type t, Transform root)
     {
         Component c;
@@ -110,6 +170,7 @@ public static class SceneBuilder
             object cur = f.GetValue(owner);
             object v;
             if (TryLookup(type, f.Name, out v)) { f.SetValue(owner, v); continue; }
+            if (Lookup(Empty.ToDictionary(e => e, e => true), type, f.Name, false)) continue;
             if (cur != null && !(cur is Array && ((Array)cur).Length == 0) && !(cur is Object && !(Object)cur)) continue;
             v = Make(f.FieldType, f.Name, type, comp != null ? comp.transform : root, root);
             if (v != null) f.SetValue(owner, v);
@@ -118,6 +179,7 @@ public static class SceneBuilder
     static bool TryLookup(Type owner, string field, out object v)
     {
         v = Lookup<object>(Values, owner, field, null);
+        if (v is Func<object>) v = ((Func<object>)v)();
         return v != null;
     }
 
@@ -126,12 +188,12 @@ public static class SceneBuilder
     static object Make(Type t, string field, Type ownerType, Transform parent, Transform root)
     {
         if (t == typeof(string)) return "";
-        bool prefab = field.Contains("Base") && !field.Contains("Database");
+        bool prefab = Lookup(Prefabs.ToDictionary(p => p, p => true), ownerType, field, false);
         if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
         {
             Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
             if (e.IsValueType || e == typeof(string)) return t.IsArray ? Array.CreateInstance(e, 0) : Activator.CreateInstance(t);
-            int n = Lookup(Counts, ownerType, field, 2);
+            int n = Lookup(Counts, ownerType, field, 1);
             IList list = t.IsArray ? (IList)Array.CreateInstance(e, n) : (IList)Activator.CreateInstance(t);
             for (int i = 0; i < n; i++)
             {
@@ -141,6 +203,11 @@ public static class SceneBuilder
             return list;
         }
         if (typeof(Component).IsAssignableFrom(t) && IsGameType(t) && IsShared(t) && !prefab) return Shared(t, root);
+        if (typeof(Component).IsAssignableFrom(t) && IsGameType(t) && !prefab)
+        {
+            Component owner = parent.GetComponentInParent(t);
+            if (owner != null) return owner;
+        }
         if (typeof(Object).IsAssignableFrom(t) || (t.IsClass && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t)))
             return Own(t, field, ownerType, field, parent, root, prefab);
         return null;
@@ -160,12 +227,12 @@ public static class SceneBuilder
             if (!prefab) go.transform.SetParent(parent, false);
             Component result = go.transform;
             if (typeof(Component).IsAssignableFrom(t) && t != typeof(Transform))
-                result = go.AddComponent(Concrete(t));
+                result = Add(go, Concrete(t));
             foreach (Type x in Lookup(Extra, ownerType, field, new Type[0])) Add(go, x);
             Type named = s_Game.GetType(go.name);
             if (named != null && IsGameType(named) && typeof(MonoBehaviour).IsAssignableFrom(named) && !prefab && go.GetComponent(named) == null
                 && !s_Building.ContainsKey(named) && !EngineLoop.SceneObjects().Any(o => o.GetComponent(named) != null)) Add(go, named);
-            if (prefab) foreach (Component c in go.GetComponents<Component>()) if (IsGameType(c.GetType())) Fill(c, go.transform);
+            if (prefab) FillTree(go);
             EngineLoop.CreatingAssets = saved;
             return t == typeof(GameObject) ? (object)go : result;
         }

@@ -2,6 +2,7 @@
 // the game scene, built with the game's own components and registered with the engine stand-in by the names
 // that the game loads them by; the prefabs that it loads from Resources; and the few values it can't run without.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class Scenes
@@ -18,21 +19,84 @@ public static class Scenes
         LayerMask.names[9] = "Rocks";
         LayerMask.names[10] = "CharacterSelect";
 
+        foreach (string p in ("StageSet.m_ScaffoldBase CloudManager.m_BaseObjects .m_BaseParticleSoil .m_BaseParticleGrass .m_BaseParticleRock .m_BaseParticleIce "
+            + ".m_BaseParticleStar UIScrollViewPaging.m_PageingLabel EffectManager.m_BaseParticle BonusInkoManager.m_InkoBase GorioTest.m_BaseObj .m_StageSetBases "
+            + "Stage.m_FriendsFlagBase Stage.m_CoinBase Stage.m_BananaBase Stage.m_JumpShoseBase Stage.m_ItemBoxBase .m_BaseCoin .m_CoinBase BatchyChagerManager.m_BatchyChagerBases "
+            + "GachaEventPanel.m_ShinyEffectBase CharacterSelectPage.m_BaseCharacter").Split(' '))
+            SceneBuilder.Prefabs.Add(p);
+        Require("ValrevelButton ButtonTutorialMonitor UIButtonFirstShow", typeof(UIButton));
+        Require("CoinButton", typeof(UIButton), typeof(ValrevelButton));
+        Require("LocalizeBehaviour SettingFileName UILabelAnimation", typeof(UILabel));
+        Require("FadeSprite HeightCopy ScrollbarHelper", typeof(UISprite));
+        Require("BloomEffect CameraAdjuster", typeof(Camera));
+        Require("BloomHelper", typeof(BloomEffect));
+        Require("CoinAnimBehaviour FloorTrap FloorTropSpike FollowCamera", typeof(Animator));
+        Require("EffectController", typeof(ParticleSystem));
+        Require("Fade GachaResultBackground RotateUV", typeof(MeshRenderer));
+        Require("PlayerCharacter", typeof(AnimationManager), typeof(PlayerSetting));
+        Require("PlayerGetItemCollider", typeof(SphereCollider));
+        Require("PowerUpEffect", typeof(FlashingEffect), typeof(ScaleChangeEffect));
+        Require("ScaffoldReActionCollider ThrowStone", typeof(Rigidbody));
+        Require("Stage", typeof(BatchyChagerManager));
+
+        Child("ReActionController", ReActionController.ROLLOVER_CHECK_COLLIDER_NAME, typeof(BoxCollider), typeof(RollOverRockChkCollider));
+        for (int i = 1; i <= 5; i++) Child("NumberLabel", i.ToString(), typeof(UISprite));
+        SceneBuilder.Fixups["NumberLabel"] = c =>
+        {
+            var atlas = c.gameObject.AddComponent<UIAtlas>();
+            for (int i = 0; i < 10; i++) atlas.spriteList.Add(new UISpriteData { name = i.ToString(), width = 32, height = 48 });
+            SceneBuilder.Set(c, "m_Atlas", atlas);
+            foreach (UISprite digit in c.GetComponentsInChildren<UISprite>(true)) digit.atlas = atlas;
+        };
+        SceneBuilder.Counts["SkyManager.m_SkyObjects"] = Enum.GetValues(typeof(SkyManager.Kind)).Length;
+        SceneBuilder.Values["SnagManager.m_Generators"] = (Func<object>)(() => new SnagGenerator[] { SceneBuilder.Shared<RollingStoneGenerator>() });
+
         SceneBuilder.Values["SceneLoader.m_LoadScenes"] = new[] { "DataLoadScene", GameScene };
 
-        EngineLoop.RegisterScene("Start", () => SceneBuilder.Finish(SceneBuilder.Root("SceneLoader", typeof(SceneLoader))));
+        EngineLoop.RegisterScene("Start", () => SceneBuilder.Finish(SceneBuilder.Root("SceneLoader", typeof(SceneLoader), typeof(RMCHelper))));
         EngineLoop.RegisterScene("DataLoadScene", () => SceneBuilder.Finish(SceneBuilder.Root("Managers",
             typeof(StatusManager), typeof(StoreManager), typeof(BpAdsenceManager), typeof(BpAnalyticsManager),
-            typeof(LocalizedManager), typeof(RMCHelper), typeof(LocaleNotificationManager))));
+            typeof(LocalizedManager), typeof(LocaleNotificationManager)), SceneBuilder.Root("PlayData", typeof(GameData))));
         EngineLoop.RegisterScene("CheckVersion", () => SceneBuilder.Finish(SceneBuilder.Root("CheckVersion", typeof(CheckVersionLoader))));
         EngineLoop.RegisterScene(GameScene, () => SceneBuilder.Finish(
             SceneBuilder.Root("GameManager", typeof(GameManager), typeof(UIManager)),
             SceneBuilder.Root("DialogManager", typeof(DialogManager))));
 
         EngineLoop.CreatingAssets = true;
-        EngineLoop.RegisterAsset("Data/PlayData", SceneBuilder.Root("PlayData", typeof(GameData)));
+        GameObject playData = SceneBuilder.Root("PlayData", typeof(GameData));
+        SceneBuilder.Finish(playData);
+        EngineLoop.RegisterAsset("Data/PlayData", playData);
+        foreach (string model in new[] { "Gorio01", "Gorio02", "Gorio03" }) EngineLoop.RegisterAsset("GorioModel/" + model, Model(model));
+        foreach (string item in "Cap Afro Cape LeafHat Backpack Scythe Topknot Shades".Split(' '))
+            EngineLoop.RegisterAsset("Item/" + item, new GameObject(item, typeof(MeshRenderer)));
         EngineLoop.CreatingAssets = false;
     }
+
+    static void Child(string type, string path, params Type[] components)
+    {
+        Dictionary<string, Type[]> children;
+        if (!SceneBuilder.Children.TryGetValue(type, out children)) SceneBuilder.Children[type] = children = new Dictionary<string, Type[]>();
+        children[path] = components;
+    }
+
+    const string Spine = "Gri_R:Gri_MainC/Gri_R:Gri_SH_ROOTJ/Gri_R:Gri_SH_Spine01J/Gri_R:Gri_SH_Spine02J/Gri_R:Gri_SH_Spine03J/Gri_R:Gri_SH_SpineTopJ";
+
+    /// <summary>A character model: a blank placeholder with the child names that the code looks for.</summary>
+    static GameObject Model(string name)
+    {
+        GameObject go = SceneBuilder.Root(name, typeof(Animator), typeof(MaterialChangerEx), typeof(MaterialChanger), typeof(SendEventController));
+        foreach (string mesh in new[] { "Gri_R:Gri_Eye_L_G", "Gri_R:Gri_Eye_R_G", "Gri_R:Gri_Body_G" })
+            SceneBuilder.Add(SceneBuilder.Path(go.transform, PlayerCharacter.PLAYER_NORMAL_MESH_ROOT + "/" + mesh), typeof(SkinnedMeshRenderer));
+        SceneBuilder.Path(go.transform, Spine + "/Gri_R:Gri_SH_rClavicleJ/Gri_R:Gri_SH_rShoulderJ/Gri_R:Gri_SH_rElbowJ/Gri_R:Gri_SH_rWristJ/Gri_R:Gri_SH_rPalmJ");
+        var roots = new[] { SceneBuilder.Path(go.transform, Spine + "/Item:HeadRoot").transform, SceneBuilder.Path(go.transform, "Gri_R:Gri_MainC/Gri_R:Gri_SH_ROOTJ/Item:SHRoot").transform,
+            SceneBuilder.Path(go.transform, Spine + "/Item:FaceRoot").transform };
+        SceneBuilder.Set(go.GetComponent<MaterialChangerEx>(), "m_ItemRoots", roots);
+        SceneBuilder.Set(go.GetComponent<MaterialChanger>(), "m_ItemRoots", roots);
+        SceneBuilder.Finish(go);
+        return go;
+    }
+
+    static void Require(string types, params Type[] components) { foreach (string t in types.Split(' ')) SceneBuilder.Requires[t] = components; }
 
     /// <summary>Starts the game as the device does: the start scene, whose SceneLoader loads the rest.</summary>
     public static void Start(string dataFolder)

@@ -121,6 +121,12 @@ namespace UnityEngine
                     if (b.IsAlive && t.gameObject.activeInHierarchy) Wake(b);
             }
         }
+        /// <summary>Activates a scene's roots together, as a scene load does: every object is active before the first Awake.</summary>
+        public static void Activate(params GameObject[] roots)
+        {
+            foreach (GameObject go in roots) go.m_ActiveSelf = true;
+            foreach (GameObject go in roots) if (go.activeInHierarchy) Activated(go);
+        }
         internal static void Deactivated(GameObject go)
         {
             if (go.m_IsAsset) return;

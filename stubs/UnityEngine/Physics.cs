@@ -199,13 +199,13 @@ namespace UnityEngine
                 rb.transform.position += rb.velocity * dt;
             }
             var now = new HashSet<KeyValuePair<Collider, Collider>>();
+            var bodies = cols.ToDictionary(c => c, c => c.attachedRigidbody);
             var boxes = cols.ToDictionary(c => c, c => c.bounds);
-            for (int i = 0; i < cols.Count; i++)
-                for (int j = i + 1; j < cols.Count; j++)
+            var moving = cols.Where(c => bodies[c] != null).ToList();
+            foreach (Collider a in moving)
+                foreach (Collider b in cols)
                 {
-                    Collider a = cols[i], b = cols[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || ra == rb) continue;
+                    if (a == b || bodies[a] == bodies[b] || (bodies[b] != null && a.GetInstanceID() > b.GetInstanceID())) continue;
                     if (boxes[a].Intersects(boxes[b])) now.Add(new KeyValuePair<Collider, Collider>(a, b));
                 }
             foreach (var p in now) Notify(p, s_Contacts.Contains(p) ? "Stay" : "Enter");
