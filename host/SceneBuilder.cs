@@ -42,9 +42,11 @@ public static class SceneBuilder
     static bool IsGameType(Type t) { return t.Assembly == s_Game && t.Namespace == null && !s_Ngui.Contains(t.Name); }
     /// <summary>The scene has one of these (a manager, a panel, the player...): every field of the type gets that one.</summary>
     public static readonly System.Text.RegularExpressions.Regex SharedNames = new System.Text.RegularExpressions.Regex("(Manager|Panel|Panal|Character|Camera|Stage|Helper|Charger|Generator)$");
+    /// <summary>Other types that the scene has one of.</summary>
+    public static readonly HashSet<string> SharedTypes = new HashSet<string>();
     static bool IsShared(Type t)
     {
-        return SharedNames.IsMatch(t.Name) || t.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy) != null;
+        return SharedNames.IsMatch(t.Name) || SharedTypes.Contains(t.Name) || t.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy) != null;
     }
 
     static T Lookup<T>(Dictionary<string, T> table, Type owner, string field, T fallback)
@@ -71,6 +73,7 @@ public static class SceneBuilder
         Type[] required;
         if (Requires.TryGetValue(t.Name, out required))
             foreach (Type r in required) if (go.GetComponent(r) == null) Add(go, r);
+        if ((t.Name.EndsWith("Panel") || t.Name.EndsWith("Panal")) && IsGameType(t) && go.GetComponent<UIPanel>() == null) go.AddComponent<UIPanel>();
         if (c is Renderer) ((Renderer)c).sharedMaterial = new Material(Shader.Find("Standard"));
         Dictionary<string, Type[]> children;
         if (Children.TryGetValue(t.Name, out children))
@@ -109,6 +112,7 @@ public static class SceneBuilder
     /// <summary>Fills every component under the roots, then activates them.</summary>
     public static void Finish(params GameObject[] roots)
     {
+        s_SceneRoot = roots[0].transform;
         foreach (GameObject root in roots) FillTree(root);
         s_Building.Clear();
         EngineLoop.Activate(roots);
@@ -136,9 +140,10 @@ public static class SceneBuilder
     }
 
     /// <summary>The one instance of a game type: already loaded, being built, or made now under the root.</summary>
-    public static T Shared<T>() where T : Component { return (T)Shared(typeof(T), s_Root); }
-    static Transform s_Root;
-    public static Component Shared(Type t, Transform root)
+    public static T Shared<T>() where T : Component { return (T)Shared(typeof(T), s_SceneRoot); }
+    static Transform s_Root, s_SceneRoot;
+    /// <summary>The one instance of a game type: made under the object that names it first, or under the scene's root where that is a prefab.</summary>
+    public static Component Shared(Type t, Transform parent)
     {
         Component c;
         if (s_Building.TryGetValue(t, out c)) return c;
@@ -148,9 +153,13 @@ public static class SceneBuilder
             if (c != null) return c;
         }
         if (t.IsAbstract) t = s_Game.GetTypes().First(x => t.IsAssignableFrom(x) && !x.IsAbstract);
+        bool saved = EngineLoop.CreatingAssets;
+        EngineLoop.CreatingAssets = false;
         var obj = new GameObject(t.Name);
-        obj.transform.SetParent(root, false);
-        return Add(obj, t);
+        obj.transform.SetParent(saved ? s_SceneRoot : parent, false);
+        c = Add(obj, t);
+        EngineLoop.CreatingAssets = saved;
+        return c;
     }
 
     static IEnumerable<FieldInfo> SerializedFields(Type type)
@@ -202,11 +211,11 @@ public static class SceneBuilder
             }
             return list;
         }
-        if (typeof(Component).IsAssignableFrom(t) && IsGameType(t) && IsShared(t) && !prefab) return Shared(t, root);
         if (typeof(Component).IsAssignableFrom(t) && IsGameType(t) && !prefab)
         {
             Component owner = parent.GetComponentInParent(t);
             if (owner != null) return owner;
+            if (IsShared(t)) return Shared(t, parent);
         }
         if (typeof(Object).IsAssignableFrom(t) || (t.IsClass && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t)))
             return Own(t, field, ownerType, field, parent, root, prefab);
@@ -252,9 +261,9 @@ public static class SceneBuilder
 
     static Type Concrete(Type t)
     {
-        if (!t.IsAbstract) return t;
         if (t == typeof(Collider)) return typeof(BoxCollider);
         if (t == typeof(Renderer)) return typeof(MeshRenderer);
+        if (!t.IsAbstract) return t;
         return t.Assembly.GetTypes().Concat(s_Game.GetTypes()).First(x => t.IsAssignableFrom(x) && !x.IsAbstract);
     }
 }

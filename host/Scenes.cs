@@ -33,7 +33,11 @@ public static class Scenes
         Require("CoinAnimBehaviour FloorTrap FloorTropSpike FollowCamera", typeof(Animator));
         Require("EffectController", typeof(ParticleSystem));
         Require("Fade GachaResultBackground RotateUV", typeof(MeshRenderer));
-        Require("PlayerCharacter", typeof(AnimationManager), typeof(PlayerSetting));
+        Require("PlayerCharacter", typeof(AnimationManager), typeof(PlayerSetting), typeof(PenaltyTrigger));
+        Require("RollingStoneSnag", typeof(SphereCollider));
+        SceneBuilder.SharedTypes.Add("PenaltyTrigger");
+        SceneBuilder.Extra["GamePanel.m_TouchGetsureObject"] = new[] { typeof(GameTouchGesture) };
+        Child("PausePanel", "TouchGesture", typeof(TitleTouchGesture));
         Require("PlayerGetItemCollider", typeof(SphereCollider));
         Require("PowerUpEffect", typeof(FlashingEffect), typeof(ScaleChangeEffect));
         Require("ScaffoldReActionCollider ThrowStone", typeof(Rigidbody));
@@ -49,6 +53,10 @@ public static class Scenes
             foreach (UISprite digit in c.GetComponentsInChildren<UISprite>(true)) digit.atlas = atlas;
         };
         SceneBuilder.Counts["SkyManager.m_SkyObjects"] = Enum.GetValues(typeof(SkyManager.Kind)).Length;
+        SceneBuilder.Counts["AudioSEManager.m_SEList"] = Enum.GetValues(typeof(AudioSEManager.SEType)).Length;
+        SceneBuilder.Values["Stage.m_InsideRadius"] = InsideRadius;
+        SceneBuilder.Values["Stage.m_OutsideRadius"] = OutsideRadius;
+        SceneBuilder.Fixups["StageScaffold"] = c => Scaffold((StageScaffold)c);
         SceneBuilder.Values["SnagManager.m_Generators"] = (Func<object>)(() => new SnagGenerator[] { SceneBuilder.Shared<RollingStoneGenerator>() });
 
         SceneBuilder.Values["SceneLoader.m_LoadScenes"] = new[] { "DataLoadScene", GameScene };
@@ -70,6 +78,21 @@ public static class Scenes
         foreach (string item in "Cap Afro Cape LeafHat Backpack Scythe Topknot Shades".Split(' '))
             EngineLoop.RegisterAsset("Item/" + item, new GameObject(item, typeof(MeshRenderer)));
         EngineLoop.CreatingAssets = false;
+    }
+
+    const float InsideRadius = 4f, OutsideRadius = 7f;
+
+    /// <summary>A step of the stage: its floor is a box on the Stage layer over its arc of the ring, its top at the step's height.</summary>
+    static void Scaffold(StageScaffold scaffold)
+    {
+        var floor = (BoxCollider)typeof(StageScaffold).GetField("m_FloorCollider", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(scaffold);
+        floor.gameObject.layer = LayerMask.NameToLayer("Stage");
+        SceneBuilder.Add(floor.gameObject, typeof(ScaffoldCollider));
+        float half = scaffold.Angle / 2f, middle = (InsideRadius + OutsideRadius) / 2f;
+        floor.transform.localPosition = new Vector3(middle * Mathf.Cos(half * Mathf.Deg2Rad), 0f, middle * Mathf.Sin(half * Mathf.Deg2Rad));
+        floor.transform.localRotation = Quaternion.AngleAxis(half, Vector3.down);
+        floor.center = new Vector3(0f, -0.5f, 0f);
+        floor.size = new Vector3(OutsideRadius - InsideRadius, 1f, 2.2f * OutsideRadius * Mathf.Sin(half * Mathf.Deg2Rad));
     }
 
     static void Child(string type, string path, params Type[] components)

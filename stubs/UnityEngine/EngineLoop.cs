@@ -372,14 +372,14 @@ namespace UnityEngine
                 CopyTree(child.gameObject, map).transform.SetParentRaw(dst.transform);
             return dst;
         }
-        /// <summary>Copies the fields that the engine serializes: public or [SerializeField], references into the copied tree remapped.</summary>
+        /// <summary>Copies the fields that the engine serializes: the engine's own components whole, a script's public or [SerializeField] fields; references into the copied tree remapped.</summary>
         static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
             for (Type t = from.GetType(); t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || f.IsNotSerialized) continue;
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && t.Assembly != typeof(Object).Assembly) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }
         }
