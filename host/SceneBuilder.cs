@@ -232,7 +232,12 @@ public static class SceneBuilder
             if (depth > 12) return null;
             bool saved = EngineLoop.CreatingAssets;
             EngineLoop.CreatingAssets = saved || prefab;
-            var go = new GameObject(Lookup(Names, ownerType, field, FieldName(name)));
+            string objectName = Lookup(Names, ownerType, field, FieldName(name));
+            if (t == typeof(Rigidbody) && !prefab) return Add(parent.gameObject, t);
+            Transform existing = prefab ? null : parent.Find(objectName);
+            if (existing != null && (t == typeof(GameObject) || t == typeof(Transform))) { EngineLoop.CreatingAssets = saved; return t == typeof(GameObject) ? (object)existing.gameObject : existing; }
+            if (existing != null && existing.GetComponent(t) != null) { EngineLoop.CreatingAssets = saved; return existing.GetComponent(t); }
+            var go = new GameObject(objectName);
             if (!prefab) go.transform.SetParent(parent, false);
             Component result = go.transform;
             if (typeof(Component).IsAssignableFrom(t) && t != typeof(Transform))

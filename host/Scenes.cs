@@ -3,9 +3,10 @@
 // that the game loads them by; the prefabs that it loads from Resources; and the few values it can't run without.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
     public const string GameScene = "GameScene";
     static bool s_Registered;
@@ -38,6 +39,17 @@ public static class Scenes
         SceneBuilder.SharedTypes.Add("PenaltyTrigger");
         SceneBuilder.Extra["GamePanel.m_TouchGetsureObject"] = new[] { typeof(GameTouchGesture) };
         Child("PausePanel", "TouchGesture", typeof(TitleTouchGesture));
+        SceneBuilder.Extra["GameOverPanel.m_ResultObject"] = new[] { typeof(UIPanel) };
+        // The player's own colliders (stones and spears; items and other characters), and the other characters' touch colliders.
+        Child("PlayerCharacter", "CharacterBaseObject/PlayerCollider", typeof(BoxCollider), typeof(Rigidbody), typeof(PlayerCollider));
+        Child("PlayerCharacter", "CharacterBaseObject/GetItemCollider", typeof(SphereCollider), typeof(Rigidbody), typeof(PlayerGetItemCollider));
+        SceneBuilder.Fixups["PlayerCollider"] = SceneBuilder.Fixups["PlayerGetItemCollider"] = c =>
+        {
+            c.GetComponent<Collider>().isTrigger = true;
+            c.GetComponent<Rigidbody>().isKinematic = true;
+        };
+        foreach (string character in new[] { "SubCharacter", "ChaserManager", "BonusCharacter", "ChaserCharacter2" })
+            SceneBuilder.Extra[character + ".m_CharacterBaseObject"] = new[] { typeof(BoxCollider), typeof(SubCharacterCollider) };
         Require("PlayerGetItemCollider", typeof(SphereCollider));
         Require("PowerUpEffect", typeof(FlashingEffect), typeof(ScaleChangeEffect));
         Require("ScaffoldReActionCollider ThrowStone", typeof(Rigidbody));
@@ -58,6 +70,10 @@ public static class Scenes
         SceneBuilder.Values["Stage.m_OutsideRadius"] = OutsideRadius;
         SceneBuilder.Fixups["StageScaffold"] = c => Scaffold((StageScaffold)c);
         SceneBuilder.Values["SnagManager.m_Generators"] = (Func<object>)(() => new SnagGenerator[] { SceneBuilder.Shared<RollingStoneGenerator>() });
+
+        // Each screen's own setup (Setup... in the other parts of this class).
+        foreach (var setup in typeof(Scenes).GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Where(m => m.Name.StartsWith("Setup")))
+            setup.Invoke(null, null);
 
         SceneBuilder.Values["SceneLoader.m_LoadScenes"] = new[] { "DataLoadScene", GameScene };
 

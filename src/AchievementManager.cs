@@ -286,9 +286,7 @@ public class AchievementManager : MonoBehaviour
                         if (param != null)
                         {
                             list[i].Counter = param.Level;
-                            // Tests RewordIntValue, not ReleaseIntValue as the other genres do, so
-                            // a negative reward amount keeps a Level entry locked.
-                            if (list[i].RewordIntValue >= 0 && param.Level >= list[i].ReleaseIntValue)
+                            if (list[i].ReleaseIntValue >= 0 && param.Level >= list[i].ReleaseIntValue)
                             {
                                 list[i].Status = AchievementData.DataStatus.Unlock;
                             }

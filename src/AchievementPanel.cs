@@ -128,7 +128,7 @@ public class AchievementPanel : MonoBehaviour
         m_CoinPanel.ResetPosition(0, goldCoinCount, silverCoinCount, copperCoinCount);
 
         // とりあえず獲得させて
-        data.GetReword();
+        if (data != null) data.GetReword();
 
         GameManager.Instance.ResetCoins();
 

@@ -99,7 +99,6 @@ public class BounceStoneSnag2 : Snag
     {
         RigidBody.angularVelocity = Vector3.zero;
         RigidBody.velocity = Vector3.zero;
-        base.OnEnable();
     }
     
     void FixedUpdate()

@@ -47,7 +47,7 @@ public class FadeSprite : MonoBehaviour
 		if( FadeType == FADE_TYPE.FADE_IN )
 		{
 			float alpha = m_FadeTimer / FadeTime;
-			alpha = FadeTime - alpha;
+			alpha = 1.0f - alpha;
 		
 			m_Sprite.color = new Color( FadeColor.r , FadeColor.g , FadeColor.b , alpha );
 			m_FadeTimer += Time.deltaTime;
@@ -79,7 +79,7 @@ public class FadeSprite : MonoBehaviour
 		float alpha = 0f;
 		if( FadeType == FADE_TYPE.FADE_IN )
 		{
-			alpha = FadeTime - alpha;
+			alpha = 1.0f - alpha;
 		}
 		m_Sprite.color = new Color( FadeColor.r , FadeColor.g , FadeColor.b , alpha );
 		

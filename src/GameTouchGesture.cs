@@ -330,7 +330,7 @@ public class GameTouchGesture : MonoBehaviour {
 				}
 			}
 
-			bool isJumpSaki = player.AnimationManager.GetBool("ISJump");
+			bool isJumpSaki = player.AnimationManager.GetBool("IsJump");
 			if(!isJumpSaki && !isBreakTriggerJump){
 				player.Jump();
 			}

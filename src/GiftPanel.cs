@@ -84,7 +84,7 @@ public class GiftPanel : MonoBehaviour
 		if( m_SilverCoin != null )
 		{
 			m_SilverCoin.gameObject.SetActive( false );
-			GetLabel( m_SilverCoin.transform, Coin.Type.Copper);
+			GetLabel( m_SilverCoin.transform, Coin.Type.Silver);
 		}
 
 		if( m_CopperCoin != null )

@@ -753,8 +753,8 @@ public class PlayerCharacter : Character
 	{
 		m_ImmortalMode = true;
 		this.CancelInvoke();
-		this.Invoke("ReturnInvincibleFinish", 1.0f );
-		m_PowerUpEffect.GlitterEffectStart( 1.0f );
+		this.Invoke("ReturnInvincibleFinish", time );
+		m_PowerUpEffect.GlitterEffectStart( time );
 	}
 
 	public void ReturnInvincibleFinish()

@@ -59,15 +59,13 @@ public class RStageLayer : MonoBehaviour
 	
 	public void Setup(int posY)
 	{
-		// Vector3.Set on the returned localPosition changes a copy, so the layer's transform is
-		// not moved here; only the stored height is updated.
-		transform.localPosition.Set(0, posY, 0);	
+		transform.localPosition = new Vector3(0, posY, 0);	
 		m_LayerPositinH = posY;
 	}
 	
 	public void Setup(int posY, int height, int highScorePos)
 	{
-		transform.localPosition.Set(0, posY, 0);	
+		transform.localPosition = new Vector3(0, posY, 0);	
 		m_LayerPositinH = height;
 		ShowStageDetail(highScorePos);
 	}

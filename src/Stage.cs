@@ -1193,7 +1193,7 @@ public class Stage : MonoBehaviour {
 		for (int ofsIndex = absOffset; ofsIndex > 0; ofsIndex--) {
 			// Sets are compared by exact Y, a whole number of 30-unit steps from the start set.
 			// Only active sets count.
-			distance = stageSet.transform.position.y + (absOffset * setDir);
+			distance = stageSet.transform.position.y + (ofsIndex * setDir);
 			for (int i = 0; i < m_StageSets.Count; i++) {
 				if (m_StageSets[i].gameObject.activeSelf) {
 					if (m_StageSets[i].transform.position.y == distance) {

@@ -544,7 +544,7 @@ public class StageSet : MonoBehaviour
                 }
                 else
                 {
-                    range = this.transform.position.y + Height;
+                    m_BatchyChagerLotteryPointH = this.transform.position.y + Height;
                     m_BatchyChagerSetPointH = -1.0f;
                 }
             }

@@ -32,6 +32,7 @@ public class UnityAnalyticsHelper : MonoBehaviour {
 	/// </summary>
 	public AnalyticsResult Init () {
 
+		m_isInitialize = true;
 		return UnityEngine.Analytics.AnalyticsResult.Ok;
 	}
 		

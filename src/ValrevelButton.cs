@@ -463,7 +463,7 @@ public class ValrevelButton : MonoBehaviour {
         }
         else if (m_BatchType == BatchType.Gacha)
         {
-          if (StatusManager.Instance != null && StatusManager.Instance.CanLevelup())
+          if (StatusManager.Instance != null && StatusManager.Instance.CanGacha())
           {
             m_BatchControl.ShowBatch(30, "！");
           }

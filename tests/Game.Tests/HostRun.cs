@@ -1,0 +1,42 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+/// <summary>Starts the game through the host, as a user does, with a fresh save folder, and returns what it printed.</summary>
+public static class HostRun
+{
+    public static string Run(string commands, string saveDir = null)
+    {
+        saveDir = saveDir ?? NewSaveDir();
+        string script = Path.Combine(saveDir, "commands.txt");
+        File.WriteAllText(script, commands.Replace("; ", "\n"));
+        var info = new ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\" \"" + script + "\"")
+        {
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            UseShellExecute = false,
+        };
+        info.Environment["GAME_SAVE_DIR"] = saveDir;
+        using (Process p = Process.Start(info))
+        {
+            var error = p.StandardError.ReadToEndAsync();
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return output + error.Result;
+        }
+    }
+
+    public static string NewSaveDir()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    /// <summary>The text of the last `show` in the output.</summary>
+    public static string LastShow(string output)
+    {
+        int i = output.LastIndexOf("> show", StringComparison.Ordinal);
+        return i < 0 ? "" : output.Substring(i);
+    }
+}
