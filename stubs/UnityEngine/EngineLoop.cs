@@ -29,7 +29,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
         static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
-        static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         static readonly List<AsyncOperation> s_PendingScenes = new List<AsyncOperation>();
         static bool s_InFixed;
 
@@ -45,6 +45,12 @@ namespace UnityEngine
         internal static Object FindAsset(string path) { Object o; return s_Assets.TryGetValue(path, out o) ? o : null; }
 
         internal static void Register(GameObject go) { if (!go.m_IsAsset) s_Objects.Add(go); }
+        /// <summary>The colliders of the scene, for the physics queries.</summary>
+        internal static readonly List<Collider> s_Colliders = new List<Collider>();
+        internal static void Added(GameObject go, Component c)
+        {
+            if (c is Collider && !go.m_IsAsset) s_Colliders.Add((Collider)c);
+        }
         /// <summary>Every object of the loaded scenes, active or not.</summary>
         public static IEnumerable<GameObject> SceneObjects() { return s_Objects.Where(g => !g.m_Destroyed).ToArray(); }
 
@@ -67,7 +73,7 @@ namespace UnityEngine
         // ---- messages ----
         public static MethodInfo FindMethod(Type type, string name)
         {
-            string key = type.FullName + ":" + name;
+            var key = (type, name);
             MethodInfo m;
             if (s_Methods.TryGetValue(key, out m)) return m;
             for (Type t = type; t != null && t != typeof(object) && m == null; t = t.BaseType)
@@ -106,9 +112,10 @@ namespace UnityEngine
             MonoBehaviour b = c as MonoBehaviour;
             if (b != null && c.gameObject.activeInHierarchy && !c.gameObject.m_IsAsset) Wake(b);
         }
+        static readonly List<MonoBehaviour> s_PendingStarts = new List<MonoBehaviour>();
         static void Wake(MonoBehaviour b)
         {
-            if (!b.m_Awoken) { b.m_Awoken = true; Call(b, "Awake"); }
+            if (!b.m_Awoken) { b.m_Awoken = true; s_PendingStarts.Add(b); Call(b, "Awake"); }
             if (b.enabled && b.IsAlive && b.gameObject.activeInHierarchy) Call(b, "OnEnable");
         }
         internal static void Activated(GameObject go)
@@ -156,15 +163,18 @@ namespace UnityEngine
                     if (b.enabled && b.IsAlive && b.m_Awoken) yield return b;
             }
         }
+        /// <summary>Start, before the first Update of each behaviour that is awake, enabled and active.</summary>
         static void RunStarts()
         {
-            for (int pass = 0; pass < 10; pass++)
-            {
-                var pending = ActiveBehaviours().Where(b => !b.m_Started).ToList();
-                if (pending.Count == 0) return;
-                foreach (MonoBehaviour b in pending)
-                    if (!b.m_Started && b.IsAlive) { b.m_Started = true; Call(b, "Start"); }
-            }
+            for (int pass = 0; pass < 10 && s_PendingStarts.Count > 0; pass++)
+                foreach (MonoBehaviour b in s_PendingStarts.ToArray())
+                {
+                    if (!b.IsAlive) { s_PendingStarts.Remove(b); continue; }
+                    if (b.m_Started || !b.enabled || !b.gameObject.activeInHierarchy) continue;
+                    s_PendingStarts.Remove(b);
+                    b.m_Started = true;
+                    Call(b, "Start");
+                }
         }
         static void Broadcast(string message)
         {
@@ -190,11 +200,13 @@ namespace UnityEngine
             {
                 Time.fixedTime += Time.fixedDeltaTime;
                 s_InFixed = true;
+                Physics.s_Epoch++;
                 Broadcast("FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
                 s_InFixed = false;
                 ResumeCoroutines(c => c.Waiting is WaitForFixedUpdate);
             }
+            Physics.s_Epoch++;
             Broadcast("Update");
             foreach (GameObject go in s_Objects.ToArray())
                 if (go.activeInHierarchy) foreach (Animator a in go.m_Components.OfType<Animator>().ToArray()) if (a.enabled) a.Tick(Time.deltaTime);
@@ -300,9 +312,11 @@ namespace UnityEngine
                         MonoBehaviour b = c as MonoBehaviour;
                         if (b != null) { if (b.m_Awoken) Call(b, "OnDestroy"); CancelInvoke(b, null); }
                         c.m_Destroyed = true;
+                        if (c is Collider) s_Colliders.Remove((Collider)c);
                     }
                 go.transform.SetParentRaw(null);
                 foreach (Transform t in go.transform.Descendants(true).ToArray()) { t.gameObject.m_Destroyed = true; s_Objects.Remove(t.gameObject); }
+                GameObject.s_ActiveVersion++;
                 return;
             }
             Component comp = obj as Component;
@@ -317,6 +331,8 @@ namespace UnityEngine
                     CancelInvoke(b, null);
                 }
                 comp.m_Destroyed = true;
+                GameObject.s_ActiveVersion++;
+                if (comp is Collider) s_Colliders.Remove((Collider)comp);
                 comp.gameObject.m_Components.Remove(comp);
                 return;
             }
@@ -366,6 +382,7 @@ namespace UnityEngine
                 n.m_GameObject = dst;
                 if (c is Behaviour) ((Behaviour)n).enabledRaw = ((Behaviour)c).enabled;
                 dst.m_Components.Add(n);
+                Added(dst, n);
                 map[c] = n;
             }
             foreach (Transform child in src.transform.m_Children)

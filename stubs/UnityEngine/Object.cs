@@ -71,7 +71,8 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> m_Components = new List<Component>();
-        internal bool m_ActiveSelf = true;
+        bool m_Active = true;
+        internal bool m_ActiveSelf { get { return m_Active; } set { m_Active = value; s_ActiveVersion++; } }
         internal bool m_DontDestroy;
         /// <summary>A prefab or other asset: outside the scene, no life cycle.</summary>
         internal bool m_IsAsset;
@@ -95,9 +96,21 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool isStatic { get; set; }
         public bool activeSelf { get { return m_ActiveSelf; } }
+        /// <summary>Any activation, parenting or destruction; the cached activeInHierarchy is kept until the next one.</summary>
+        internal static int s_ActiveVersion;
+        int m_ActiveVersion = -1;
+        bool m_ActiveInHierarchy;
         public bool activeInHierarchy
         {
-            get { return m_ActiveSelf && !m_Destroyed && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy); }
+            get
+            {
+                if (m_ActiveVersion != s_ActiveVersion)
+                {
+                    m_ActiveInHierarchy = m_ActiveSelf && !m_Destroyed && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy);
+                    m_ActiveVersion = s_ActiveVersion;
+                }
+                return m_ActiveInHierarchy;
+            }
         }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public bool CompareTag(string t) { return tag == t; }
@@ -106,6 +119,7 @@ namespace UnityEngine
         {
             if (m_ActiveSelf == value) return;
             bool was = activeInHierarchy;
+            s_ActiveVersion++;
             if (!value) { m_ActiveSelf = false; if (was) EngineLoop.Deactivated(this); }
             else { m_ActiveSelf = true; if (activeInHierarchy) EngineLoop.Activated(this); }
         }
@@ -115,6 +129,8 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
             m_Components.Add(c);
+            EngineLoop.Added(this, c);
+            s_ActiveVersion++;
             EngineLoop.Added(c);
             return c;
         }

@@ -45,7 +45,16 @@ namespace UnityEngine
         bool m_Enabled = true;
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+        int m_BodyVersion = -1;
+        Rigidbody m_Body;
+        public Rigidbody attachedRigidbody
+        {
+            get
+            {
+                if (m_BodyVersion != GameObject.s_ActiveVersion) { m_Body = GetComponentInParent<Rigidbody>(); m_BodyVersion = GameObject.s_ActiveVersion; }
+                return m_Body;
+            }
+        }
         internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
         internal virtual Vector3 LocalHalfSize { get { return Vector3.one * 0.5f; } }
         /// <summary>The box in the collider's own space, transformed: its world-aligned bounds.</summary>
@@ -58,6 +67,17 @@ namespace UnityEngine
                 for (int i = 0; i < 8; i++)
                     b.Encapsulate(transform.TransformPoint(c + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z)));
                 return b;
+            }
+        }
+        int m_BoundsEpoch = -1;
+        Bounds m_Bounds;
+        /// <summary>The world bounds, kept for one physics step or one Update pass.</summary>
+        internal Bounds CachedBounds
+        {
+            get
+            {
+                if (m_BoundsEpoch != Physics.s_Epoch) { m_Bounds = bounds; m_BoundsEpoch = Physics.s_Epoch; }
+                return m_Bounds;
             }
         }
         internal bool Active { get { return IsAlive && m_Enabled && gameObject.activeInHierarchy && !gameObject.m_IsAsset; } }
@@ -164,11 +184,24 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~4;
         static HashSet<KeyValuePair<Collider, Collider>> s_Contacts = new HashSet<KeyValuePair<Collider, Collider>>();
 
-        internal static IEnumerable<Collider> ActiveColliders()
+        internal static int s_Epoch;
+        internal static IEnumerable<Collider> ActiveColliders() { return EngineLoop.s_Colliders.Where(c => c.Active).ToArray(); }
+
+        /// <summary>A cheap test of the ray against a box grown by a margin, before the exact test.</summary>
+        static bool MayHit(Ray ray, float maxDistance, Bounds b)
         {
-            foreach (GameObject go in EngineLoop.SceneObjects())
-                if (go.activeInHierarchy)
-                    foreach (Collider c in go.m_Components.OfType<Collider>()) if (c.Active) yield return c;
+            Vector3 mn = b.min - Vector3.one, mx = b.max + Vector3.one;
+            float tmin = 0, tmax = maxDistance;
+            for (int i = 0; i < 3; i++)
+            {
+                float o = ray.origin[i], d = ray.direction[i];
+                if (Mathf.Abs(d) < 1e-8f) { if (o < mn[i] || o > mx[i]) return false; continue; }
+                float t1 = (mn[i] - o) / d, t2 = (mx[i] - o) / d;
+                if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
+                tmin = Mathf.Max(tmin, t1); tmax = Mathf.Min(tmax, t2);
+                if (tmin > tmax) return false;
+            }
+            return true;
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, float.PositiveInfinity, DefaultRaycastLayers); }
@@ -181,7 +214,7 @@ namespace UnityEngine
             bool found = false;
             foreach (Collider c in ActiveColliders())
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if ((layerMask & (1 << c.gameObject.layer)) == 0 || !MayHit(ray, maxDistance, c.CachedBounds)) continue;
                 RaycastHit h;
                 if (c.Intersect(ray, maxDistance, out h) && (!found || h.distance < hit.distance)) { hit = h; found = true; }
             }
@@ -191,6 +224,7 @@ namespace UnityEngine
         /// <summary>One fixed step: bodies move, then overlapping pairs get their trigger or collision messages.</summary>
         internal static void Step(float dt)
         {
+            s_Epoch++;
             var cols = ActiveColliders().ToList();
             foreach (Rigidbody rb in cols.Select(c => c.attachedRigidbody).Where(r => r != null).Distinct())
             {
@@ -200,7 +234,7 @@ namespace UnityEngine
             }
             var now = new HashSet<KeyValuePair<Collider, Collider>>();
             var bodies = cols.ToDictionary(c => c, c => c.attachedRigidbody);
-            var boxes = cols.ToDictionary(c => c, c => c.bounds);
+            var boxes = cols.ToDictionary(c => c, c => c.CachedBounds);
             var moving = cols.Where(c => bodies[c] != null).ToList();
             foreach (Collider a in moving)
                 foreach (Collider b in cols)

@@ -10,9 +10,30 @@ namespace UnityEngine
     {
         internal readonly List<Transform> m_Children = new List<Transform>();
         Transform m_Parent;
-        public Vector3 localPosition { get; set; }
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
-        public Vector3 localScale { get; set; } = Vector3.one;
+        Vector3 m_LocalPosition, m_LocalScale = Vector3.one;
+        Quaternion m_LocalRotation = Quaternion.identity;
+        public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; s_Version++; } }
+        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; s_Version++; } }
+        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; s_Version++; } }
+
+        /// <summary>Any change of a local value or a parent; the world values are kept until the next one.</summary>
+        internal static int s_Version;
+        int m_CacheVersion = -1;
+        Vector3 m_WorldPosition, m_WorldScale;
+        Quaternion m_WorldRotation;
+        void Refresh()
+        {
+            if (m_CacheVersion == s_Version) return;
+            if (m_Parent == null) { m_WorldPosition = m_LocalPosition; m_WorldRotation = m_LocalRotation; m_WorldScale = m_LocalScale; }
+            else
+            {
+                m_Parent.Refresh();
+                m_WorldPosition = m_Parent.m_WorldPosition + m_Parent.m_WorldRotation * Vector3.Scale(m_Parent.m_WorldScale, m_LocalPosition);
+                m_WorldRotation = m_Parent.m_WorldRotation * m_LocalRotation;
+                m_WorldScale = Vector3.Scale(m_Parent.m_WorldScale, m_LocalScale);
+            }
+            m_CacheVersion = s_Version;
+        }
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
         public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
@@ -35,6 +56,8 @@ namespace UnityEngine
             if (m_Parent != null) m_Parent.m_Children.Remove(this);
             m_Parent = p;
             if (p != null) p.m_Children.Add(this);
+            s_Version++;
+            GameObject.s_ActiveVersion++;
             if (worldPositionStays)
             {
                 position = pos; rotation = rot;
@@ -50,6 +73,8 @@ namespace UnityEngine
             if (m_Parent != null) m_Parent.m_Children.Remove(this);
             m_Parent = p;
             if (p != null) p.m_Children.Add(this);
+            s_Version++;
+            GameObject.s_ActiveVersion++;
         }
         static float Div(float a, float b) { return b == 0 ? a : a / b; }
 
@@ -74,31 +99,30 @@ namespace UnityEngine
                 foreach (Transform d in c.Descendants(true)) yield return d;
         }
 
-        Vector3 LocalToParent(Vector3 p) { return localPosition + localRotation * Vector3.Scale(localScale, p); }
-        Vector3 ParentToLocal(Vector3 p)
-        {
-            Vector3 q = Quaternion.Inverse(localRotation) * (p - localPosition);
-            return new Vector3(Div(q.x, localScale.x), Div(q.y, localScale.y), Div(q.z, localScale.z));
-        }
-        public Vector3 TransformPoint(Vector3 p) { Vector3 q = LocalToParent(p); return m_Parent == null ? q : m_Parent.TransformPoint(q); }
+        public Vector3 TransformPoint(Vector3 p) { Refresh(); return m_WorldPosition + m_WorldRotation * Vector3.Scale(m_WorldScale, p); }
         public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-        public Vector3 InverseTransformPoint(Vector3 p) { return ParentToLocal(m_Parent == null ? p : m_Parent.InverseTransformPoint(p)); }
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Refresh();
+            Vector3 q = Quaternion.Inverse(m_WorldRotation) * (p - m_WorldPosition);
+            return new Vector3(Div(q.x, m_WorldScale.x), Div(q.y, m_WorldScale.y), Div(q.z, m_WorldScale.z));
+        }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-        public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
+        public Vector3 TransformVector(Vector3 v) { Refresh(); return m_WorldRotation * Vector3.Scale(m_WorldScale, v); }
         public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero); }
 
         public Vector3 position
         {
-            get { return m_Parent == null ? localPosition : m_Parent.TransformPoint(localPosition); }
+            get { Refresh(); return m_WorldPosition; }
             set { localPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value); }
         }
         public Quaternion rotation
         {
-            get { return m_Parent == null ? localRotation : m_Parent.rotation * localRotation; }
+            get { Refresh(); return m_WorldRotation; }
             set { localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
-        public Vector3 lossyScale { get { return m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale); } }
+        public Vector3 lossyScale { get { Refresh(); return m_WorldScale; } }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
