@@ -17,6 +17,6 @@ public class RunTests
         string last = HostRun.LastShow(output);
         Assert.Contains("Status: GameOver", last);
         Assert.Contains("[GameOverPanel]", last);
-        Assert.DoesNotContain("Exception", output);
+        Assert.True(!output.Contains("Exception"), output);
     }
 }
