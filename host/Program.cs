@@ -30,7 +30,7 @@ public static class Program
         return 0;
     }
 
-    public static void Run(int frames) { for (int i = 0; i < frames; i++) { var sw = System.Diagnostics.Stopwatch.StartNew(); EngineLoop.Step(Frame); if (Environment.GetEnvironmentVariable("HOST_TRACE") != null) { if (GameManager.Instance != null) { RaycastHit hh; bool hit = Physics.Raycast(GameManager.Instance.Player.transform.position + Vector3.up, Vector3.down, out hh, 5f, LayerMasks.Stage); Console.Error.WriteLine("player " + GameManager.Instance.Player.transform.position + " " + GameManager.Instance.Player.Status + " " + GameManager.Instance.Status + " chaser " + GameManager.Instance.ChaserManager.CharacterBaseObject.transform.position + " " + GameManager.Instance.ChaserManager.IsActive + " ray " + hit + " " + (hit ? hh.collider.transform.parent.name + "/" + hh.collider.name + " " + hh.point + " " + (hh.collider.GetComponent<ScaffoldCollider>() != null) : "")); } Console.Error.WriteLine("frame " + Time.frameCount + " " + sw.ElapsedMilliseconds + "ms objects " + EngineLoop.SceneObjects().Count()); if (EngineLoop.SceneObjects().Count() > 100000) foreach (var g in EngineLoop.SceneObjects().GroupBy(o => (o.transform.parent != null ? o.transform.parent.name : "") + "/" + o.name).OrderByDescending(g => g.Count()).Take(40)) Console.Error.WriteLine(g.Count() + " " + g.Key); } } }
+    public static void Run(int frames) { for (int i = 0; i < frames; i++) EngineLoop.Step(Frame); }
 
     /// <summary>One typed command; false ends the start.</summary>
     public static bool Command(string[] a)
