@@ -1,0 +1,16 @@
+// Character select and store: the panel's scrolling list of character pages (one CharacterSelectPage per
+// character of Data/CharacterSelect, under a centring, wrapping content), the page's character template and
+// the selection model, as the scene has them.
+using System;
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void SetupStore()
+    {
+        Child("CharacterSelectPanel", "WrapContent", typeof(UICenterOnChild), typeof(UIWrapContent));
+        for (int i = 0; i < 8; i++) Child("CharacterSelectPanel", "WrapContent/Page" + i, typeof(CharacterSelectPage));
+        SceneBuilder.Extra["CharacterSelectPage.m_BaseCharacter"] = new[] { typeof(PlayerSettingOld) };
+        SceneBuilder.Extra["CharacterSelecter.m_SelectCharacter"] = new[] { typeof(PlayerSetting) };
+    }
+}
