@@ -159,8 +159,11 @@ namespace UnityEngine
             foreach (GameObject go in s_Objects.ToArray())
             {
                 if (go.m_Destroyed || !go.activeInHierarchy) continue;
-                foreach (MonoBehaviour b in go.m_Components.OfType<MonoBehaviour>().ToArray())
-                    if (b.enabled && b.IsAlive && b.m_Awoken) yield return b;
+                for (int i = 0; i < go.m_Components.Count; i++)
+                {
+                    MonoBehaviour b = go.m_Components[i] as MonoBehaviour;
+                    if (b != null && b.enabled && b.IsAlive && b.m_Awoken) yield return b;
+                }
             }
         }
         /// <summary>Start, before the first Update of each behaviour that is awake, enabled and active.</summary>
