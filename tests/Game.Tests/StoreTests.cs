@@ -1,0 +1,46 @@
+using System.Linq;
+using Xunit;
+
+/// <summary>The store: a character sold through the store, and the continue offered after an ad.</summary>
+public class StoreTests
+{
+    [Fact]
+    public void StorePurchaseOfACharacterIsCancelledAndTheCharacterStaysLocked()
+    {
+        // Basic, Stripe, Spotted, Partner, Forest (id 4, sold in the store).
+        string output = HostRun.Run("seconds 6; click TitlePanel CharacterSelect_OnClick; seconds 2; "
+            + string.Concat(Enumerable.Repeat("click CharacterSelectPanel OnClickNextButton; ", 4))
+            + "frames 10; show; click CharacterSelectPanel OnClickButton m_BuyButton; seconds 3; show");
+
+        Assert.Contains("CharacterNameLabel: Forest Gorio", output);
+        string afterBuy = output.Substring(output.IndexOf("m_BuyButton"));
+        Assert.Contains("[Store stand-in] market purchase of", afterBuy);
+        Assert.Contains("OnMarketPurchaseCancelled", afterBuy);
+        string last = HostRun.LastShow(output);
+        // Still on the character select screen, the character still offered for its market price.
+        Assert.Contains("Status: CharacterSelect", last);
+        Assert.Contains("CharacterNameLabel: Forest Gorio", last);
+        Assert.Contains("ButtonLabel: ¤1.00", last);
+        Assert.True(!output.Contains("Exception"), output);
+    }
+
+    [Fact]
+    public void InNormalPlayARunThatEndsOffersAContinueAndTheAdLetsTheRunGoOn()
+    {
+        // Save data past the tutorial plays (PlayMode NormalPlay) with the continue offer already introduced.
+        string save = CharacterTests.SaveWith("{\"PlayMode\":8,\"PlayCounter\":5,\"IsShowContinue\":true}");
+        string jumps = string.Concat(Enumerable.Repeat("press; frames 3; release; frames 40; ", 60));
+        string output = HostRun.Run("seconds 6; click TitlePanel PlayButton_OnClick; seconds 2; " + jumps
+            + "seconds 10; show; click GameOverContinuePanel OnContinueButtonClick; seconds 4; show", save);
+
+        string offer = output.Substring(output.IndexOf("> seconds 10"));
+        Assert.Contains("Status: Continue", offer);
+        Assert.Contains("[GameOverContinuePanel]", offer);
+        string afterAd = output.Substring(output.IndexOf("OnContinueButtonClick"));
+        Assert.Contains("Ad closed", afterAd);
+        string last = HostRun.LastShow(output);
+        Assert.Contains("Status: Game ", last);
+        Assert.Contains("[GamePanel]", last);
+        Assert.True(!output.Contains("Exception"), output);
+    }
+}
