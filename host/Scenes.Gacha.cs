@@ -1,0 +1,35 @@
+// Gacha, gift and achievements: UIManager's draw, result, gift and achievement panels carry the game's own
+// components (GachaEventPanel, GachaResultPanal, GiftPanel, AchievementPanel). GachaEventPanel finds the
+// result panel by the name "GatchaResultPanel" among its own siblings, so the result panel bears that name
+// and shares the draw panel's parent.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void SetupGacha()
+    {
+        SceneBuilder.Extra["UIManager.m_GetGachaPanel"] = new[] { typeof(GachaEventPanel) };
+        SceneBuilder.Extra["UIManager.m_GachaResultPanel"] = new[] { typeof(GachaResultPanal) };
+        SceneBuilder.Extra["UIManager.m_GiftPanel"] = new[] { typeof(GiftPanel) };
+        SceneBuilder.Extra["UIManager.m_AchievementPanel"] = new[] { typeof(AchievementPanel) };
+        // The three boxes (gold, silver, copper) that GachaBoxManager slides between.
+        Chain("GachaBoxManager", c =>
+        {
+            var boxes = (GachaBoxController[])Field(c, "m_GachaBoxes");
+            for (int i = 0; i < boxes.Length; i++)
+                if (boxes[i] == null)
+                {
+                    var box = new GameObject("GachaBox" + i, typeof(Animator));
+                    box.transform.SetParent(c.transform, false);
+                    boxes[i] = box.AddComponent<GachaBoxController>();
+                }
+        });
+        Chain("UIManager", c =>
+        {
+            Transform draw = ((Component)Field(c, "m_GetGachaPanel")).transform;
+            Transform result = ((Component)Field(c, "m_GachaResultPanel")).transform;
+            result.name = "GatchaResultPanel";
+            if (result.parent != draw.parent) result.SetParent(draw.parent, false);
+        });
+    }
+}
