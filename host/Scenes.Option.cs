@@ -1,7 +1,12 @@
-// The option screen's language list: one cell a language, each the button the player taps, named after the
-// language (LanguagePanel matches a tapped button to its cell by name, LanguageCell parses its own name as a
-// SystemLanguage) with its "Check" mark as a child; each button's onClick calls LanguagePanel.OnClickLanguageButton
-// with itself, as the scene's NGUI binding does. Japanese comes first, so `send LanguageCell OnClick` taps it.
+// Options, language and the game's own dialog. The language screen is UIManager's m_LangaugePanel (so spelt
+// there) with its LanguagePanel, listing one cell a language: each cell is the button the player taps, named
+// after the language (LanguagePanel matches a tapped button to its cell by name, LanguageCell parses its own name
+// as a SystemLanguage), with its "Check" mark as a child; each button's onClick calls
+// LanguagePanel.OnClickLanguageButton with itself, as the scene's NGUI binding does. Japanese comes first, so
+// `send LanguageCell OnClick` taps it. DialogManager's dialog is a UI panel holding the message and the buttons
+// with their captions, so `show` prints an open dialog.
+using System;
+using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
@@ -10,11 +15,12 @@ public static partial class Scenes
 
     static void SetupOption()
     {
+        SceneBuilder.Extra["UIManager.m_LangaugePanel"] = new[] { typeof(LanguagePanel) };
         SceneBuilder.Counts["LanguagePanel.m_Cells"] = s_Languages.Length;
         Child("LanguageCell", "Check");
-        SceneBuilder.Fixups["LanguagePanel"] = c =>
+        Chain("LanguagePanel", c =>
         {
-            var cells = (LanguageCell[])typeof(LanguagePanel).GetField("m_Cells", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(c);
+            var cells = (LanguageCell[])Field(c, "m_Cells");
             for (int i = 0; i < cells.Length && i < s_Languages.Length; i++)
             {
                 cells[i].gameObject.name = s_Languages[i];
@@ -23,6 +29,32 @@ public static partial class Scenes
                 binding.parameters[0].obj = button;
                 button.onClick.Add(binding);
             }
-        };
+        });
+
+        SceneBuilder.Extra["DialogManager.m_DialogPanel"] = new[] { typeof(UIPanel) };
+        Chain("DialogManager", c =>
+        {
+            Transform panel = ((GameObject)Field(c, "m_DialogPanel")).transform;
+            ((Component)Field(c, "m_MessageLabel")).transform.SetParent(panel, false);
+            foreach (string button in new[] { "Ok", "No", "Submit" })
+            {
+                Transform b = ((Component)Field(c, "m_" + button + "Button")).transform;
+                b.SetParent(panel, false);
+                ((Component)Field(c, "m_" + button + "Label")).transform.SetParent(b, false);
+            }
+        });
+    }
+
+    static object Field(object owner, string name)
+    {
+        return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+    }
+
+    /// <summary>Adds a fixup for the type after any that another part set.</summary>
+    static void Chain(string type, Action<Component> fix)
+    {
+        Action<Component> previous;
+        SceneBuilder.Fixups.TryGetValue(type, out previous);
+        SceneBuilder.Fixups[type] = c => { if (previous != null) previous(c); fix(c); };
     }
 }
