@@ -5,6 +5,11 @@ using System.IO;
 /// <summary>Starts the game through the host, as a user does, with a fresh save folder, and returns what it printed.</summary>
 public static class HostRun
 {
+    /// <summary>Jumps until the run ends: the chaser wakes at height 20 and catches an idle player.</summary>
+    public static readonly string JumpUntilOver = string.Concat(System.Linq.Enumerable.Repeat("press; frames 3; release; frames 40; ", 60)) + "seconds 30; ";
+    /// <summary>From the title into a run, until it ends.</summary>
+    public static readonly string PlayUntilOver = "seconds 6; click TitlePanel PlayButton_OnClick; seconds 2; " + JumpUntilOver;
+
     public static string Run(string commands, string saveDir = null)
     {
         saveDir = saveDir ?? NewSaveDir();

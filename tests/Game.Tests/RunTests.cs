@@ -8,8 +8,7 @@ public class RunTests
     [Fact]
     public void TitleStartsARunThePlayerJumpsAndTheRunEndsInTheResultScreen()
     {
-        string jumps = string.Concat(System.Linq.Enumerable.Repeat("press; frames 3; release; frames 40; ", 60));
-        string output = HostRun.Run(Start + "press; frames 3; release; frames 40; show; " + jumps + "seconds 10; show");
+        string output = HostRun.Run(Start + "press; frames 3; release; frames 40; show; " + HostRun.JumpUntilOver + "show");
 
         Assert.Contains("[TitlePanel]", output);
         string afterFirstJump = output.Substring(output.IndexOf("> show", output.IndexOf("PlayButton_OnClick")));

@@ -8,9 +8,8 @@ public class SaveTests
     public void TheHeightRecordOfARunIsShownAgainOnTheNextStart()
     {
         string save = HostRun.NewSaveDir();
-        string jumps = string.Concat(System.Linq.Enumerable.Repeat("press; frames 3; release; frames 40; ", 60));
         // The record is kept in memory at game over and written when the app goes away (StatusManager.OnApplicationQuit).
-        string first = HostRun.Run("seconds 6; click TitlePanel PlayButton_OnClick; seconds 2; " + jumps + "seconds 10; show; quit", save);
+        string first = HostRun.Run(HostRun.PlayUntilOver + "show; quit", save);
         string firstShow = HostRun.LastShow(first);
         Assert.Contains("Status: GameOver", firstShow);
         Match record = Regex.Match(firstShow, @"height record (\d+)");

@@ -29,11 +29,9 @@ public class StoreTests
     {
         // Save data past the tutorial plays (PlayMode NormalPlay) with the continue offer already introduced.
         string save = CharacterTests.SaveWith("{\"PlayMode\":8,\"PlayCounter\":5,\"IsShowContinue\":true}");
-        string jumps = string.Concat(Enumerable.Repeat("press; frames 3; release; frames 40; ", 60));
-        string output = HostRun.Run("seconds 6; click TitlePanel PlayButton_OnClick; seconds 2; " + jumps
-            + "seconds 10; show; click GameOverContinuePanel OnContinueButtonClick; seconds 4; show", save);
+        string output = HostRun.Run(HostRun.PlayUntilOver + "show; click GameOverContinuePanel OnContinueButtonClick; seconds 4; show", save);
 
-        string offer = output.Substring(output.IndexOf("> seconds 10"));
+        string offer = output.Substring(output.IndexOf("> seconds 30"));
         Assert.Contains("Status: Continue", offer);
         Assert.Contains("[GameOverContinuePanel]", offer);
         string afterAd = output.Substring(output.IndexOf("OnContinueButtonClick"));
