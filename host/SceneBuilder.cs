@@ -1,7 +1,7 @@
 // The start's scene building: the engine would load these objects from the scene files; here they are built in
 // code with the game's own components, and each serialized field that the code reads is filled by reflection,
 // field type by field type: a game manager or panel is the one shared instance, an engine or NGUI object is the
-// field's own child object, a field named "...Base" is a prefab (a template outside the scene).
+// field's own child object, a field that the code instantiates is a prefab (a template outside the scene).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,8 +20,6 @@ public static class SceneBuilder
     public static readonly Dictionary<string, object> Values = new Dictionary<string, object>();
     /// <summary>Extra components for the object of a field, by "Type.field" or ".field".</summary>
     public static readonly Dictionary<string, Type[]> Extra = new Dictionary<string, Type[]>();
-    /// <summary>Object names that the code looks up with Find, by "Type.field" or ".field".</summary>
-    public static readonly Dictionary<string, string> Names = new Dictionary<string, string>();
     /// <summary>Components that a game type looks up on its own object (as [RequireComponent] would add them), by type name.</summary>
     public static readonly Dictionary<string, Type[]> Requires = new Dictionary<string, Type[]>();
     /// <summary>The fields that hold prefabs (the code instantiates them), by "Type.field" or ".field".</summary>
@@ -30,8 +28,6 @@ public static class SceneBuilder
     public static readonly Dictionary<string, Dictionary<string, Type[]>> Children = new Dictionary<string, Dictionary<string, Type[]>>();
     /// <summary>What the scene sets up on a filled component that its fields alone don't say, by type name.</summary>
     public static readonly Dictionary<string, Action<Component>> Fixups = new Dictionary<string, Action<Component>>();
-    /// <summary>Fields left empty, as the scene leaves them, by "Type.field" or ".field".</summary>
-    public static readonly HashSet<string> Empty = new HashSet<string>();
     /// <summary>Array lengths, by "Type.field" or ".field"; one element otherwise.</summary>
     public static readonly Dictionary<string, int> Counts = new Dictionary<string, int>();
 
@@ -179,7 +175,6 @@ public static class SceneBuilder
             object cur = f.GetValue(owner);
             object v;
             if (TryLookup(type, f.Name, out v)) { f.SetValue(owner, v); continue; }
-            if (Lookup(Empty.ToDictionary(e => e, e => true), type, f.Name, false)) continue;
             if (cur != null && !(cur is Array && ((Array)cur).Length == 0) && !(cur is Object && !(Object)cur)) continue;
             v = Make(f.FieldType, f.Name, type, comp != null ? comp.transform : root, root);
             if (v != null) f.SetValue(owner, v);
@@ -232,7 +227,7 @@ public static class SceneBuilder
             if (depth > 12) return null;
             bool saved = EngineLoop.CreatingAssets;
             EngineLoop.CreatingAssets = saved || prefab;
-            string objectName = Lookup(Names, ownerType, field, FieldName(name));
+            string objectName = FieldName(name);
             if (t == typeof(Rigidbody) && !prefab) return Add(parent.gameObject, t);
             Transform existing = prefab ? null : parent.Find(objectName);
             if (existing != null && (t == typeof(GameObject) || t == typeof(Transform))) { EngineLoop.CreatingAssets = saved; return t == typeof(GameObject) ? (object)existing.gameObject : existing; }
