@@ -11,18 +11,10 @@ public class CharacterTests
         + "click CharacterSelectPanel OnClickNextButton; frames 10; show; ";
 
     /// <summary>A save folder whose save data (the file the game itself writes) holds these values.</summary>
-    internal static string SaveWith(string json)
-    {
-        string dir = HostRun.NewSaveDir();
-        Directory.CreateDirectory(Path.Combine(dir, "persistent"));
-        File.WriteAllText(Path.Combine(dir, "persistent", "SaveData.json"), json);
-        return dir;
-    }
-
     [Fact]
     public void PartnerIsBoughtWithGoldAndBecomesTheActiveCharacter()
     {
-        string save = SaveWith("{\"GoldCoinCount\":1200}");
+        string save = HostRun.SaveWith("{\"GoldCoinCount\":1200}");
         string output = HostRun.Run(ToPartner + "click CharacterSelectPanel OnClickButton m_CoinBuyButton; seconds 2; show; "
             + "click TitlePanel CharacterSelect_OnClick; seconds 1; show", save);
 

@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 /// <summary>
@@ -13,11 +12,7 @@ public class GachaTests
 
     static string PastTutorialSave()
     {
-        string dir = HostRun.NewSaveDir();
-        Directory.CreateDirectory(Path.Combine(dir, "persistent"));
-        File.WriteAllText(Path.Combine(dir, "persistent", "SaveData.json"),
-            "{\"PlayCounter\":5,\"PlayMode\":8,\"SilverCoinCount\":200,\"IsShowContinue\":false}");
-        return dir;
+        return HostRun.SaveWith("{\"PlayCounter\":5,\"PlayMode\":8,\"SilverCoinCount\":200,\"IsShowContinue\":false}");
     }
 
     [Fact]

@@ -6,7 +6,7 @@ using System.IO;
 public static class HostRun
 {
     /// <summary>Jumps until the run ends: the chaser wakes at height 20 and catches an idle player.</summary>
-    public static readonly string JumpUntilOver = string.Concat(System.Linq.Enumerable.Repeat("press; frames 3; release; frames 40; ", 60)) + "seconds 30; ";
+    public static readonly string JumpUntilOver = string.Concat(System.Linq.Enumerable.Repeat("press; frames 3; release; frames 40; ", 60)) + "seconds 60; ";
     /// <summary>From the title into a run, until it ends.</summary>
     public static readonly string PlayUntilOver = "seconds 6; click TitlePanel PlayButton_OnClick; seconds 2; " + JumpUntilOver;
 
@@ -35,6 +35,15 @@ public static class HostRun
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    /// <summary>A save folder holding save data in the game's own format (persistent/SaveData.json, as SavableSingleton writes it).</summary>
+    public static string SaveWith(string json)
+    {
+        string dir = NewSaveDir();
+        Directory.CreateDirectory(Path.Combine(dir, "persistent"));
+        File.WriteAllText(Path.Combine(dir, "persistent", "SaveData.json"), json);
         return dir;
     }
 

@@ -28,10 +28,10 @@ public class StoreTests
     public void InNormalPlayARunThatEndsOffersAContinueAndTheAdLetsTheRunGoOn()
     {
         // Save data past the tutorial plays (PlayMode NormalPlay) with the continue offer already introduced.
-        string save = CharacterTests.SaveWith("{\"PlayMode\":8,\"PlayCounter\":5,\"IsShowContinue\":true}");
+        string save = HostRun.SaveWith("{\"PlayMode\":8,\"PlayCounter\":5,\"IsShowContinue\":true}");
         string output = HostRun.Run(HostRun.PlayUntilOver + "show; click GameOverContinuePanel OnContinueButtonClick; seconds 4; show", save);
 
-        string offer = output.Substring(output.IndexOf("> seconds 30"));
+        string offer = output.Substring(output.IndexOf("> seconds 60"));
         Assert.Contains("Status: Continue", offer);
         Assert.Contains("[GameOverContinuePanel]", offer);
         string afterAd = output.Substring(output.IndexOf("OnContinueButtonClick"));
