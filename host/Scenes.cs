@@ -92,7 +92,11 @@ public static partial class Scenes
         EngineLoop.RegisterAsset("Data/PlayData", playData);
         foreach (string model in new[] { "Gorio01", "Gorio02", "Gorio03" }) EngineLoop.RegisterAsset("GorioModel/" + model, Model(model));
         foreach (string item in "Cap Afro Cape LeafHat Backpack Scythe Topknot Shades".Split(' '))
-            EngineLoop.RegisterAsset("Item/" + item, new GameObject(item, typeof(MeshRenderer)));
+        {
+            var itemObject = new GameObject(item);
+            SceneBuilder.Add(itemObject, typeof(MeshRenderer));
+            EngineLoop.RegisterAsset("Item/" + item, itemObject);
+        }
         EngineLoop.CreatingAssets = false;
     }
 
