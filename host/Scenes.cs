@@ -105,7 +105,7 @@ public static partial class Scenes
     /// <summary>A step of the stage: its floor is a box on the Stage layer over its arc of the ring, its top at the step's height.</summary>
     static void Scaffold(StageScaffold scaffold)
     {
-        var floor = (BoxCollider)typeof(StageScaffold).GetField("m_FloorCollider", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(scaffold);
+        var floor = (BoxCollider)Field(scaffold, "m_FloorCollider");
         floor.gameObject.layer = LayerMask.NameToLayer("Stage");
         SceneBuilder.Add(floor.gameObject, typeof(ScaffoldCollider));
         float half = scaffold.Angle / 2f, middle = (InsideRadius + OutsideRadius) / 2f;
