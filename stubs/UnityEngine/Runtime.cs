@@ -120,7 +120,8 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;
-        public static string version { get { return "1.0"; } }
+        /// <summary>The app's version name (Android's versionName); 1.0.3 is the version the code names as its own.</summary>
+        public static string version { get { return "1.0.3"; } }
         public static bool isQuitting { get; private set; }
         public static string lastOpenedURL { get; private set; }
         public static string loadedLevelName { get { return EngineLoop.LoadedScene; } }
@@ -128,7 +129,8 @@ namespace UnityEngine
         public static void LoadLevel(string name) { EngineLoop.LoadScene(name, false); }
         public static void LoadLevelAdditive(string name) { EngineLoop.LoadSceneLater(name); }
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { return EngineLoop.LoadSceneAsync(name); }
-        public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); }
+        /// <summary>Ends the app: OnApplicationQuit is sent before it ends, as the engine does; the host stops after the command.</summary>
+        public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); EngineLoop.SendToAll("OnApplicationQuit", null); }
         public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("Application.OpenURL " + url); }
     }
 

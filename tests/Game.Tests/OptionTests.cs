@@ -16,12 +16,15 @@ public class OptionTests
     }
 
     [Fact]
-    public void PickingJapaneseOnTheLanguageScreenRelabelsTheOptionScreenAndBackLeadsToTheTitle()
+    public void PickingJapaneseOnTheLanguageScreenRelabelsTheOptionScreenAndBackLeadsToTheTitleAndTheBackKeyThereKeepsItForTheNextStart()
     {
+        string save = HostRun.NewSaveDir();
+        // The first back key on the title closes the how-to-play info that a first start shows; the second leaves the app.
         string output = HostRun.Run("seconds 6; click TitlePanel OptionButton_OnClick; seconds 1; show; "
             + "click OptionPanel OnClickButton m_LanguageButton; seconds 1; show; "
             + "send LanguageCell OnClick; click LanguagePanel OnClickButton m_OKButton; seconds 1; show; "
-            + "click OptionPanel OnClickButton m_BackButton; seconds 2; show");
+            + "click OptionPanel OnClickButton m_BackButton; seconds 2; show; key Escape; key Escape", save);
+        string next = HostRun.Run("seconds 6; click TitlePanel OptionButton_OnClick; seconds 1; show", save);
 
         string option = Show(output, 0);
         Assert.Contains("Status: Option", option);
@@ -37,7 +40,10 @@ public class OptionTests
         string title = Show(output, 3);
         Assert.Contains("Status: Title", title);
         Assert.Contains("[TitlePanel]", title);
-        Assert.DoesNotContain("Exception", output);
+        // Leaving sends OnApplicationQuit once, which saves the language.
+        Assert.Single(Regex.Matches(output, "^quit\r?$", RegexOptions.Multiline));
+        Assert.Contains("RemainderLabel: リマインダー OFF", HostRun.LastShow(next));
+        Assert.DoesNotContain("Exception", output + next);
     }
 
     [Fact]
