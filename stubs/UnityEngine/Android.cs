@@ -1,10 +1,12 @@
 // Stand-in for the engine's Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaProxy,
 // AndroidJavaRunnable, AndroidJavaException) and for the few Java classes the game reaches through
-// it. The device here has only what src/TitlePanel.cs and src/PausePanel.cs use to show a native
-// yes/no dialog: com.unity3d.player.UnityPlayer with its currentActivity (runOnUiThread runs the
-// runnable at once), android.app.AlertDialog$Builder and the AlertDialog it creates. Any other class,
-// method or field throws AndroidJavaException as Unity does when the Java side lacks it, so callers'
-// own catch blocks run (src/VersionCheck.cs).
+// it. The device here has only what the game uses: com.unity3d.player.UnityPlayer with its
+// currentActivity (runOnUiThread runs the runnable at once); android.app.AlertDialog$Builder and the
+// AlertDialog it creates, for the native yes/no dialog (src/TitlePanel.cs, src/PausePanel.cs); the
+// application context, its PackageManager and the app's PackageInfo (versionName is
+// Application.version), for src/VersionCheck.cs; and the app's notification plugin, whose
+// sendNotification prints what would be shown and when (src/LocaleNotificationManager.cs). Any other
+// class, method or field throws AndroidJavaException as Unity does when the Java side lacks it.
 // A shown dialog waits for the host: AndroidDialog.Answer(yes) clicks its Ok or No button, which
 // calls the game's listener through AndroidJavaProxy.Invoke, as Unity does.
 
@@ -36,6 +38,11 @@ namespace UnityEngine
 		internal const string ActivityClass = "com.unity3d.player.UnityPlayerActivity";
 		internal const string DialogBuilderClass = "android.app.AlertDialog$Builder";
 		internal const string DialogClass = "android.app.AlertDialog";
+		internal const string ContextClass = "android.app.Application";
+		internal const string PackageManagerClass = "android.content.pm.PackageManager";
+		internal const string PackageInfoClass = "android.content.pm.PackageInfo";
+		internal const string NotificationClass = "net.renrolix.goriojump.LocaleNotification";
+		internal const string PackageName = "net.renrolix.goriojump";
 
 		private static AndroidJavaObject s_CurrentActivity;
 
@@ -75,16 +82,29 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// A static method call (src/LocaleNotificationManager.cs); none of this device's classes has
-		/// a static method, so it throws NoSuchMethodError.
+		/// A static method call: only the notification plugin's sendNotification(activity, message, sec),
+		/// which prints the notification that would be shown sec seconds later.
 		/// </summary>
 		public void CallStatic(string methodName, params object[] args)
 		{
+			if (m_ClassName == NotificationClass && methodName == "sendNotification") {
+				Debug.Log("[Android stand-in] notification in " + args[2] + " s: " + args[1]);
+				return;
+			}
 			throw new AndroidJavaException("java.lang.NoSuchMethodError: no static method with name='" + methodName + "' in class " + m_ClassName);
 		}
 
 		public FieldType Get<FieldType>(string fieldName)
 		{
+			if (m_ClassName == PackageInfoClass) {
+				switch (fieldName) {
+				case "versionName":
+					return (FieldType)(object)Application.version;
+				case "lastUpdateTime":
+					// Installed when the app's data folder was made, in milliseconds since 1970 (UTC).
+					return (FieldType)(object)new DateTimeOffset(System.IO.Directory.GetCreationTimeUtc(Application.persistentDataPath)).ToUnixTimeMilliseconds();
+				}
+			}
 			throw NoSuchField(fieldName);
 		}
 
@@ -95,6 +115,9 @@ namespace UnityEngine
 					s_CurrentActivity = new AndroidJavaObject(ActivityClass);
 				}
 				return (FieldType)(object)s_CurrentActivity;
+			}
+			if (m_ClassName == PackageManagerClass && fieldName == "GET_ACTIVITIES") {
+				return (FieldType)(object)1;
 			}
 			throw NoSuchField(fieldName);
 		}
@@ -113,6 +136,22 @@ namespace UnityEngine
 				if (methodName == "runOnUiThread") {
 					((AndroidJavaRunnable)args[0])();
 					return null;
+				}
+				if (methodName == "getApplicationContext") {
+					return new AndroidJavaObject(ContextClass);
+				}
+				break;
+			case ContextClass:
+				if (methodName == "getPackageManager") {
+					return new AndroidJavaObject(PackageManagerClass);
+				}
+				if (methodName == "getPackageName") {
+					return PackageName;
+				}
+				break;
+			case PackageManagerClass:
+				if (methodName == "getPackageInfo") {
+					return new AndroidJavaObject(PackageInfoClass);
 				}
 				break;
 			case DialogBuilderClass:
@@ -158,14 +197,15 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A Java class, for its static members. Only com.unity3d.player.UnityPlayer exists here.
+	/// A Java class, for its static members. Only com.unity3d.player.UnityPlayer and the notification
+	/// plugin exist here.
 	/// </summary>
 	public class AndroidJavaClass : AndroidJavaObject
 	{
 		public AndroidJavaClass(string className)
 			: base(className)
 		{
-			if (className != UnityPlayerClass) {
+			if (className != UnityPlayerClass && className != NotificationClass) {
 				throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
 			}
 		}

@@ -38,12 +38,13 @@ public static class HostRun
         return dir;
     }
 
-    /// <summary>A save folder holding save data in the game's own format (persistent/SaveData.json, as SavableSingleton writes it).</summary>
+    /// <summary>A save folder holding save data in the game's own format (persistent/SaveData.json, as SavableSingleton writes it),
+    /// saved by this version (1.0.3), so that the update migration leaves it as it is.</summary>
     public static string SaveWith(string json)
     {
         string dir = NewSaveDir();
         Directory.CreateDirectory(Path.Combine(dir, "persistent"));
-        File.WriteAllText(Path.Combine(dir, "persistent", "SaveData.json"), json);
+        File.WriteAllText(Path.Combine(dir, "persistent", "SaveData.json"), "{\"AppVersion\":10003," + json.Substring(1));
         return dir;
     }
 

@@ -21,4 +21,17 @@ public class SaveTests
         Assert.Contains("height record " + record.Groups[1].Value + "\n", secondShow.Replace("\r", ""));
         Assert.True(!first.Contains("Exception") && !second.Contains("Exception"), first + second);
     }
+
+    [Fact]
+    public void TheUpdateMigrationRunsOnTheFirstStartOnly()
+    {
+        string save = HostRun.NewSaveDir();
+        string first = HostRun.Run("seconds 6", save);
+        string second = HostRun.Run("seconds 6", save);
+
+        Assert.Contains("UpdateVersion103", first);
+        Assert.DoesNotContain("Not Update!!", first);
+        Assert.Contains("Not Update!!", second);
+        Assert.DoesNotContain("UpdateVersion103", second);
+    }
 }
