@@ -161,13 +161,15 @@ namespace Soomla.Store
 	public static class SoomlaStore
 	{
 		/// <summary>
-		/// Reads the game's store assets and reports the store initialized.
+		/// Reads the game's store assets, reports the store initialized and, as the real store does
+		/// once billing is set up, fetches the market items' details.
 		/// </summary>
 		public static bool Initialize(IStoreAssets storeAssets)
 		{
 			StoreInfo.SetStoreAssets(storeAssets);
 			Debug.Log("[Store stand-in] initialized with " + StoreInfo.Goods.Count + " goods, assets version " + storeAssets.GetVersion());
 			StoreEvents.SoomlaStoreInitialized();
+			RefreshMarketItemsDetails();
 			return true;
 		}
 
