@@ -78,7 +78,7 @@ public class DataTests
 
         Assert.Equal(new[] { 0, 1, 2, 3, 4, 37, 43, 52 }, asset.PlayerParams.Select(p => p.ID));
         PlayerParam basic = asset.PlayerParams[0];
-        Assert.Equal("GorioBasic", basic.Name);
+        Assert.Equal("Gorio", basic.Name);
         Assert.Equal(0, basic.Reality);
         Assert.False(basic.IsLock);
         PlayerParam shadow = status.GetPlayerParamWithID(37);
