@@ -1,21 +1,32 @@
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
 public class RunTests
 {
-    const string Start = "seconds 6; show; click TitlePanel PlayButton_OnClick; seconds 2; ";
+    const string Start = "seconds 6; show; click TitlePanel PlayButton_OnClick; seconds 2; show; ";
 
+    /// <summary>A fresh save's first run is the first tutorial: it captions the jump, and the restart from its result unlocks the second.</summary>
     [Fact]
-    public void TitleStartsARunThePlayerJumpsAndTheRunEndsInTheResultScreen()
+    public void TitleStartsARunThePlayerJumpsAndTheRunEndsInTheResultScreenWhoseShareAndRestartFollow()
     {
-        string output = HostRun.Run(Start + "press; frames 3; release; frames 40; show; " + HostRun.JumpUntilOver + "show");
+        string save = HostRun.NewSaveDir();
+        string output = HostRun.Run(Start + "press; frames 3; release; frames 40; show; " + HostRun.JumpUntilOver + "show; "
+            + "click GameOverContinuePanel OnClickFeed; seconds 2; click GameOverContinuePanel OnClickRestart; seconds 3; show; quit", save);
 
         Assert.Contains("[TitlePanel]", output);
-        string afterFirstJump = output.Substring(output.IndexOf("> show", output.IndexOf("PlayButton_OnClick")));
+        string firstRun = output.Substring(output.IndexOf("> show", output.IndexOf("PlayButton_OnClick")));
+        Assert.Contains("Infomation: Tap the screen / to jump!", firstRun.Substring(0, firstRun.IndexOf("> press")));
+        string afterFirstJump = firstRun.Substring(firstRun.IndexOf("> show", 1));
         Assert.Matches(new Regex(@"Status: Game  height [1-9]"), afterFirstJump);
-        string last = HostRun.LastShow(output);
-        Assert.Contains("Status: GameOver", last);
-        Assert.Contains("[GameOverPanel]", last);
+        string over = output.Substring(output.IndexOf("> seconds 60"));
+        Match height = Regex.Match(over, @"Status: GameOver  height (\d+)");
+        Assert.True(height.Success, over);
+        Assert.Contains("[GameOverPanel]", over);
+        // The share sheet gets the height reached, four digits wide.
+        Assert.Matches(@"\[Share stand-in\] text: .* " + int.Parse(height.Groups[1].Value).ToString("0000") + "ｍ achieved!!", over);
+        Assert.Contains("Status: Title", HostRun.LastShow(output));
+        Assert.Contains("\"PlayMode\":1,", File.ReadAllText(Path.Combine(save, "persistent", "SaveData.json")));
         Assert.True(!output.Contains("Exception"), output);
     }
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -20,5 +21,49 @@ public class SaveTests
         Assert.Contains("Status: Title", secondShow);
         Assert.Contains("height record " + record.Groups[1].Value + "\n", secondShow.Replace("\r", ""));
         Assert.True(!first.Contains("Exception") && !second.Contains("Exception"), first + second);
+    }
+
+    /// <summary>Save data past the tutorial with the point where the last run stopped (a continue left unfinished).</summary>
+    static string SavedPoint()
+    {
+        return HostRun.SaveWith("{\"PlayMode\":8,\"PlayCounter\":5,\"IsShowContinue\":true,\"GameOverPosX\":5.5,\"GameOverPosY\":40,\"GameOverPosZ\":0}");
+    }
+
+    [Fact]
+    public void TheTitleOffersToContinueTheLastRunAndYesResumesItAtItsHeight()
+    {
+        string output = HostRun.Run("seconds 6; dialog yes; seconds 2; show", SavedPoint());
+
+        Assert.Contains("[Android stand-in] dialog: You can continue your last run. Continue? [Ok/No]", output);
+        string last = HostRun.LastShow(output);
+        Assert.Contains("Status: Game  height 40 ", last);
+        Assert.Contains("[GamePanel]", last);
+        Assert.True(!output.Contains("Exception"), output);
+    }
+
+    [Fact]
+    public void NoToContinuingTheLastRunLeavesTheTitleAndClearsItsPoint()
+    {
+        string save = SavedPoint();
+        string output = HostRun.Run("seconds 6; dialog no; frames 5; show", save);
+
+        Assert.Contains("Continue? [Ok/No]", output);
+        Assert.Contains("Status: Title", HostRun.LastShow(output));
+        Assert.Contains("\"GameOverPosY\":0,", File.ReadAllText(Path.Combine(save, "persistent", "SaveData.json")));
+        Assert.True(!output.Contains("Exception"), output);
+    }
+
+    [Fact]
+    public void WhenTheCompetitionServerRefusesTheTitleDropsTheStoredScoreWithoutOfferingIt()
+    {
+        // A score kept for the competition by the last start; the server stand-in answers every call as unreachable.
+        string save = HostRun.SaveWith("{\"PlayMode\":8,\"PlayCounter\":5,\"IsShowContinue\":true,\"Round1SendScore\":321}");
+        string output = HostRun.Run("seconds 6; show", save);
+
+        string title = HostRun.LastShow(output);
+        Assert.Contains("Status: Title", title);
+        Assert.DoesNotContain("[DialogPanel]", title);
+        Assert.Contains("\"Round1SendScore\":0,", File.ReadAllText(Path.Combine(save, "persistent", "SaveData.json")));
+        Assert.True(!output.Contains("Exception"), output);
     }
 }
