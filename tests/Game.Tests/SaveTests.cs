@@ -63,6 +63,8 @@ public class SaveTests
         string title = HostRun.LastShow(output);
         Assert.Contains("Status: Title", title);
         Assert.DoesNotContain("[DialogPanel]", title);
+        // In the failed state the title doesn't ask the server about the score.
+        Assert.DoesNotContain("rmc_app_check", output);
         Assert.Contains("\"Round1SendScore\":0,", File.ReadAllText(Path.Combine(save, "persistent", "SaveData.json")));
         Assert.True(!output.Contains("Exception"), output);
     }
