@@ -2,6 +2,7 @@
 // components (GachaEventPanel, GachaResultPanal, GiftPanel, AchievementPanel). GachaEventPanel finds the
 // result panel by the name "GatchaResultPanel" among its own siblings, so the result panel bears that name
 // and shares the draw panel's parent.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes
@@ -12,6 +13,15 @@ public static partial class Scenes
         SceneBuilder.Extra["UIManager.m_GachaResultPanel"] = new[] { typeof(GachaResultPanal) };
         SceneBuilder.Extra["UIManager.m_GiftPanel"] = new[] { typeof(GiftPanel) };
         SceneBuilder.Extra["UIManager.m_AchievementPanel"] = new[] { typeof(AchievementPanel) };
+        SceneBuilder.Extra["AchievementList.m_BaseCell"] = new[] { typeof(AchievementListCell) };
+        // The gift chest's opening model: its Animator starts in "Take 001", whose GiftAnimeStatus tells the panel that the chest is open.
+        SceneBuilder.Extra["GiftTreasureBehaviour.m_AnimeObject"] = new[] { typeof(Animator) };
+        Chain("GiftTreasureBehaviour", c =>
+        {
+            var chest = ((GameObject)Field(c, "m_AnimeObject")).GetComponent<Animator>();
+            chest.defaultState = "Take 001";
+            chest.behaviours[chest.defaultState] = new List<StateMachineBehaviour> { new GiftAnimeStatus() };
+        });
         // The three boxes (gold, silver, copper) that GachaBoxManager slides between.
         Chain("GachaBoxManager", c =>
         {

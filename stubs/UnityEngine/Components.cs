@@ -39,8 +39,10 @@ namespace UnityEngine
         AnimatorStateInfo m_State = new AnimatorStateInfo { m_Name = "Default", speed = 1 };
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        /// <summary>The controller's StateMachineBehaviours: told when a state is entered, updated and left.</summary>
-        public readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+        /// <summary>The controller's StateMachineBehaviours, by the state they sit on: told when it is entered, updated and left.</summary>
+        public readonly Dictionary<string, List<StateMachineBehaviour>> behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
+        /// <summary>The controller's default state, entered when the object is activated.</summary>
+        public string defaultState = "Default";
         public string currentState { get { return m_State.m_Name; } }
 
         public static int StringToHash(string name) { int h = 17; foreach (char c in name ?? "") h = h * 31 + c; return h; }
@@ -57,15 +59,24 @@ namespace UnityEngine
         public void Play(string state, int layer) { Play(state, layer, 0f); }
         public void Play(string state, int layer, float normalizedTime)
         {
-            foreach (StateMachineBehaviour b in behaviours.ToArray()) b.OnStateExit(this, m_State, 0);
+            foreach (StateMachineBehaviour b in Behaviours()) b.OnStateExit(this, m_State, 0);
+            Enter(state, normalizedTime);
+        }
+        internal void Enter(string state, float normalizedTime)
+        {
             m_State = new AnimatorStateInfo { m_Name = state, normalizedTime = normalizedTime, speed = 1 };
-            foreach (StateMachineBehaviour b in behaviours.ToArray()) b.OnStateEnter(this, m_State, 0);
+            foreach (StateMachineBehaviour b in Behaviours()) b.OnStateEnter(this, m_State, 0);
+        }
+        StateMachineBehaviour[] Behaviours()
+        {
+            List<StateMachineBehaviour> list;
+            return behaviours.TryGetValue(m_State.m_Name, out list) ? list.ToArray() : new StateMachineBehaviour[0];
         }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return m_State; }
         internal void Tick(float dt)
         {
             m_State.normalizedTime += dt * speed / m_State.length;
-            foreach (StateMachineBehaviour b in behaviours.ToArray()) b.OnStateUpdate(this, m_State, 0);
+            foreach (StateMachineBehaviour b in Behaviours()) b.OnStateUpdate(this, m_State, 0);
         }
     }
 

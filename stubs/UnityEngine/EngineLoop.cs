@@ -124,6 +124,7 @@ namespace UnityEngine
             foreach (Transform t in go.transform.Descendants(true).ToArray())
             {
                 if (!t.gameObject.activeInHierarchy) continue;
+                foreach (Animator a in t.gameObject.m_Components.OfType<Animator>()) a.Enter(a.defaultState, 0f);
                 foreach (MonoBehaviour b in t.gameObject.m_Components.OfType<MonoBehaviour>().ToArray())
                     if (b.IsAlive && t.gameObject.activeInHierarchy) Wake(b);
             }
