@@ -36,8 +36,8 @@ public static class SceneBuilder
         + "UICenterOnChild UIWrapContent UIRect UIWidget UILabel UIAtlas UISprite UITexture UIPanel UICamera").Split(' '));
 
     static bool IsGameType(Type t) { return t.Assembly == s_Game && t.Namespace == null && !s_Ngui.Contains(t.Name); }
-    /// <summary>The scene has one of these (a manager, a panel, the player...): every field of the type gets that one.</summary>
-    public static readonly System.Text.RegularExpressions.Regex SharedNames = new System.Text.RegularExpressions.Regex("(Manager|Panel|Panal|Character|Camera|Stage|Helper|Charger|Generator)$");
+    /// <summary>The scene has one of these (a manager, a panel, the player...): every field of the type gets that one. A coin counter panel is each holder's own.</summary>
+    public static readonly System.Text.RegularExpressions.Regex SharedNames = new System.Text.RegularExpressions.Regex("(Manager|(?<!Coin)Panel|Panal|Character|Camera|Stage|Helper|Charger|Generator)$");
     /// <summary>Other types that the scene has one of.</summary>
     public static readonly HashSet<string> SharedTypes = new HashSet<string>();
     static bool IsShared(Type t)
