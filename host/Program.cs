@@ -93,7 +93,9 @@ public static class Program
         if (binding.parameters != null && binding.parameters.Length > 0) binding.parameters[0].obj = button;
         button.onClick.Clear();
         button.onClick.Add(binding);
-        if (!UICamera.Click(button.gameObject)) Console.WriteLine("The button can't be touched now");
+        // A disabled ValrevelButton shows its lock image over the button, and the touch goes to that.
+        ValrevelButton valrevel = button.GetComponent<ValrevelButton>();
+        if ((valrevel != null && !valrevel.Enable) || !UICamera.Click(button.gameObject)) Console.WriteLine("The button can't be touched now");
         if (field == null) Object.Destroy(button.gameObject);
     }
 

@@ -22,16 +22,20 @@ public static partial class Scenes
             chest.defaultState = "Take 001";
             chest.behaviours[chest.defaultState] = new List<StateMachineBehaviour> { new GiftAnimeStatus() };
         });
-        // The three boxes (gold, silver, copper) that GachaBoxManager slides between.
+        // The three boxes that GachaBoxManager slides between, each with its coin type and Animator: silver in front
+        // (the draw panel starts on silver), gold to its right, copper.
         Chain("GachaBoxManager", c =>
         {
             var boxes = (GachaBoxController[])Field(c, "m_GachaBoxes");
+            var types = new[] { Coin.Type.Silver, Coin.Type.Gold, Coin.Type.Copper };
             for (int i = 0; i < boxes.Length; i++)
                 if (boxes[i] == null)
                 {
                     var box = new GameObject("GachaBox" + i, typeof(Animator));
                     box.transform.SetParent(c.transform, false);
                     boxes[i] = box.AddComponent<GachaBoxController>();
+                    SceneBuilder.Set(boxes[i], "m_BoxType", types[i]);
+                    SceneBuilder.Set(boxes[i], "m_Animator", box.GetComponent<Animator>());
                 }
         });
         Chain("UIManager", c =>
