@@ -10,7 +10,7 @@ public static partial class Scenes
         Child("CharacterSelectPanel", "WrapContent", typeof(UICenterOnChild), typeof(UIWrapContent));
         for (int i = 0; i < 8; i++) Child("CharacterSelectPanel", "WrapContent/Page" + i, typeof(CharacterSelectPage));
         SceneBuilder.Extra["CharacterSelectPage.m_BaseCharacter"] = new[] { typeof(PlayerSettingOld) };
-        SceneBuilder.Extra["CharacterSelecter.m_SelectCharacter"] = new[] { typeof(PlayerSetting) };
+        SceneBuilder.Extra["CharacterSelecter.m_SelectCharacter"] = new[] { typeof(PlayerSetting), typeof(Animator) };
         SceneBuilder.Counts["CharacterSelectPanel.m_BananaGauges"] = 4;
         SceneBuilder.Extra["CharacterSelectPanel.m_ScrollView"] = new[] { typeof(UIPanel) };
     }
