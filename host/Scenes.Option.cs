@@ -4,7 +4,7 @@
 // as a SystemLanguage), with its "Check" mark as a child; each button's onClick calls
 // LanguagePanel.OnClickLanguageButton with itself, as the scene's NGUI binding does. Japanese comes first, so
 // `send LanguageCell OnClick` taps it. DialogManager's dialog is a UI panel holding the message and the buttons
-// with their captions, so `show` prints an open dialog.
+// with their captions ("OK", "No", "OK" in the scene), so `show` prints an open dialog.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -40,7 +40,9 @@ public static partial class Scenes
             {
                 Transform b = ((Component)Field(c, "m_" + button + "Button")).transform;
                 b.SetParent(panel, false);
-                ((Component)Field(c, "m_" + button + "Label")).transform.SetParent(b, false);
+                var caption = (UILabel)Field(c, "m_" + button + "Label");
+                caption.transform.SetParent(b, false);
+                caption.text = button == "No" ? "No" : "OK";
             }
         });
     }
