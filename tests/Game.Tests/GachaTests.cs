@@ -34,28 +34,41 @@ public class GachaTests
     }
 
     [Fact]
-    public void TheFirstGiftAddsOneHundredCoinsToThoseHeld()
+    public void TheFirstGiftAddsOneHundredCoinsThenItsWaitCountsDownAndBackReturnsToTheTitle()
     {
-        string output = HostRun.Run(Start + "click TitlePanel GiftButton_OnClick m_GiftButton; seconds 5; show", PastTutorialSave());
+        string output = HostRun.Run(Start + "click TitlePanel GiftButton_OnClick m_GiftButton; seconds 5; show; "
+            + "click GiftPanel OnClickButton m_ResultBackButton; seconds 1; show", PastTutorialSave());
 
-        string last = HostRun.LastShow(output);
-        Assert.Contains("Status: GetGift", last);
-        Assert.Contains("[GiftPanel]", last);
+        string gift = output.Substring(output.IndexOf("> show"));
+        Assert.Contains("Status: GetGift", gift);
         // 100 gold or 100 silver, at random.
-        Assert.Matches(@"Coins held: gold 100 silver 200 copper 0|Coins held: gold 0 silver 300 copper 0", last);
+        Assert.Matches(@"Coins held: gold 100 silver 200 copper 0|Coins held: gold 0 silver 300 copper 0", gift);
+        // The chest's opening ends and the 15 minutes to the next gift count down.
+        Assert.Matches(@"MessageLabel: 14:5\d", gift);
+        Assert.Contains("Status: Title", HostRun.LastShow(output));
         Assert.True(!output.Contains("Exception"), output);
     }
 
     [Fact]
-    public void TheAchievementScreenListsTheAchievements()
+    public void TheAchievementListShowsItsProgressAndAReachedOneClaimedStaysClaimed()
     {
-        string output = HostRun.Run(Start + "click TitlePanel AchievementButton_OnClick m_AchievementButton; seconds 2; show", PastTutorialSave());
+        // Five plays reach the first achievement, "Play 5 times" (30 copper).
+        string save = PastTutorialSave();
+        const string ToList = Start + "click TitlePanel AchievementButton_OnClick m_AchievementButton; seconds 2; show; ";
+        string output = HostRun.Run(ToList + "send AchievementListCell OnClick; seconds 1; show; quit", save);
+        string next = HostRun.Run(ToList, save);
 
-        string last = HostRun.LastShow(output);
-        Assert.Contains("Status: Achievement", last);
-        Assert.Contains("[AchievementPanel]", last);
-        Assert.Matches(@"UnlockCountLabel: .*0/[1-9]", last);
-        Assert.Contains("TotalPage: 2", last);
-        Assert.True(!output.Contains("Exception"), output);
+        string list = output.Substring(output.IndexOf("> show"));
+        Assert.Contains("[AchievementPanel]", list);
+        Assert.Contains("TotalPage: 2", list);
+        Assert.Contains("DescriptionText: Play 5 times", list);
+        Assert.Contains("ReleaseCountLabel: 33%", list);
+        string claimed = HostRun.LastShow(output);
+        Assert.Contains("UnlockCountLabel: Achievements unlocked： 1/15", claimed);
+        Assert.Contains("Coins held: gold 0 silver 200 copper 30", claimed);
+        // On the next start the claimed one has left the list and its coins are kept.
+        Assert.DoesNotContain("Play 5 times", next);
+        Assert.Contains("Coins held: gold 0 silver 200 copper 30", next);
+        Assert.True(!(output + next).Contains("Exception"), output + next);
     }
 }
