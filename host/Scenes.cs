@@ -107,6 +107,8 @@ public static partial class Scenes
     {
         var floor = (BoxCollider)Field(scaffold, "m_FloorCollider");
         floor.gameObject.layer = LayerMask.NameToLayer("Stage");
+        floor.name = Stage.FLOOR_COLLIDER_NAME;
+        ((Component)Field(scaffold, "m_PitFallCollider")).name = Stage.PITFALL_COLLIDER_NAME;
         SceneBuilder.Add(floor.gameObject, typeof(ScaffoldCollider));
         float half = scaffold.Angle / 2f, middle = (InsideRadius + OutsideRadius) / 2f;
         floor.transform.localPosition = new Vector3(middle * Mathf.Cos(half * Mathf.Deg2Rad), 0f, middle * Mathf.Sin(half * Mathf.Deg2Rad));

@@ -166,11 +166,13 @@ namespace UnityEngine
                 }
             }
         }
-        /// <summary>Start, before the first Update of each behaviour that is awake, enabled and active.</summary>
+        /// <summary>The project's script execution order by type name: a lower number starts first, an unlisted type at 0.</summary>
+        public static readonly Dictionary<string, int> ScriptOrder = new Dictionary<string, int>();
+        /// <summary>Start, before the first Update of each behaviour that is awake, enabled and active, in the script execution order.</summary>
         static void RunStarts()
         {
             for (int pass = 0; pass < 10 && s_PendingStarts.Count > 0; pass++)
-                foreach (MonoBehaviour b in s_PendingStarts.ToArray())
+                foreach (MonoBehaviour b in s_PendingStarts.OrderBy(x => { int o; ScriptOrder.TryGetValue(x.GetType().Name, out o); return o; }).ToArray())
                 {
                     if (!b.IsAlive) { s_PendingStarts.Remove(b); continue; }
                     if (b.m_Started || !b.enabled || !b.gameObject.activeInHierarchy) continue;

@@ -1,0 +1,26 @@
+// The run: the items that the player picks up carry their collider; the Batchy icon UI's six letter checks with
+// their meshes; the number labels show the numbers that the code sets; the music's sources under AudioManager,
+// by the names it plays them by; the super jump's model with its Animator.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void SetupRun()
+    {
+        Require("Coin Banana JumpShose ItemBox ManyCoin BatchyIconController BatchyChager", typeof(SphereCollider));
+        SceneBuilder.Counts["BatchyIconUICharger.m_Toggles"] = 6;
+        Child("BatchyIconToggle", "OnObject/ON", typeof(Animator), typeof(MeshRenderer));
+        Child("BatchyIconToggle", "OnObject/ON/Particle", typeof(ParticleSystem));
+        Child("BatchyIconToggle", "OffObject/Mesh", typeof(MeshRenderer));
+        SceneBuilder.Counts["PenaltyTrigger.m_Chasers"] = 0;
+        EngineLoop.ScriptOrder["Stage"] = -1;
+        SceneBuilder.Values["Variation.canFloorTrap"] = true;
+        Chain("StageScaffold", c =>
+        {
+            foreach (FloorTrap trap in (FloorTrap[])Field(c, "m_FloorTrap")) trap.transform.SetParent(((Component)Field(c, "m_FloorCollider")).transform, false);
+        });
+        SceneBuilder.Values["NumberLabel.m_AutoCreate"] = false;
+        foreach (string music in "Title Game Banana SJShose GameOver GameResult".Split(' ')) Child("AudioManager", music, typeof(AudioSource));
+        SceneBuilder.Extra["PlayerCharacter.m_SuperJumpModel"] = new[] { typeof(Animator) };
+    }
+}
