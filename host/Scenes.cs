@@ -48,7 +48,7 @@ public static partial class Scenes
             c.GetComponent<Collider>().isTrigger = true;
             c.GetComponent<Rigidbody>().isKinematic = true;
         };
-        foreach (string character in new[] { "SubCharacter", "ChaserManager", "BonusCharacter", "ChaserCharacter2" })
+        foreach (string character in new[] { "SubCharacter", "BonusCharacter", "ChaserCharacter2" })
             SceneBuilder.Extra[character + ".m_CharacterBaseObject"] = new[] { typeof(BoxCollider), typeof(SubCharacterCollider) };
         Require("PlayerGetItemCollider", typeof(SphereCollider));
         Require("PowerUpEffect", typeof(FlashingEffect), typeof(ScaleChangeEffect));
