@@ -48,7 +48,7 @@ public static partial class Scenes
             c.GetComponent<Collider>().isTrigger = true;
             c.GetComponent<Rigidbody>().isKinematic = true;
         };
-        foreach (string character in new[] { "SubCharacter", "ChaserManager", "BonusCharacter", "ChaserCharacter2" })
+        foreach (string character in new[] { "SubCharacter", "BonusCharacter", "ChaserCharacter2" })
             SceneBuilder.Extra[character + ".m_CharacterBaseObject"] = new[] { typeof(BoxCollider), typeof(SubCharacterCollider) };
         Require("PlayerGetItemCollider", typeof(SphereCollider));
         Require("PowerUpEffect", typeof(FlashingEffect), typeof(ScaleChangeEffect));
@@ -107,6 +107,8 @@ public static partial class Scenes
     {
         var floor = (BoxCollider)Field(scaffold, "m_FloorCollider");
         floor.gameObject.layer = LayerMask.NameToLayer("Stage");
+        floor.name = Stage.FLOOR_COLLIDER_NAME;
+        ((Component)Field(scaffold, "m_PitFallCollider")).name = Stage.PITFALL_COLLIDER_NAME;
         SceneBuilder.Add(floor.gameObject, typeof(ScaffoldCollider));
         float half = scaffold.Angle / 2f, middle = (InsideRadius + OutsideRadius) / 2f;
         floor.transform.localPosition = new Vector3(middle * Mathf.Cos(half * Mathf.Deg2Rad), 0f, middle * Mathf.Sin(half * Mathf.Deg2Rad));

@@ -1,10 +1,14 @@
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
 public class RunTests
 {
     const string Start = "seconds 6; show; click TitlePanel PlayButton_OnClick; seconds 2; show; ";
+    /// <summary>A fresh save's first run (the first tutorial's set): short jumps up to the pit at step 16, then long jumps only.</summary>
+    static readonly string Tutorial = Start + string.Concat(Enumerable.Repeat("press; frames 3; release; frames 40; ", 13));
+    const string LongJump = "press; frames 30; release; frames 30; ";
 
     /// <summary>A fresh save's first run is the first tutorial: it captions the jump, and the restart from its result unlocks the second.</summary>
     [Fact]
@@ -28,5 +32,18 @@ public class RunTests
         Assert.Contains("Status: Title", HostRun.LastShow(output));
         Assert.Contains("\"PlayMode\":1,", File.ReadAllText(Path.Combine(save, "persistent", "SaveData.json")));
         Assert.True(!output.Contains("Exception"), output);
+    }
+
+    [Fact]
+    public void CoinsJumpedIntoAreCountedInTheRunAndTheTutorialsSpearKillsThePlayerWhoWalksIntoIt()
+    {
+        string save = HostRun.NewSaveDir();
+        string output = HostRun.Run(Tutorial + LongJump + "show; " + LongJump + LongJump + LongJump + "seconds 3; show", save);
+
+        int last = output.LastIndexOf("> show");
+        string coins = output.Substring(output.LastIndexOf("> show", last - 1), last - output.LastIndexOf("> show", last - 1));
+        Assert.Matches(new Regex(@"Status: Game  height \d+  run coins gold 0 silver [1-9]\d* copper 0"), coins);
+        Assert.Matches(new Regex(@"Status: GameOver  height 2[0-2] "), HostRun.LastShow(output));
+        Assert.Contains("\"GameOverCountTrap\":1,", File.ReadAllText(Path.Combine(save, "persistent", "SaveData.json")));
     }
 }
