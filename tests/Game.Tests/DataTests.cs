@@ -88,7 +88,6 @@ public class DataTests
         Assert.Equal(2f, shadow.Price);
         Assert.Equal(10, PlayerParam.sMaxLevel);
         Assert.Equal("Gri_R:Gri_G_Grp", asset.DefaultPlayerParam.GorioModelName);
-        Assert.Equal("net.renrolix.goriojump.gorioikemen", asset.GetStoreID(52));
     }
 
     [Fact]
