@@ -133,6 +133,8 @@ public static class Program
                 if (l.GetComponentInParent<UIPanel>() == p) w.WriteLine("  " + l.name + ": " + l.text.Replace("\n", " / "));
             foreach (NumberLabel n in p.GetComponentsInChildren<NumberLabel>())
                 if (n.GetComponentInParent<UIPanel>() == p) w.WriteLine("  " + n.name + ": " + n.Number);
+            foreach (BananaGaugeManager g in p.GetComponentsInChildren<BananaGaugeManager>())
+                if (g.GetComponentInParent<UIPanel>() == p) w.WriteLine("  " + g.name + ": " + string.Join(" ", g.GetComponentsInChildren<BananaGaugeControl>().Select(b => b.Value.ToString("0.##"))));
         }
         return w.ToString();
     }
