@@ -23,7 +23,7 @@ public static partial class Scenes
         foreach (string p in ("StageSet.m_ScaffoldBase CloudManager.m_BaseObjects .m_BaseParticleSoil .m_BaseParticleGrass .m_BaseParticleRock .m_BaseParticleIce "
             + ".m_BaseParticleStar UIScrollViewPaging.m_PageingLabel EffectManager.m_BaseParticle BonusInkoManager.m_InkoBase GorioTest.m_BaseObj .m_StageSetBases "
             + "Stage.m_FriendsFlagBase Stage.m_CoinBase Stage.m_BananaBase Stage.m_JumpShoseBase Stage.m_ItemBoxBase .m_BaseCoin .m_CoinBase BatchyChagerManager.m_BatchyChagerBases "
-            + "GachaEventPanel.m_ShinyEffectBase CharacterSelectPage.m_BaseCharacter").Split(' '))
+            + "GachaEventPanel.m_ShinyEffectBase CharacterSelectPage.m_BaseCharacter .m_BounceStoneBases .m_AlwaysBounceStoneBases").Split(' '))
             SceneBuilder.Prefabs.Add(p);
         Require("ValrevelButton ButtonTutorialMonitor UIButtonFirstShow", typeof(UIButton));
         Require("CoinButton", typeof(UIButton), typeof(ValrevelButton));
@@ -35,7 +35,7 @@ public static partial class Scenes
         Require("EffectController", typeof(ParticleSystem));
         Require("Fade GachaResultBackground RotateUV", typeof(MeshRenderer));
         Require("PlayerCharacter", typeof(AnimationManager), typeof(PlayerSetting), typeof(PenaltyTrigger));
-        Require("RollingStoneSnag", typeof(SphereCollider));
+        Require("RollingStoneSnag BounceStoneSnag BounceStoneSnag2", typeof(SphereCollider));
         SceneBuilder.SharedTypes.Add("PenaltyTrigger");
         SceneBuilder.Extra["GamePanel.m_TouchGetsureObject"] = new[] { typeof(GameTouchGesture) };
         Child("PausePanel", "TouchGesture", typeof(TitleTouchGesture));
