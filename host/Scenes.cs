@@ -52,7 +52,7 @@ public static partial class Scenes
             SceneBuilder.Extra[character + ".m_CharacterBaseObject"] = new[] { typeof(BoxCollider), typeof(SubCharacterCollider) };
         Require("PlayerGetItemCollider", typeof(SphereCollider));
         Require("PowerUpEffect", typeof(FlashingEffect), typeof(ScaleChangeEffect));
-        Require("ScaffoldReActionCollider ThrowStone", typeof(Rigidbody));
+        Require("ThrowStone", typeof(Rigidbody));
         Require("Stage", typeof(BatchyChagerManager));
 
         Child("ReActionController", ReActionController.ROLLOVER_CHECK_COLLIDER_NAME, typeof(BoxCollider), typeof(RollOverRockChkCollider));
