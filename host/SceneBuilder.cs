@@ -117,8 +117,6 @@ public static class SceneBuilder
     /// <summary>Fills the game's components in the tree, and those that filling adds, until none is left.</summary>
     static void FillTree(GameObject root)
     {
-        Transform saved = s_Root;
-        s_Root = root.transform;
         var done = new HashSet<Component>();
         bool more = true;
         while (more)
@@ -132,12 +130,11 @@ public static class SceneBuilder
             Action<Component> fix;
             if (Fixups.TryGetValue(c.GetType().Name, out fix)) fix(c);
         }
-        s_Root = saved;
     }
 
     /// <summary>The one instance of a game type: already loaded, being built, or made now under the root.</summary>
     public static T Shared<T>() where T : Component { return (T)Shared(typeof(T), s_SceneRoot); }
-    static Transform s_Root, s_SceneRoot;
+    static Transform s_SceneRoot;
     /// <summary>The one instance of a game type: made under the object that names it first, or under the scene's root where that is a prefab.</summary>
     public static Component Shared(Type t, Transform parent)
     {

@@ -20,20 +20,18 @@ public static partial class Scenes
         LayerMask.names[9] = "Rocks";
         LayerMask.names[10] = "CharacterSelect";
 
-        foreach (string p in ("StageSet.m_ScaffoldBase CloudManager.m_BaseObjects .m_BaseParticleSoil .m_BaseParticleGrass .m_BaseParticleRock .m_BaseParticleIce "
-            + ".m_BaseParticleStar UIScrollViewPaging.m_PageingLabel EffectManager.m_BaseParticle BonusInkoManager.m_InkoBase GorioTest.m_BaseObj .m_StageSetBases "
+        foreach (string p in ("StageSet.m_ScaffoldBase .m_BaseParticleSoil .m_BaseParticleGrass .m_BaseParticleRock .m_BaseParticleIce "
+            + ".m_BaseParticleStar UIScrollViewPaging.m_PageingLabel EffectManager.m_BaseParticle BonusInkoManager.m_InkoBase .m_StageSetBases "
             + "Stage.m_FriendsFlagBase Stage.m_CoinBase Stage.m_BananaBase Stage.m_JumpShoseBase Stage.m_ItemBoxBase .m_BaseCoin .m_CoinBase BatchyChagerManager.m_BatchyChagerBases "
             + "GachaEventPanel.m_ShinyEffectBase CharacterSelectPage.m_BaseCharacter .m_BounceStoneBases .m_AlwaysBounceStoneBases").Split(' '))
             SceneBuilder.Prefabs.Add(p);
-        Require("ValrevelButton ButtonTutorialMonitor UIButtonFirstShow", typeof(UIButton));
+        Require("ValrevelButton", typeof(UIButton));
         Require("CoinButton", typeof(UIButton), typeof(ValrevelButton));
-        Require("LocalizeBehaviour SettingFileName UILabelAnimation", typeof(UILabel));
-        Require("FadeSprite HeightCopy ScrollbarHelper", typeof(UISprite));
-        Require("BloomEffect CameraAdjuster", typeof(Camera));
-        Require("BloomHelper", typeof(BloomEffect));
-        Require("CoinAnimBehaviour FloorTrap FloorTropSpike FollowCamera", typeof(Animator));
+        Require("UILabelAnimation", typeof(UILabel));
+        Require("FadeSprite", typeof(UISprite));
+        Require("BloomEffect", typeof(Camera));
+        Require("CoinAnimBehaviour FloorTrap FollowCamera", typeof(Animator));
         Require("EffectController", typeof(ParticleSystem));
-        Require("Fade GachaResultBackground RotateUV", typeof(MeshRenderer));
         Require("PlayerCharacter", typeof(AnimationManager), typeof(PlayerSetting), typeof(PenaltyTrigger));
         Require("RollingStoneSnag BounceStoneSnag BounceStoneSnag2", typeof(SphereCollider));
         SceneBuilder.SharedTypes.Add("PenaltyTrigger");

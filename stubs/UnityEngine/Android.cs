@@ -263,26 +263,6 @@ namespace UnityEngine
 
 		private static AndroidJavaObject s_Showing;
 
-		public static bool IsShowing
-		{
-			get { return s_Showing != null; }
-		}
-
-		public static string Message
-		{
-			get { return s_Showing != null ? s_Showing.m_Message : null; }
-		}
-
-		public static string PositiveButton
-		{
-			get { return s_Showing != null ? s_Showing.m_PositiveText : null; }
-		}
-
-		public static string NegativeButton
-		{
-			get { return s_Showing != null ? s_Showing.m_NegativeText : null; }
-		}
-
 		internal static void Show(AndroidJavaObject dialog)
 		{
 			s_Showing = dialog;

@@ -13,7 +13,6 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
         public float speed { get; internal set; }
         public float length { get { return 1f; } }
-        public int shortNameHash { get { return Animator.StringToHash(m_Name); } }
         /// <summary>Matches the state's name, or its path "Layer.State".</summary>
         public bool IsName(string name)
         {
@@ -43,7 +42,6 @@ namespace UnityEngine
         public readonly Dictionary<string, List<StateMachineBehaviour>> behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
         /// <summary>The controller's default state, entered when the object is activated.</summary>
         public string defaultState = "Default";
-        public string currentState { get { return m_State.m_Name; } }
 
         public static int StringToHash(string name) { int h = 17; foreach (char c in name ?? "") h = h * 31 + c; return h; }
         public void SetBool(string name, bool v) { m_Params[name] = v; }
@@ -54,7 +52,6 @@ namespace UnityEngine
         public float GetFloat(string name) { object v; return m_Params.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
         public void SetTrigger(string name) { m_Params[name] = true; }
         public void ResetTrigger(string name) { m_Params[name] = false; }
-        public bool HasParameter(string name) { return m_Params.ContainsKey(name); }
         public void Play(string state) { Play(state, -1, 0f); }
         public void Play(string state, int layer) { Play(state, layer, 0f); }
         public void Play(string state, int layer, float normalizedTime)
@@ -95,15 +92,10 @@ namespace UnityEngine
         bool m_Playing;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public float time { get; set; }
         public bool isPlaying { get { return m_Playing; } }
         public void Play() { m_Playing = true; time = 0; }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
         public void Stop() { m_Playing = false; time = 0; }
         public void Pause() { m_Playing = false; }
         public void UnPause() { m_Playing = true; }
@@ -165,7 +157,6 @@ namespace UnityEngine
         public static RenderTexture GetTemporary(int width, int height, int depth) { return new RenderTexture(width, height, depth); }
         public static RenderTexture GetTemporary(int width, int height, int depth, RenderTextureFormat format) { return new RenderTexture(width, height, depth, format); }
         public static void ReleaseTemporary(RenderTexture t) { }
-        public bool Create() { return true; }
         public void Release() { }
     }
 
@@ -191,7 +182,6 @@ namespace UnityEngine
         bool m_Instanced;
         public bool enabled { get; set; } = true;
         public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; } }
-        public Material[] sharedMaterials { get { return m_Materials; } set { m_Materials = value; } }
         /// <summary>Reading `material(s)` gives this renderer its own copies, as the engine does.</summary>
         public Material material { get { return materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; m_Instanced = true; } }
         public Material[] materials
@@ -226,15 +216,11 @@ namespace UnityEngine
     {
         public static Camera main { get { GameObject go = GameObject.FindGameObjectWithTag("MainCamera"); return go != null ? go.GetComponent<Camera>() : null; } }
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public RenderTexture targetTexture { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
         float m_Aspect = -1f;
         public float aspect { get { return m_Aspect > 0 ? m_Aspect : pixelWidth / (float)pixelHeight; } set { m_Aspect = value; } }
         float pixelWidth { get { return Screen.width * rect.width; } }
@@ -265,8 +251,6 @@ namespace UnityEngine
             if (Mathf.Abs(v.z) < 1e-6f) return new Vector3(0, 0, v.z);
             return new Vector3((v.x / v.z / (h * aspect) + 1) / 2 * pixelWidth, (v.y / v.z / h + 1) / 2 * pixelHeight, v.z);
         }
-        public void Render() { }
-        public void ResetAspect() { }
     }
 
     public static class Graphics

@@ -37,8 +37,6 @@ namespace UnityEngine
 
         /// <summary>While true, new GameObjects are assets (prefabs): outside the scene, no life cycle.</summary>
         public static bool CreatingAssets;
-        /// <summary>The name of the scene loaded last.</summary>
-        public static string LoadedScene { get; private set; }
 
         public static void RegisterScene(string name, Action build) { s_Scenes[name] = build; }
         public static void RegisterAsset(string path, Object asset) { s_Assets[path] = asset; }
@@ -64,7 +62,6 @@ namespace UnityEngine
                 foreach (GameObject go in SceneObjects().Where(g => g.transform.parent == null && !g.m_DontDestroy)) DestroyNow(go);
                 Time.s_LevelLoadTime = Time.time;
             }
-            LoadedScene = name;
             build();
         }
         internal static void LoadSceneLater(string name) { s_PendingScenes.Add(new AsyncOperation { m_Scene = name }); }

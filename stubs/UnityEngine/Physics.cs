@@ -17,7 +17,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) { return m.value; }
         public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
         public static int NameToLayer(string name) { foreach (var p in names) if (p.Value == name) return p.Key; return -1; }
-        public static string LayerToName(int layer) { string n; return names.TryGetValue(layer, out n) ? n : ""; }
         public static int GetMask(params string[] layerNames) { int m = 0; foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
     }
 

@@ -41,9 +41,7 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     /// <summary>Keys, mouse and touches: the host presses and releases them; the engine keeps the frame's state.</summary>
@@ -56,7 +54,6 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; } = true;
         public static Touch[] touches { get { return s_Touches.ToArray(); } }
         public static int touchCount { get { return s_Touches.Count; } }
-        public static Touch GetTouch(int i) { return s_Touches[i]; }
         public static bool GetKey(KeyCode k) { return s_Held.Contains(k); }
         public static bool GetKeyDown(KeyCode k) { return s_Down.Contains(k); }
         public static bool GetKeyUp(KeyCode k) { return s_Up.Contains(k); }
@@ -98,7 +95,6 @@ namespace UnityEngine
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
     public enum SystemLanguage
     {
         Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
@@ -115,18 +111,13 @@ namespace UnityEngine
         public static string persistentDataPath { get { string p = Path.Combine(s_DataRoot, "persistent"); Directory.CreateDirectory(p); return p; } }
         public static string temporaryCachePath { get { string p = Path.Combine(s_DataRoot, "cache"); Directory.CreateDirectory(p); return p; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;
         /// <summary>The app's version name (Android's versionName); 1.0.3 is the version the code names as its own.</summary>
         public static string version { get { return "1.0.3"; } }
         public static bool isQuitting { get; private set; }
         public static string lastOpenedURL { get; private set; }
-        public static string loadedLevelName { get { return EngineLoop.LoadedScene; } }
 
-        public static void LoadLevel(string name) { EngineLoop.LoadScene(name, false); }
         public static void LoadLevelAdditive(string name) { EngineLoop.LoadSceneLater(name); }
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { return EngineLoop.LoadSceneAsync(name); }
         /// <summary>Ends the app: OnApplicationQuit is sent before it ends, as the engine does; the host stops after the command.</summary>
@@ -164,7 +155,6 @@ namespace UnityEngine
             }
         }
         internal static void Reload() { s_Values = null; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); }
         public static void SetInt(string key, int v) { Values[key] = "i" + v; }
@@ -207,7 +197,6 @@ namespace UnityEngine
             return null;
         }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_Done = true }; }
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -232,7 +221,6 @@ namespace UnityEngine
         {
             Write(LogType.Exception, e.GetType().FullName + ": " + e.Message + "\n" + string.Join("\n", (e.StackTrace ?? "").Split('\n').Where(l => !l.Contains("System.Reflection") && !l.Contains("InvokeStub")).Select(l => l.TrimEnd())));
         }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void DrawLine(Vector3 a, Vector3 b) { }
         public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
         public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
@@ -240,7 +228,6 @@ namespace UnityEngine
         public static void DrawRay(Vector3 a, Vector3 b, Color c) { }
         public static void DrawRay(Vector3 a, Vector3 b, Color c, float d) { }
         public static void Break() { }
-        public static bool isDebugBuild { get { return true; } }
     }
 
     public class YieldInstruction { }

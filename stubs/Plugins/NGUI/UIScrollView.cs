@@ -104,24 +104,6 @@ public class UICenterOnChild : MonoBehaviour
 		return null;
 	}
 
-	/// <summary>Centres the active child closest to the panel's centre.</summary>
-	public void Recenter ()
-	{
-		UIScrollView sv = FindScrollView();
-		if (sv == null || sv.panel == null) return;
-		Vector3[] corners = sv.panel.worldCorners;
-		Vector3 center = (corners[2] + corners[0]) * 0.5f;
-		Transform closest = null;
-		float best = float.MaxValue;
-		for (int i = 0; i < transform.childCount; ++i)
-		{
-			Transform t = transform.GetChild(i);
-			if (!t.gameObject.activeInHierarchy) continue;
-			float d = (t.position - center).sqrMagnitude;
-			if (d < best) { best = d; closest = t; }
-		}
-		if (closest != null) CenterOn(closest);
-	}
 
 	/// <summary>
 	/// Moves the scroll view so that target sits at the panel's centre (along the axes it can

@@ -21,7 +21,6 @@ public static class NGUIText
 public abstract class UIRect : MonoBehaviour
 {
 	public Transform cachedTransform { get { return transform; } }
-	public GameObject cachedGameObject { get { return gameObject; } }
 	public abstract float alpha { get; set; }
 }
 
@@ -75,14 +74,6 @@ public class UILabel : UIWidget
 		set { mText = value ?? ""; }
 	}
 
-	/// <summary>
-	/// Event-delegate target for a popup list's onChange: shows the popup's current selection.
-	/// </summary>
-	public void SetCurrentSelection ()
-	{
-		if (UIPopupList.current != null)
-			text = UIPopupList.current.value;
-	}
 }
 
 /// <summary>One sprite entry of an atlas.</summary>
