@@ -15,6 +15,13 @@ public static class Program
     {
         string save = Environment.GetEnvironmentVariable("GAME_SAVE_DIR") ?? Path.GetFullPath("save");
         Console.WriteLine("Save data in " + save);
+        // $GAME_RANDOM_SEED seeds the game's chance (GameManager.Random and the engine's Random), so a start can be replayed.
+        string seed = Environment.GetEnvironmentVariable("GAME_RANDOM_SEED");
+        if (!string.IsNullOrEmpty(seed))
+        {
+            UnityEngine.Random.InitState(int.Parse(seed));
+            typeof(GameManager).GetField("s_Random", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Random(int.Parse(seed)));
+        }
         Scenes.Start(save);
         Run(10);
         TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;

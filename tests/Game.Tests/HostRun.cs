@@ -10,7 +10,8 @@ public static class HostRun
     /// <summary>From the title into a run, until it ends.</summary>
     public static readonly string PlayUntilOver = "seconds 6; click TitlePanel PlayButton_OnClick; seconds 2; " + JumpUntilOver;
 
-    public static string Run(string commands, string saveDir = null)
+    /// <summary>Runs the commands; a seed replays the game's chance ($GAME_RANDOM_SEED).</summary>
+    public static string Run(string commands, string saveDir = null, int? seed = null)
     {
         saveDir = saveDir ?? NewSaveDir();
         string script = Path.Combine(saveDir, "commands.txt");
@@ -22,6 +23,7 @@ public static class HostRun
             UseShellExecute = false,
         };
         info.Environment["GAME_SAVE_DIR"] = saveDir;
+        if (seed != null) info.Environment["GAME_RANDOM_SEED"] = seed.ToString();
         using (Process p = Process.Start(info))
         {
             var error = p.StandardError.ReadToEndAsync();

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>The store: a character sold through the store, and the continue offered after an ad.</summary>
@@ -39,6 +40,26 @@ public class StoreTests
         string last = HostRun.LastShow(output);
         Assert.Contains("Status: Game ", last);
         Assert.Contains("[GamePanel]", last);
+        Assert.True(!output.Contains("Exception"), output);
+    }
+
+    [Fact]
+    public void TheTitleRecommendsACharacterForItsPriceAndItsBuyIsCancelled()
+    {
+        // In normal play the title recommends a character one time in five; seed 21 is a start where it does,
+        // with Dandy Gorio (id 52, sold in the store).
+        string save = HostRun.SaveWith("{\"PlayMode\":8,\"PlayCounter\":5,\"IsShowContinue\":true}");
+        string output = HostRun.Run("seconds 6; show; click RecomenPanel OnClickButton m_BuyButton; seconds 3; show", save, 21);
+
+        string title = output.Substring(output.IndexOf("> show"), output.IndexOf("> click") - output.IndexOf("> show"));
+        Assert.Contains("Status: Title", title);
+        Assert.Matches(new Regex(@"\[RecomenPanel\]\n(  .*\n)*  BuyButtonLabel: ¤1\.00\n  GorioName: Dandy Gorio"), title.Replace("\r", ""));
+        string afterBuy = output.Substring(output.IndexOf("> click"));
+        Assert.Contains("market purchase of net.renrolix.goriojump.gorioikemen: Cancelled", afterBuy);
+        // The popup still offers the character for its price: it stays locked.
+        string last = HostRun.LastShow(output);
+        Assert.Contains("GorioName: Dandy Gorio", last);
+        Assert.Contains("BuyButtonLabel: ¤1.00", last);
         Assert.True(!output.Contains("Exception"), output);
     }
 }
