@@ -34,16 +34,21 @@ public class RunTests
         Assert.True(!output.Contains("Exception"), output);
     }
 
+    /// <summary>The run ends on the spear; a fresh save's first run is a record, so its result climbs to the height and shows "new record".</summary>
     [Fact]
-    public void CoinsJumpedIntoAreCountedInTheRunAndTheTutorialsSpearKillsThePlayerWhoWalksIntoIt()
+    public void CoinsJumpedIntoAreCountedAndTheTutorialsSpearEndsTheRunWhoseRecordResultClimbsToTheHeightWithNewRecord()
     {
         string save = HostRun.NewSaveDir();
-        string output = HostRun.Run(Tutorial + LongJump + "show; " + LongJump + LongJump + LongJump + "seconds 3; show", save);
+        string output = HostRun.Run(Tutorial + LongJump + "show; " + LongJump + LongJump + LongJump
+            + string.Concat(Enumerable.Repeat("seconds 0.5; show; ", 12)), save);
 
-        int last = output.LastIndexOf("> show");
-        string coins = output.Substring(output.LastIndexOf("> show", last - 1), last - output.LastIndexOf("> show", last - 1));
-        Assert.Matches(new Regex(@"Status: Game  height \d+  run coins gold 0 silver [1-9]\d* copper 0"), coins);
-        Assert.Matches(new Regex(@"Status: GameOver  height 2[0-2] "), HostRun.LastShow(output));
+        string[] shows = output.Split("> show");
+        Assert.Matches(new Regex(@"Status: Game  height \d+  run coins gold 0 silver [1-9]\d* copper 0"), shows[3]);
+        string last = HostRun.LastShow(output).Replace("\r", "");
+        Match height = Regex.Match(last, @"Status: GameOver  height (2[0-2]) ");
+        Assert.True(height.Success, last);
+        Assert.Contains("[GameOverPanel]\n  HighScoreLabel: \n  Score: " + height.Groups[1].Value + "\n  HighScore: " + height.Groups[1].Value + "\n", last);
+        Assert.Contains(shows.Skip(4), s => s.Contains("[ResultObject]"));
         Assert.Contains("\"GameOverCountTrap\":1,", File.ReadAllText(Path.Combine(save, "persistent", "SaveData.json")));
     }
 }

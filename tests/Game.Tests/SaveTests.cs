@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -37,20 +38,28 @@ public class SaveTests
     }
 
     /// <summary>Save data past the tutorial with the point where the last run stopped (a continue left unfinished).</summary>
-    static string SavedPoint()
+    static string SavedPoint(string more = "")
     {
-        return HostRun.SaveWith("{\"PlayMode\":8,\"PlayCounter\":5,\"IsShowContinue\":true,\"GameOverPosX\":5.5,\"GameOverPosY\":40,\"GameOverPosZ\":0}");
+        return HostRun.SaveWith("{\"PlayMode\":8,\"PlayCounter\":5,\"IsShowContinue\":true,\"GameOverPosX\":5.5,\"GameOverPosY\":40,\"GameOverPosZ\":0" + more + "}");
     }
 
+    /// <summary>Left idle, the resumed run ends below the saved record of 500: its result climbs to the height without "new record".</summary>
     [Fact]
-    public void TheTitleOffersToContinueTheLastRunAndYesResumesItAtItsHeight()
+    public void YesToContinuingTheLastRunResumesItAtItsHeightAndItsResultBelowTheRecordShowsNoNewRecord()
     {
-        string output = HostRun.Run("seconds 6; dialog yes; seconds 2; show", SavedPoint());
+        string output = HostRun.Run("seconds 6; dialog yes; seconds 2; show; seconds 5; " + string.Concat(Enumerable.Repeat("seconds 0.5; show; ", 16)),
+            SavedPoint(",\"HeightScore\":500"));
 
         Assert.Contains("[Android stand-in] dialog: You can continue your last run. Continue? [Ok/No]", output);
-        string last = HostRun.LastShow(output);
-        Assert.Contains("Status: Game  height 40 ", last);
-        Assert.Contains("[GamePanel]", last);
+        string resumed = output.Substring(output.IndexOf("> show"), output.IndexOf("> seconds 5") - output.IndexOf("> show"));
+        Assert.Contains("Status: Game  height 40 ", resumed);
+        Assert.Contains("[GamePanel]", resumed);
+        string result = output.Substring(output.IndexOf("> seconds 5")).Replace("\r", "");
+        Assert.Matches(@"\[GameOverPanel\]\n  HighScoreLabel: \n  Score: ([1-9]|[1-3]\d)\n", result);
+        string last = HostRun.LastShow(result);
+        Assert.Contains("Status: GameOver  height 40 ", last);
+        Assert.Contains("[GameOverPanel]\n  HighScoreLabel: \n  Score: 40\n  HighScore: 500\n", last);
+        Assert.DoesNotContain("[ResultObject]", result);
         Assert.True(!output.Contains("Exception"), output);
     }
 
