@@ -10,23 +10,32 @@ public class RunTests
     static readonly string Tutorial = Start + string.Concat(Enumerable.Repeat("press; frames 3; release; frames 40; ", 13));
     const string LongJump = "press; frames 30; release; frames 30; ";
 
-    /// <summary>A fresh save's first run is the first tutorial: it captions the jump, and the restart from its result unlocks the second.</summary>
+    /// <summary>A fresh save's first run is the first tutorial: it captions the jump, and the restart from its result unlocks the second.
+    /// The title's music plays at the title and the game's in the run; the run's screens and character reach analytics.</summary>
     [Fact]
     public void TitleStartsARunThePlayerJumpsAndTheRunEndsInTheResultScreenWhoseShareAndRestartFollow()
     {
         string save = HostRun.NewSaveDir();
         string output = HostRun.Run(Start + "press; frames 3; release; frames 40; show; " + HostRun.JumpUntilOver + "show; "
-            + "click GameOverContinuePanel OnClickFeed; seconds 2; click GameOverContinuePanel OnClickRestart; seconds 3; show; quit", save);
+            + "click GameOverContinuePanel OnClickFeed; seconds 2; click GameOverContinuePanel OnClickRestart; seconds 3; show; quit", save).Replace("\r", "");
 
-        Assert.Contains("[TitlePanel]", output);
+        string title = output.Substring(output.IndexOf("> show"), output.IndexOf("> click") - output.IndexOf("> show"));
+        Assert.Contains("[TitlePanel]", title);
+        Assert.Contains("Playing: Title\n", title);
         string firstRun = output.Substring(output.IndexOf("> show", output.IndexOf("PlayButton_OnClick")));
         Assert.Contains("Infomation: Tap the screen / to jump!", firstRun.Substring(0, firstRun.IndexOf("> press")));
+        Assert.Contains("Playing: Game\n", firstRun.Substring(0, firstRun.IndexOf("> press")));
+        // The run's start reaches analytics: the screen and the character played.
+        string starting = output.Substring(output.IndexOf("> click"), output.IndexOf("> show", output.IndexOf("> click")) - output.IndexOf("> click"));
+        Assert.Contains("[Unity Analytics stand-in] event ActiveScene name=Game\n", starting);
+        Assert.Contains("[Unity Analytics stand-in] event UseCharacter select=Gorio\n", starting);
         string afterFirstJump = firstRun.Substring(firstRun.IndexOf("> show", 1));
         Assert.Matches(new Regex(@"Status: Game  height [1-9]"), afterFirstJump);
         string over = output.Substring(output.IndexOf("> seconds 60"));
         Match height = Regex.Match(over, @"Status: GameOver  height (\d+)");
         Assert.True(height.Success, over);
         Assert.Contains("[GameOverPanel]", over);
+        Assert.Contains("[Unity Analytics stand-in] event ActiveScene name=GameOver", output);
         // The share sheet gets the height reached, four digits wide.
         Assert.Matches(@"\[Share stand-in\] text: .* " + int.Parse(height.Groups[1].Value).ToString("0000") + "ｍ achieved!!", over);
         Assert.Contains("Status: Title", HostRun.LastShow(output));
