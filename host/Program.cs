@@ -15,6 +15,13 @@ public static class Program
     {
         string save = Environment.GetEnvironmentVariable("GAME_SAVE_DIR") ?? Path.GetFullPath("save");
         Console.WriteLine("Save data in " + save);
+        // $GAME_RANDOM_SEED seeds the game's chance (GameManager.Random and the engine's Random), so a start can be replayed.
+        string seed = Environment.GetEnvironmentVariable("GAME_RANDOM_SEED");
+        if (!string.IsNullOrEmpty(seed))
+        {
+            UnityEngine.Random.InitState(int.Parse(seed));
+            typeof(GameManager).GetField("s_Random", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Random(int.Parse(seed)));
+        }
         Scenes.Start(save);
         Run(10);
         TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
@@ -116,7 +123,7 @@ public static class Program
         Console.WriteLine("No touch handler is active");
     }
 
-    /// <summary>What the screen would show: the status, the active panels and their labels, the coins and the height record.</summary>
+    /// <summary>What the screen would show: the status, the coins and the height record, the music that plays, the active panels and their labels.</summary>
     public static string Show()
     {
         var w = new StringWriter();
@@ -127,6 +134,9 @@ public static class Program
             w.WriteLine("Status: " + gm.Status + "  height " + gm.PlayScore + "  run coins gold " + gm.GoldCoinsCount + " silver " + gm.SilverCoinsCount + " copper " + gm.CopperCoinsCount);
             StatusManager sm = StatusManager.Instance;
             if (sm != null) w.WriteLine("Coins held: gold " + sm.GoldCoinsCount + " silver " + sm.SilverCoinsCount + " copper " + sm.CopperCoinsCount + "  height record " + sm.HeightRecord);
+            // The music (and sounds) that play: the AudioSources under the AudioManager, by the names the game plays them by.
+            if (gm.AudioManager != null)
+                w.WriteLine("Playing: " + string.Join(", ", gm.AudioManager.GetComponentsInChildren<AudioSource>().Where(a => a.isPlaying).Select(a => a.name)));
         }
         foreach (UIPanel p in Object.FindObjectsOfType<UIPanel>())
         {
