@@ -307,12 +307,11 @@ namespace UnityEngine
         public static float DeltaAngle(float cur, float target) { float d = Repeat(target - cur, 360f); if (d > 180f) d -= 360f; return d; }
     }
 
-    /// <summary>The engine's random numbers; `InitState`/`seed` make a run repeatable.</summary>
+    /// <summary>The engine's random numbers; `InitState` makes a run repeatable.</summary>
     public static class Random
     {
         static System.Random s_Rand = new System.Random();
         public static void InitState(int seed) { s_Rand = new System.Random(seed); }
-        public static int seed { set { InitState(value); } }
         public static float value { get { return (float)s_Rand.NextDouble(); } }
         public static float Range(float min, float max) { return min + (float)s_Rand.NextDouble() * (max - min); }
         public static int Range(int min, int max) { return max <= min ? min : s_Rand.Next(min, max); }
