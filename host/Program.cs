@@ -70,20 +70,22 @@ public static class Program
         return s;
     }
 
-    /// <summary>The active component of the game's type by its name.</summary>
-    public static Component Find(string type)
+    /// <summary>The active component of the game's type by its name, or an inactive one where asked.</summary>
+    public static Component Find(string type, bool inactive = false)
     {
         Type t = typeof(GameManager).Assembly.GetType(type) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + type);
         if (t == null) throw new ArgumentException("No type " + type);
         Component c = (Component)Object.FindObjectOfType(t);
+        if (c == null && inactive) c = EngineLoop.SceneObjects().Select(o => o.GetComponent(t)).FirstOrDefault(x => x != null);
         if (c == null) throw new InvalidOperationException("No active " + type);
         return c;
     }
 
-    /// <summary>Clicks as a scene's NGUI binding does: the button's onClick runs METHOD on the component, with the button where it takes one.</summary>
+    /// <summary>Clicks as a scene's NGUI binding does: the button's onClick runs METHOD on the component, with the button where it takes one.
+    /// A button in FIELD that is active reaches its handler on an inactive component too.</summary>
     public static void Click(string type, string method, string field)
     {
-        Component target = Find(type);
+        Component target = Find(type, field != null);
         UIButton button = null;
         if (field != null)
         {
@@ -97,7 +99,7 @@ public static class Program
         }
         else button = new GameObject(method).AddComponent<UIButton>();
         var binding = new EventDelegate((MonoBehaviour)target, method);
-        if (binding.parameters != null && binding.parameters.Length > 0) binding.parameters[0].obj = button;
+        if (binding.parameters != null && binding.parameters.Length > 0 && binding.parameters[0].expectedType.IsAssignableFrom(typeof(UIButton))) binding.parameters[0].obj = button;
         button.onClick.Clear();
         button.onClick.Add(binding);
         // A disabled ValrevelButton shows its lock image over the button, and the touch goes to that.
@@ -145,6 +147,8 @@ public static class Program
                 if (l.GetComponentInParent<UIPanel>() == p) w.WriteLine("  " + l.name + ": " + l.text.Replace("\n", " / "));
             foreach (NumberLabel n in p.GetComponentsInChildren<NumberLabel>())
                 if (n.GetComponentInParent<UIPanel>() == p) w.WriteLine("  " + n.name + ": " + n.Number);
+            foreach (PlayerSetting s in p.GetComponentsInChildren<PlayerSetting>())
+                if (s.GetComponentInParent<UIPanel>() == p && s.Param != null) w.WriteLine("  " + s.name + ": " + s.Param.Name);
             foreach (BananaGaugeManager g in p.GetComponentsInChildren<BananaGaugeManager>())
                 if (g.GetComponentInParent<UIPanel>() == p) w.WriteLine("  " + g.name + ": " + string.Join(" ", g.GetComponentsInChildren<BananaGaugeControl>().Select(b => b.Value.ToString("0.##"))));
         }

@@ -1,7 +1,7 @@
 // Gacha, gift and achievements: UIManager's draw, result, gift and achievement panels carry the game's own
 // components (GachaEventPanel, GachaResultPanal, GiftPanel, AchievementPanel). GachaEventPanel finds the
 // result panel by the name "GatchaResultPanel" among its own siblings, so the result panel bears that name
-// and shares the draw panel's parent.
+// and shares the draw panel's parent. The achievement's reward screen shows the item of the reward's type.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -14,6 +14,15 @@ public static partial class Scenes
         SceneBuilder.Extra["UIManager.m_GiftPanel"] = new[] { typeof(GiftPanel) };
         SceneBuilder.Extra["UIManager.m_AchievementPanel"] = new[] { typeof(AchievementPanel) };
         SceneBuilder.Extra["AchievementList.m_BaseCell"] = new[] { typeof(AchievementListCell) };
+        // The reward screen's items, one a reward type, found by these names; each image is drawn in its own panel.
+        SceneBuilder.Counts["AchievementAlert.m_RewordItems"] = 4;
+        SceneBuilder.Extra["AchievementAlert.m_RewordItems"] = new[] { typeof(UIPanel), typeof(PlayerSetting) };
+        Chain("AchievementAlert", c =>
+        {
+            var items = (GameObject[])Field(c, "m_RewordItems");
+            string[] names = { "Coin_bronze", "Coin_silver", "Coin_gold", "Character" };
+            for (int i = 0; i < items.Length; i++) items[i].name = names[i];
+        });
         // The gift chest's opening model: its Animator starts in "Take 001", whose GiftAnimeStatus tells the panel that the chest is open.
         SceneBuilder.Extra["GiftTreasureBehaviour.m_AnimeObject"] = new[] { typeof(Animator) };
         Chain("GiftTreasureBehaviour", c =>

@@ -2,7 +2,8 @@
 // their meshes; the player's penalty has no chasers of its own; Stage starts before the other scripts (its pool
 // is filled before GameManager resets the stage); the chaser's start and collider; the floor traps on their step,
 // allowed on every look of a step; the number labels show the numbers that the code sets; the music's sources
-// under AudioManager, by the names it plays them by; the super jump's model with its Animator.
+// under AudioManager, by the names it plays them by; the super jump's model with its Animator; the tutorial's
+// English caption images. The spear stands on its own step only.
 using UnityEngine;
 
 public static partial class Scenes
@@ -29,9 +30,27 @@ public static partial class Scenes
         SceneBuilder.Values["Variation.canFloorTrap"] = true;
         Chain("StageScaffold", c =>
         {
-            foreach (FloorTrap trap in (FloorTrap[])Field(c, "m_FloorTrap")) trap.transform.SetParent(((Component)Field(c, "m_FloorCollider")).transform, false);
+            foreach (FloorTrap trap in (FloorTrap[])Field(c, "m_FloorTrap"))
+            {
+                trap.transform.SetParent(((Component)Field(c, "m_FloorCollider")).transform, false);
+                // The spear stands on its own step, lower than the next step's floor, so only a player on this step touches it.
+                var spear = (BoxCollider)Field(trap, "m_SpearCollider");
+                spear.center = new Vector3(0f, 0.2f, 0f);
+                spear.size = new Vector3(1f, 0.4f, 1f);
+            }
         });
         SceneBuilder.Values["NumberLabel.m_AutoCreate"] = false;
+        // The tutorial's captions, its text and its English images (ShowEnglishData 0 to 2, each drawn in its own panel), lie on
+        // the "Background" that the telop shows and hides.
+        SceneBuilder.Counts["TutorialTelop.m_EnglishDatas"] = 3;
+        SceneBuilder.Extra["TutorialTelop.m_EnglishDatas"] = new[] { typeof(UIPanel) };
+        Chain("TutorialTelop", c =>
+        {
+            Transform background = SceneBuilder.Path(c.transform, "Background").transform;
+            foreach (GameObject image in (GameObject[])Field(c, "m_EnglishDatas")) image.transform.SetParent(background, false);
+            ((Component)Field(c, "m_Infomation")).transform.SetParent(background, false);
+            ((Component)Field(c, "m_IconLabel")).transform.SetParent(background, false);
+        });
         foreach (string music in "Title Game Banana SJShose GameOver GameResult".Split(' ')) Child("AudioManager", music, typeof(AudioSource));
         SceneBuilder.Extra["PlayerCharacter.m_SuperJumpModel"] = new[] { typeof(Animator) };
     }

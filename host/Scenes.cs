@@ -109,7 +109,7 @@ public static partial class Scenes
         ((Component)Field(scaffold, "m_PitFallCollider")).name = Stage.PITFALL_COLLIDER_NAME;
         SceneBuilder.Add(floor.gameObject, typeof(ScaffoldCollider));
         float half = scaffold.Angle / 2f, middle = (InsideRadius + OutsideRadius) / 2f;
-        floor.transform.localPosition = new Vector3(middle * Mathf.Cos(half * Mathf.Deg2Rad), 0f, middle * Mathf.Sin(half * Mathf.Deg2Rad));
+        floor.transform.localPosition = new Vector3(middle * Mathf.Cos(half * Mathf.Deg2Rad), scaffold.Height, middle * Mathf.Sin(half * Mathf.Deg2Rad));
         floor.transform.localRotation = Quaternion.AngleAxis(half, Vector3.down);
         floor.center = new Vector3(0f, -0.5f, 0f);
         floor.size = new Vector3(OutsideRadius - InsideRadius, 1f, 2.2f * OutsideRadius * Mathf.Sin(half * Mathf.Deg2Rad));
