@@ -54,7 +54,7 @@ public static class Program
             case "dialog": AndroidDialog.Answer(a[1] == "yes"); Run(1); break;
             case "pause": EngineLoop.SendToAll("OnApplicationPause", true); Run(1); break;
             case "resume": EngineLoop.SendToAll("OnApplicationPause", false); Run(1); break;
-            case "quit": EngineLoop.SendToAll("OnApplicationQuit", null); return false;
+            case "quit": EngineLoop.Quit(); return false;
             case "show": Console.Write(Show()); break;
             default: Console.WriteLine("Commands: frames N, seconds S, click TYPE METHOD [FIELD], send TYPE MESSAGE [ARG], press, release, key NAME, dialog yes|no, pause, resume, quit, show"); break;
         }

@@ -191,6 +191,13 @@ namespace UnityEngine
             foreach (MonoBehaviour b in ActiveBehaviours()) if (b.IsAlive) Call(b, message, arg);
         }
 
+        /// <summary>The app's end, as the engine does it: OnApplicationQuit to every active behaviour, then every object is disabled and destroyed.</summary>
+        public static void Quit()
+        {
+            SendToAll("OnApplicationQuit", null);
+            foreach (GameObject go in SceneObjects().Where(g => g.transform.parent == null)) DestroyNow(go);
+        }
+
         /// <summary>One frame of the engine: Start, FixedUpdate and physics, Update, coroutines, Invoke, LateUpdate, end of frame.</summary>
         public static void Step(float dt)
         {

@@ -120,8 +120,8 @@ namespace UnityEngine
 
         public static void LoadLevelAdditive(string name) { EngineLoop.LoadSceneLater(name); }
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { return EngineLoop.LoadSceneAsync(name); }
-        /// <summary>Ends the app: OnApplicationQuit is sent before it ends, as the engine does; the host stops after the command.</summary>
-        public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); EngineLoop.SendToAll("OnApplicationQuit", null); }
+        /// <summary>Ends the app as the engine does (EngineLoop.Quit); the host stops after the command.</summary>
+        public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); EngineLoop.Quit(); }
         public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("Application.OpenURL " + url); }
     }
 
