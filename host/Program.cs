@@ -123,7 +123,7 @@ public static class Program
         Console.WriteLine("No touch handler is active");
     }
 
-    /// <summary>What the screen would show: the status, the coins and the height record, the music that plays, the active panels and their labels.</summary>
+    /// <summary>What the screen would show: the status, the coins and the height record, the music that plays and the sounds started since the last show, the active panels and their labels.</summary>
     public static string Show()
     {
         var w = new StringWriter();
@@ -134,9 +134,12 @@ public static class Program
             w.WriteLine("Status: " + gm.Status + "  height " + gm.PlayScore + "  run coins gold " + gm.GoldCoinsCount + " silver " + gm.SilverCoinsCount + " copper " + gm.CopperCoinsCount);
             StatusManager sm = StatusManager.Instance;
             if (sm != null) w.WriteLine("Coins held: gold " + sm.GoldCoinsCount + " silver " + sm.SilverCoinsCount + " copper " + sm.CopperCoinsCount + "  height record " + sm.HeightRecord);
-            // The music (and sounds) that play: the AudioSources under the AudioManager, by the names the game plays them by.
+            // The music that plays: the AudioSources under the AudioManager, by the names the game plays them by; and the
+            // sound effects (the other sources) started since the last show.
             if (gm.AudioManager != null)
                 w.WriteLine("Playing: " + string.Join(", ", gm.AudioManager.GetComponentsInChildren<AudioSource>().Where(a => a.isPlaying).Select(a => a.name)));
+            w.WriteLine("Sounds: " + string.Join(", ", AudioSource.started.Where(a => a.GetComponentInParent<AudioManager>() == null).Select(a => a.name).Distinct()));
+            AudioSource.started.Clear();
         }
         foreach (UIPanel p in Object.FindObjectsOfType<UIPanel>())
         {

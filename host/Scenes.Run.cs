@@ -2,7 +2,8 @@
 // their meshes; the player's penalty has no chasers of its own; Stage starts before the other scripts (its pool
 // is filled before GameManager resets the stage); the chaser's start and collider; the floor traps on their step,
 // allowed on every look of a step; the number labels show the numbers that the code sets; the music's sources
-// under AudioManager, by the names it plays them by; the super jump's model with its Animator.
+// under AudioManager, by the names it plays them by; the sound effects' sources under AudioSEManager, named after
+// their AudioSEManager.SEType (Coin, Jump, UITap...); the super jump's model with its Animator.
 using UnityEngine;
 
 public static partial class Scenes
@@ -33,6 +34,11 @@ public static partial class Scenes
         });
         SceneBuilder.Values["NumberLabel.m_AutoCreate"] = false;
         foreach (string music in "Title Game Banana SJShose GameOver GameResult".Split(' ')) Child("AudioManager", music, typeof(AudioSource));
+        Chain("AudioSEManager", c =>
+        {
+            var sounds = (AudioSource[])Field(c, "m_SEList");
+            for (int i = 0; i < sounds.Length; i++) sounds[i].name = ((AudioSEManager.SEType)i).ToString();
+        });
         SceneBuilder.Extra["PlayerCharacter.m_SuperJumpModel"] = new[] { typeof(Animator) };
     }
 }

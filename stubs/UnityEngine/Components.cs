@@ -87,18 +87,22 @@ namespace UnityEngine
 
     public class AudioClip : Object { public float length { get; set; } = 1f; }
 
+    /// <summary>Plays, pauses and stops; nothing is heard, so a play lasts until it is stopped, and the sources started are kept for the host to show.</summary>
     public class AudioSource : Behaviour
     {
-        bool m_Playing;
+        bool m_Playing, m_Paused;
+        /// <summary>The sources started since the host last cleared the list.</summary>
+        public static readonly List<AudioSource> started = new List<AudioSource>();
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public float time { get; set; }
         public bool isPlaying { get { return m_Playing; } }
-        public void Play() { m_Playing = true; time = 0; }
-        public void Stop() { m_Playing = false; time = 0; }
-        public void Pause() { m_Playing = false; }
-        public void UnPause() { m_Playing = true; }
+        public void Play() { m_Playing = true; m_Paused = false; time = 0; started.Add(this); }
+        public void Stop() { m_Playing = m_Paused = false; time = 0; }
+        /// <summary>Pauses a source that plays; UnPause resumes only a paused one.</summary>
+        public void Pause() { m_Paused |= m_Playing; m_Playing = false; }
+        public void UnPause() { m_Playing |= m_Paused; m_Paused = false; }
     }
 
     /// <summary>The engine's master volume.</summary>
