@@ -56,7 +56,7 @@ public static class Program
             case "resume": EngineLoop.SendToAll("OnApplicationPause", false); Run(1); break;
             case "quit": EngineLoop.Quit(); return false;
             case "show": Console.Write(Show()); break;
-            default: Console.WriteLine("Commands: frames N, seconds S, click TYPE METHOD [FIELD], send TYPE MESSAGE [ARG], press, release, key NAME, dialog yes|no, pause, resume, quit, show"); break;
+            default: Console.WriteLine("Commands: frames N, seconds S, click TYPE[:NAME] METHOD [FIELD], send TYPE[:NAME] MESSAGE [ARG], press, release, key NAME, dialog yes|no, pause, resume, quit, show"); break;
         }
         return true;
     }
@@ -70,12 +70,13 @@ public static class Program
         return s;
     }
 
-    /// <summary>The active component of the game's type by its name.</summary>
+    /// <summary>The active component of the game's type by its name, TYPE or TYPE:NAME (the one on the object NAME).</summary>
     public static Component Find(string type)
     {
-        Type t = typeof(GameManager).Assembly.GetType(type) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + type);
-        if (t == null) throw new ArgumentException("No type " + type);
-        Component c = (Component)Object.FindObjectOfType(t);
+        string[] p = type.Split(':');
+        Type t = typeof(GameManager).Assembly.GetType(p[0]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + p[0]);
+        if (t == null) throw new ArgumentException("No type " + p[0]);
+        Component c = Object.FindObjectsOfType(t).Cast<Component>().FirstOrDefault(o => p.Length == 1 || o.name == p[1]);
         if (c == null) throw new InvalidOperationException("No active " + type);
         return c;
     }

@@ -1,7 +1,9 @@
 // Gacha, gift and achievements: UIManager's draw, result, gift and achievement panels carry the game's own
 // components (GachaEventPanel, GachaResultPanal, GiftPanel, AchievementPanel). GachaEventPanel finds the
 // result panel by the name "GatchaResultPanel" among its own siblings, so the result panel bears that name
-// and shares the draw panel's parent.
+// and shares the draw panel's parent. The achievement list's rows are copies of its base cell, all alike; each
+// takes the name of its place in the list (Row1, Row2...) when shown, so that
+// `send AchievementListCell:Row2 OnClick` taps the second.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,7 +15,7 @@ public static partial class Scenes
         SceneBuilder.Extra["UIManager.m_GachaResultPanel"] = new[] { typeof(GachaResultPanal) };
         SceneBuilder.Extra["UIManager.m_GiftPanel"] = new[] { typeof(GiftPanel) };
         SceneBuilder.Extra["UIManager.m_AchievementPanel"] = new[] { typeof(AchievementPanel) };
-        SceneBuilder.Extra["AchievementList.m_BaseCell"] = new[] { typeof(AchievementListCell) };
+        SceneBuilder.Extra["AchievementList.m_BaseCell"] = new[] { typeof(AchievementListCell), typeof(AchievementRowName) };
         // The gift chest's opening model: its Animator starts in "Take 001", whose GiftAnimeStatus tells the panel that the chest is open.
         SceneBuilder.Extra["GiftTreasureBehaviour.m_AnimeObject"] = new[] { typeof(Animator) };
         Chain("GiftTreasureBehaviour", c =>
@@ -45,5 +47,16 @@ public static partial class Scenes
             result.name = "GatchaResultPanel";
             if (result.parent != draw.parent) result.SetParent(draw.parent, false);
         });
+    }
+}
+
+/// <summary>Names an achievement row after its place among the list's rows (under its WrapObject).</summary>
+class AchievementRowName : MonoBehaviour
+{
+    void OnEnable()
+    {
+        Transform list = transform.parent;
+        if (list != null && list.name == "WrapObject")
+            for (int i = 0; i < list.childCount; i++) if (list.GetChild(i) == transform) name = "Row" + (i + 1);
     }
 }

@@ -2,8 +2,8 @@
 // there) with its LanguagePanel, listing one cell a language: each cell is the button the player taps, named
 // after the language (LanguagePanel matches a tapped button to its cell by name, LanguageCell parses its own name
 // as a SystemLanguage), with its "Check" mark as a child; each button's onClick calls
-// LanguagePanel.OnClickLanguageButton with itself, as the scene's NGUI binding does. Japanese comes first, so
-// `send LanguageCell OnClick` taps it. DialogManager's dialog is a UI panel holding the message and the buttons
+// LanguagePanel.OnClickLanguageButton with itself, as the scene's NGUI binding does: `send LanguageCell:English
+// OnClick` taps English. DialogManager's dialog is a UI panel holding the message and the buttons
 // with their captions ("OK", "No", "OK" in the scene), so `show` prints an open dialog.
 using System;
 using System.Reflection;
