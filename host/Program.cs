@@ -54,9 +54,9 @@ public static class Program
             case "dialog": AndroidDialog.Answer(a[1] == "yes"); Run(1); break;
             case "pause": EngineLoop.SendToAll("OnApplicationPause", true); Run(1); break;
             case "resume": EngineLoop.SendToAll("OnApplicationPause", false); Run(1); break;
-            case "quit": EngineLoop.SendToAll("OnApplicationQuit", null); return false;
+            case "quit": EngineLoop.Quit(); return false;
             case "show": Console.Write(Show()); break;
-            default: Console.WriteLine("Commands: frames N, seconds S, click TYPE METHOD [FIELD], send TYPE MESSAGE [ARG], press, release, key NAME, dialog yes|no, pause, resume, quit, show"); break;
+            default: Console.WriteLine("Commands: frames N, seconds S, click TYPE[:NAME] METHOD [FIELD], send TYPE[:NAME] MESSAGE [ARG], press, release, key NAME, dialog yes|no, pause, resume, quit, show"); break;
         }
         return true;
     }
@@ -70,12 +70,13 @@ public static class Program
         return s;
     }
 
-    /// <summary>The active component of the game's type by its name, or an inactive one where asked.</summary>
+    /// <summary>The active component of the game's type by its name, TYPE or TYPE:NAME (the one on the object NAME), or an inactive one where asked.</summary>
     public static Component Find(string type, bool inactive = false)
     {
-        Type t = typeof(GameManager).Assembly.GetType(type) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + type);
-        if (t == null) throw new ArgumentException("No type " + type);
-        Component c = (Component)Object.FindObjectOfType(t);
+        string[] p = type.Split(':');
+        Type t = typeof(GameManager).Assembly.GetType(p[0]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + p[0]);
+        if (t == null) throw new ArgumentException("No type " + p[0]);
+        Component c = Object.FindObjectsOfType(t).Cast<Component>().FirstOrDefault(o => p.Length == 1 || o.name == p[1]);
         if (c == null && inactive) c = EngineLoop.SceneObjects().Select(o => o.GetComponent(t)).FirstOrDefault(x => x != null);
         if (c == null) throw new InvalidOperationException("No active " + type);
         return c;
@@ -125,7 +126,7 @@ public static class Program
         Console.WriteLine("No touch handler is active");
     }
 
-    /// <summary>What the screen would show: the status, the coins and the height record, the music that plays, the active panels and their labels.</summary>
+    /// <summary>What the screen would show: the status, the coins and the height record, the music that plays and the sounds started since the last show, the active panels and their labels.</summary>
     public static string Show()
     {
         var w = new StringWriter();
@@ -136,9 +137,12 @@ public static class Program
             w.WriteLine("Status: " + gm.Status + "  height " + gm.PlayScore + "  run coins gold " + gm.GoldCoinsCount + " silver " + gm.SilverCoinsCount + " copper " + gm.CopperCoinsCount);
             StatusManager sm = StatusManager.Instance;
             if (sm != null) w.WriteLine("Coins held: gold " + sm.GoldCoinsCount + " silver " + sm.SilverCoinsCount + " copper " + sm.CopperCoinsCount + "  height record " + sm.HeightRecord);
-            // The music (and sounds) that play: the AudioSources under the AudioManager, by the names the game plays them by.
+            // The music that plays: the AudioSources under the AudioManager, by the names the game plays them by; and the
+            // sound effects (the other sources) started since the last show.
             if (gm.AudioManager != null)
                 w.WriteLine("Playing: " + string.Join(", ", gm.AudioManager.GetComponentsInChildren<AudioSource>().Where(a => a.isPlaying).Select(a => a.name)));
+            w.WriteLine("Sounds: " + string.Join(", ", AudioSource.started.Where(a => a.GetComponentInParent<AudioManager>() == null).Select(a => a.name).Distinct()));
+            AudioSource.started.Clear();
         }
         foreach (UIPanel p in Object.FindObjectsOfType<UIPanel>())
         {
