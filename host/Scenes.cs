@@ -100,7 +100,8 @@ public static partial class Scenes
 
     const float InsideRadius = 4f, OutsideRadius = 7f;
 
-    /// <summary>A step of the stage: its floor is a box on the Stage layer over its arc of the ring, its top at the step's height.</summary>
+    /// <summary>A step of the stage: its floor is a box on the Stage layer over its arc of the ring, its top at the step's base plus its Height,
+    /// where the next step's base stands (StageSet stacks the steps by Height).</summary>
     static void Scaffold(StageScaffold scaffold)
     {
         var floor = (BoxCollider)Field(scaffold, "m_FloorCollider");
