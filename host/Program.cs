@@ -15,6 +15,8 @@ public static class Program
     {
         string save = Environment.GetEnvironmentVariable("GAME_SAVE_DIR") ?? Path.GetFullPath("save");
         Console.WriteLine("Save data in " + save);
+        // One culture whatever the machine's locale: the store's prices show as ¤1.00.
+        System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         // $GAME_RANDOM_SEED seeds the game's chance (GameManager.Random and the engine's Random), so a start can be replayed.
         string seed = Environment.GetEnvironmentVariable("GAME_RANDOM_SEED");
         if (!string.IsNullOrEmpty(seed))
