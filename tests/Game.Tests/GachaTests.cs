@@ -66,7 +66,8 @@ public class GachaTests
         string claimed = HostRun.LastShow(output);
         Assert.Contains("UnlockCountLabel: Achievements unlocked： 1/15", claimed);
         Assert.Contains("Coins held: gold 0 silver 200 copper 30", claimed);
-        // On the next start the claimed one has left the list and its coins are kept.
+        // On the next start the claimed one has left the list, which opens on the next one, and its coins are kept.
+        Assert.Contains("DescriptionText: Raise Basic Gorio to Lv 3", next);
         Assert.DoesNotContain("Play 5 times", next);
         Assert.Contains("Coins held: gold 0 silver 200 copper 30", next);
         Assert.True(!(output + next).Contains("Exception"), output + next);

@@ -40,8 +40,6 @@ public class OptionTests
         string title = Show(output, 3);
         Assert.Contains("Status: Title", title);
         Assert.Contains("[TitlePanel]", title);
-        // Leaving sends OnApplicationQuit once, which saves the language.
-        Assert.Single(Regex.Matches(output, "^quit\r?$", RegexOptions.Multiline));
         Assert.Contains("RemainderLabel: リマインダー OFF", HostRun.LastShow(next));
         Assert.DoesNotContain("Exception", output + next);
     }

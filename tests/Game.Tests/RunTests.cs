@@ -18,6 +18,7 @@ public class RunTests
         string save = HostRun.NewSaveDir();
         string output = HostRun.Run(Start + "press; frames 3; release; frames 40; show; " + HostRun.JumpUntilOver + "show; "
             + "click GameOverContinuePanel OnClickFeed; seconds 2; click GameOverContinuePanel OnClickRestart; seconds 3; show; quit", save).Replace("\r", "");
+        string next = HostRun.Run("seconds 6; show", save).Replace("\r", "");
 
         string title = output.Substring(output.IndexOf("> show"), output.IndexOf("> click") - output.IndexOf("> show"));
         Assert.Contains("[TitlePanel]", title);
@@ -40,7 +41,9 @@ public class RunTests
         Assert.Matches(@"\[Share stand-in\] text: .* " + int.Parse(height.Groups[1].Value).ToString("0000") + "ｍ achieved!!", over);
         Assert.Contains("Status: Title", HostRun.LastShow(output));
         Assert.Contains("\"PlayMode\":1,", File.ReadAllText(Path.Combine(save, "persistent", "SaveData.json")));
-        Assert.True(!output.Contains("Exception"), output);
+        // The record, kept in memory at game over and written when the app goes away, is shown on the next start.
+        Assert.Contains("height record " + height.Groups[1].Value + "\n", HostRun.LastShow(next));
+        Assert.True(!(output + next).Contains("Exception"), output + next);
     }
 
     /// <summary>The run ends on the spear; a fresh save's first run is a record, so its result climbs to the height and shows "new record".</summary>
@@ -52,12 +55,15 @@ public class RunTests
             + string.Concat(Enumerable.Repeat("seconds 0.5; show; ", 12)), save);
 
         string[] shows = output.Split("> show");
-        Assert.Matches(new Regex(@"Status: Game  height \d+  run coins gold 0 silver [1-9]\d* copper 0"), shows[3]);
+        // The run starts on silver coins; the jumps take more.
+        Match before = Regex.Match(shows[2], @"run coins gold 0 silver (\d+) "), after = Regex.Match(shows[3], @"Status: Game  height \d+  run coins gold 0 silver (\d+) copper 0");
+        Assert.True(after.Success && int.Parse(after.Groups[1].Value) > int.Parse(before.Groups[1].Value), shows[2] + shows[3]);
         string last = HostRun.LastShow(output).Replace("\r", "");
         Match height = Regex.Match(last, @"Status: GameOver  height (2[0-2]) ");
         Assert.True(height.Success, last);
         Assert.Contains("[GameOverPanel]\n  HighScoreLabel: \n  Score: " + height.Groups[1].Value + "\n  HighScore: " + height.Groups[1].Value + "\n", last);
         Assert.Contains(shows.Skip(4), s => s.Contains("[ResultObject]"));
         Assert.Contains("\"GameOverCountTrap\":1,", File.ReadAllText(Path.Combine(save, "persistent", "SaveData.json")));
+        Assert.True(!output.Contains("Exception"), output);
     }
 }

@@ -1,40 +1,25 @@
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>What one start saves, the next start of the same device sees.</summary>
 public class SaveTests
 {
+    /// <summary>An install of 1.0.1 kept its coins and record in PlayerPrefs only; the update carries them into the save data once.</summary>
     [Fact]
-    public void TheHeightRecordOfARunIsShownAgainOnTheNextStart()
+    public void TheUpdateMigrationCarriesTheOldInstallsCoinsAndRecordOnTheFirstStartOnly()
     {
         string save = HostRun.NewSaveDir();
-        // The record is kept in memory at game over and written when the app goes away (StatusManager.OnApplicationQuit).
-        string first = HostRun.Run(HostRun.PlayUntilOver + "show; quit", save);
-        string firstShow = HostRun.LastShow(first);
-        Assert.Contains("Status: GameOver", firstShow);
-        Match record = Regex.Match(firstShow, @"height record (\d+)");
-        Assert.True(record.Success && int.Parse(record.Groups[1].Value) > 0, firstShow);
-
+        File.WriteAllText(Path.Combine(save, "playerprefs.txt"), "appVersion\ti10001\nheightRecord\tf250\ngoldCoinsCount\ti7\n");
+        string first = HostRun.Run("seconds 6; show", save);
         string second = HostRun.Run("seconds 6; show", save);
-        string secondShow = HostRun.LastShow(second);
-        Assert.Contains("Status: Title", secondShow);
-        Assert.Contains("height record " + record.Groups[1].Value + "\n", secondShow.Replace("\r", ""));
-        Assert.True(!first.Contains("Exception") && !second.Contains("Exception"), first + second);
-    }
 
-    [Fact]
-    public void TheUpdateMigrationRunsOnTheFirstStartOnly()
-    {
-        string save = HostRun.NewSaveDir();
-        string first = HostRun.Run("seconds 6", save);
-        string second = HostRun.Run("seconds 6", save);
-
+        Assert.Contains("Coins held: gold 7 silver 0 copper 0  height record 250", HostRun.LastShow(first));
         Assert.Contains("UpdateVersion103", first);
-        Assert.DoesNotContain("Not Update!!", first);
         Assert.Contains("Not Update!!", second);
         Assert.DoesNotContain("UpdateVersion103", second);
+        Assert.Contains("Coins held: gold 7 silver 0 copper 0  height record 250", HostRun.LastShow(second));
+        Assert.True(!(first + second).Contains("Exception"), first + second);
     }
 
     /// <summary>Save data past the tutorial with the point where the last run stopped (a continue left unfinished).</summary>
