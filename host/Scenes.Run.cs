@@ -9,7 +9,7 @@ public static partial class Scenes
 {
     static void SetupRun()
     {
-        Require("Coin Banana JumpShose ItemBox ManyCoin BatchyIconController BatchyChager", typeof(SphereCollider));
+        Require("Coin Banana JumpShose ManyCoin BatchyIconController BatchyChager", typeof(SphereCollider));
         SceneBuilder.Counts["BatchyIconUICharger.m_Toggles"] = 6;
         Child("BatchyIconToggle", "OnObject/ON", typeof(Animator), typeof(MeshRenderer));
         Child("BatchyIconToggle", "OnObject/ON/Particle", typeof(ParticleSystem));

@@ -100,9 +100,6 @@ namespace UnityEngine
 				switch (fieldName) {
 				case "versionName":
 					return (FieldType)(object)Application.version;
-				case "lastUpdateTime":
-					// Installed when the app's data folder was made, in milliseconds since 1970 (UTC).
-					return (FieldType)(object)new DateTimeOffset(System.IO.Directory.GetCreationTimeUtc(Application.persistentDataPath)).ToUnixTimeMilliseconds();
 				}
 			}
 			throw NoSuchField(fieldName);

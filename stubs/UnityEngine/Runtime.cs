@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -24,7 +23,7 @@ namespace UnityEngine
         public static float timeSinceLevelLoad { get { return time - s_LevelLoadTime; } }
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt; unscaledTime += dt;
+            unscaledTime += dt;
             deltaTime = dt * timeScale; time += deltaTime;
         }
     }
@@ -116,20 +115,17 @@ namespace UnityEngine
         /// <summary>The app's version name (Android's versionName); 1.0.3 is the version the code names as its own.</summary>
         public static string version { get { return "1.0.3"; } }
         public static bool isQuitting { get; private set; }
-        public static string lastOpenedURL { get; private set; }
 
         public static void LoadLevelAdditive(string name) { EngineLoop.LoadSceneLater(name); }
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { return EngineLoop.LoadSceneAsync(name); }
         /// <summary>Ends the app: OnApplicationQuit is sent before it ends, as the engine does; the host stops after the command.</summary>
         public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); EngineLoop.SendToAll("OnApplicationQuit", null); }
-        public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("Application.OpenURL " + url); }
+        public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
     }
 
     public static class QualitySettings
     {
-        public static int qualityLevel { get; private set; }
-        public static void SetQualityLevel(int index) { qualityLevel = index; }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { qualityLevel = index; }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
     }
 
     /// <summary>Kept in a file under the host's data folder, so a second start sees what the first one saved.</summary>
@@ -202,18 +198,13 @@ namespace UnityEngine
     public enum LogType { Error, Assert, Warning, Log, Exception }
     public static class Debug
     {
-        /// <summary>Each line the game logs also goes here, for the host and the tests to read.</summary>
-        public static event Action<LogType, string> logged;
         static void Write(LogType type, object message)
         {
             string text = message == null ? "Null" : message.ToString();
             Console.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
-            if (logged != null) logged(type, text);
         }
         public static void Log(object message) { Write(LogType.Log, message); }
         public static void Log(object message, Object context) { Write(LogType.Log, message); }
-        public static void LogWarning(object message) { Write(LogType.Warning, message); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
         /// <summary>The exception with the game's own frames, as the engine's console shows it.</summary>
@@ -221,13 +212,6 @@ namespace UnityEngine
         {
             Write(LogType.Exception, e.GetType().FullName + ": " + e.Message + "\n" + string.Join("\n", (e.StackTrace ?? "").Split('\n').Where(l => !l.Contains("System.Reflection") && !l.Contains("InvokeStub")).Select(l => l.TrimEnd())));
         }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
-        public static void DrawRay(Vector3 a, Vector3 b) { }
-        public static void DrawRay(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawRay(Vector3 a, Vector3 b, Color c, float d) { }
-        public static void Break() { }
     }
 
     public class YieldInstruction { }

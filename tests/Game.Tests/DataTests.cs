@@ -16,17 +16,14 @@ public class EngineCollection { }
 /// <summary>A fresh start of the game in this process: an empty scene and a save folder of its own.</summary>
 public static class InProcessGame
 {
-    /// <summary>Clears the scene and points the save data at a new empty folder (or at the given one, as a
-    /// second start would); the save file is read again on the next access.</summary>
-    public static string Start(string saveDir = null, [CallerFilePath] string source = "")
+    /// <summary>Clears the scene and points the save data at a new empty folder; the save file is read again on the next access.</summary>
+    public static void Start([CallerFilePath] string source = "")
     {
         // Built outside the checkout (--artifacts-path), the engine finds no Resources folder above its bin.
         if (!Directory.Exists(Resources.root)) Resources.root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "..", "Resources"));
         foreach (GameObject go in EngineLoop.SceneObjects().Where(g => g.transform.parent == null)) Object.DestroyImmediate(go);
-        saveDir = saveDir ?? HostRun.NewSaveDir();
-        Application.dataRoot = saveDir;
+        Application.dataRoot = HostRun.NewSaveDir();
         typeof(SavableSingleton<GameData.SaveData>).GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        return saveDir;
     }
 
     /// <summary>The managers as DataLoadScene holds them: the save data, the store and the status, whose

@@ -1,7 +1,10 @@
+using System.IO;
 using System.Linq;
+using Soomla.Store;
+using UnityEngine;
 using Xunit;
 
-/// <summary>Rules the jobs rest on, run in this process through the game's own code.</summary>
+/// <summary>Rules the jobs rest on, and the store's paid answer that no start through the host can give, run in this process through the game's own code.</summary>
 [Collection("engine")]
 public class RuleTests
 {
@@ -22,5 +25,22 @@ public class RuleTests
         achievements.UpdateAchievement();
         Assert.Equal(AchievementData.DataStatus.Unlock, climber.Status);
         Assert.Equal(1, achievements.GetUnlockDataCount());
+    }
+
+    /// <summary>The store stand-in answers paid for this test's purchase: the game unlocks the character bought (Forest, id 4) and saves it.</summary>
+    [Fact]
+    public void APaidStorePurchaseUnlocksTheCharacterAndSavesIt()
+    {
+        InProcessGame.Start();
+        Scenes.Start(Application.dataRoot);
+        MarketBilling.Answer = MarketAnswer.Paid;
+        try
+        {
+            foreach (string command in ("seconds 6; click TitlePanel CharacterSelect_OnClick; seconds 2; " + string.Concat(Enumerable.Repeat("click CharacterSelectPanel OnClickNextButton; ", 4))
+                + "frames 10; click CharacterSelectPanel OnClickButton m_BuyButton; seconds 3").Split("; ")) Program.Command(command.Split(' '));
+        }
+        finally { MarketBilling.Answer = MarketAnswer.Cancelled; }
+
+        Assert.Contains("\"HaveCharacterIDs\":\"0,4\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "SaveData.json")));
     }
 }

@@ -17,7 +17,6 @@ public class EventDelegate
 	{
 		public UnityEngine.Object obj;
 		public string field;
-		[NonSerialized] public Type expectedType = typeof(void);
 
 		[NonSerialized] object mValue;
 
@@ -88,7 +87,6 @@ public class EventDelegate
 				for (int i = 0; i < infos.Length; ++i)
 				{
 					mParameters[i] = new Parameter();
-					mParameters[i].expectedType = infos[i].ParameterType;
 				}
 			}
 			return mParameters;

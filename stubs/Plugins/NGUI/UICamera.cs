@@ -11,7 +11,6 @@ public class UICamera : MonoBehaviour
 		public Vector2 pos;
 		public Vector2 lastPos;
 		public Vector2 delta;
-		public Vector2 totalDelta;
 		public GameObject pressed;
 		public GameObject current;
 	}
@@ -66,7 +65,6 @@ public class UICamera : MonoBehaviour
 		if (touch == null) return;
 		touch.lastPos = touch.pos;
 		touch.delta = pos - touch.pos;
-		touch.totalDelta += touch.delta;
 		touch.pos = pos;
 		lastTouchPosition = pos;
 		GameObject go = touch.pressed;

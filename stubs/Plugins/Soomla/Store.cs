@@ -1,7 +1,7 @@
 // Stand-in for the Soomla Store SDK (namespace Soomla.Store) and the market billing behind it:
 // SoomlaStore (init, restore, market refresh), StoreInventory (buy, balances), StoreInfo (the goods
 // read from the game's IStoreAssets) and StoreEvents (the events the real store raises).
-// No payment can be made here: every market purchase ends as cancelled (or failed), through the same
+// No payment can be made here: every market purchase ends as cancelled, through the same
 // events the real store raises, and a restore finds nothing. Only a test may set MarketBilling.Answer
 // to Paid; nothing in src/ or the host sets it.
 
@@ -19,8 +19,6 @@ namespace Soomla.Store
 	{
 		/// <summary>The buyer closes the payment dialog without paying: OnMarketPurchaseCancelled.</summary>
 		Cancelled,
-		/// <summary>The billing service reports an error: OnUnexpectedStoreError(MarketBilling.PurchaseFailedCode).</summary>
-		Failed,
 		/// <summary>Paid: OnMarketPurchase, then the good is given. For tests only.</summary>
 		Paid,
 	}
@@ -30,9 +28,6 @@ namespace Soomla.Store
 	/// </summary>
 	public static class MarketBilling
 	{
-		/// <summary>Error code raised with MarketAnswer.Failed.</summary>
-		public const int PurchaseFailedCode = 2;
-
 		/// <summary>Test-only switch; src/ and the host leave it at Cancelled.</summary>
 		public static MarketAnswer Answer = MarketAnswer.Cancelled;
 	}
@@ -62,11 +57,6 @@ namespace Soomla.Store
 		internal static void MarketPurchaseCancelled(PurchasableVirtualItem pvi)
 		{
 			if (OnMarketPurchaseCancelled != null) OnMarketPurchaseCancelled(pvi);
-		}
-
-		internal static void UnexpectedStoreError(int error)
-		{
-			if (OnUnexpectedStoreError != null) OnUnexpectedStoreError(error);
 		}
 
 		internal static void RestoreTransactionsFinished(bool success)
@@ -135,9 +125,6 @@ namespace Soomla.Store
 				if (good != null) {
 					SetBalance(itemId, good.BalanceAfterGive(GetItemBalance(itemId)));
 				}
-				break;
-			case MarketAnswer.Failed:
-				StoreEvents.UnexpectedStoreError(MarketBilling.PurchaseFailedCode);
 				break;
 			default:
 				StoreEvents.MarketPurchaseCancelled(pvi);
