@@ -40,9 +40,9 @@ public class RunTests
         // The share sheet gets the height reached, four digits wide.
         Assert.Matches(@"\[Share stand-in\] text: .* " + int.Parse(height.Groups[1].Value).ToString("0000") + "ｍ achieved!!", over);
         Assert.Contains("Status: Title", HostRun.LastShow(output));
-        Assert.Contains("\"PlayMode\":1,", File.ReadAllText(Path.Combine(save, "persistent", "SaveData.json")));
-        // The record, kept in memory at game over and written when the app goes away, is shown on the next start.
+        // The run's record is kept for the next start.
         Assert.Contains("height record " + height.Groups[1].Value + "\n", HostRun.LastShow(next));
+        Assert.Contains("\"PlayMode\":1,", File.ReadAllText(Path.Combine(save, "persistent", "SaveData.json")));
         Assert.True(!(output + next).Contains("Exception"), output + next);
     }
 
