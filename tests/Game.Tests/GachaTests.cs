@@ -72,4 +72,18 @@ public class GachaTests
         Assert.Contains("Coins held: gold 0 silver 200 copper 30", next);
         Assert.True(!(output + next).Contains("Exception"), output + next);
     }
+
+    /// <summary>Two costumes unlocked reach "Unlock 2 costumes", the list's second row; its reward screen shows the character given and its level.</summary>
+    [Fact]
+    public void TheSecondAchievementRowClaimedShowsItsCharacterRewardWithItsLevel()
+    {
+        string output = HostRun.Run(Start + "click TitlePanel AchievementButton_OnClick m_AchievementButton; seconds 2; show; send AchievementListCell:Row2 OnClick; seconds 1; show",
+            HostRun.SaveWith("{\"PlayCounter\":5,\"PlayMode\":8,\"IsShowContinue\":false,\"HaveCharacterIDs\":\"0,2,3\"}")).Replace("\r", "");
+
+        Assert.Matches(@"DescriptionText: Play 5 times\n(  .*\n)*  DescriptionText: Unlock 2 costumes", output.Substring(output.IndexOf("> show")));
+        string reward = HostRun.LastShow(output);
+        Assert.Contains("UnitText: Lv1", reward);
+        Assert.Contains("[Character]\n  Character: GorioStripe\n", reward);
+        Assert.True(!output.Contains("Exception"), output);
+    }
 }

@@ -16,7 +16,7 @@ public class OptionTests
     }
 
     [Fact]
-    public void PickingJapaneseOnTheLanguageScreenRelabelsTheOptionScreenAndBackLeadsToTheTitleAndTheBackKeyThereKeepsItForTheNextStart()
+    public void PickingJapaneseOnTheLanguageScreenRelabelsTheOptionScreenAndBackLeadsToTheTitleAndTheBackKeyThereKeepsItForTheNextStartWhereEnglishIsPickedBack()
     {
         string save = HostRun.NewSaveDir();
         // The first back key on the title closes the how-to-play info that a first start shows; the second leaves the app.
@@ -24,7 +24,8 @@ public class OptionTests
             + "click OptionPanel OnClickButton m_LanguageButton; seconds 1; show; "
             + "send LanguageCell OnClick; click LanguagePanel OnClickButton m_OKButton; seconds 1; show; "
             + "click OptionPanel OnClickButton m_BackButton; seconds 2; show; key Escape; key Escape", save);
-        string next = HostRun.Run("seconds 6; click TitlePanel OptionButton_OnClick; seconds 1; show", save);
+        string next = HostRun.Run("seconds 6; click TitlePanel OptionButton_OnClick; seconds 1; show; click OptionPanel OnClickButton m_LanguageButton; seconds 1; "
+            + "send LanguageCell:English OnClick; click LanguagePanel OnClickButton m_OKButton; seconds 1; show", save);
 
         string option = Show(output, 0);
         Assert.Contains("Status: Option", option);
@@ -40,7 +41,9 @@ public class OptionTests
         string title = Show(output, 3);
         Assert.Contains("Status: Title", title);
         Assert.Contains("[TitlePanel]", title);
-        Assert.Contains("RemainderLabel: リマインダー OFF", HostRun.LastShow(next));
+        Assert.Contains("RemainderLabel: リマインダー OFF", Show(next, 0));
+        // English, picked by its name in the list, relabels it back.
+        Assert.Contains("RemainderLabel: Reminder OFF", HostRun.LastShow(next));
         Assert.DoesNotContain("Exception", output + next);
     }
 
@@ -59,6 +62,8 @@ public class OptionTests
         Assert.Contains("Status: Pause", Show(output, 1));
         string resumed = Show(output, 2);
         Assert.Contains("Status: Game", resumed);
+        // Only the run's music plays on.
+        Assert.Contains("Playing: Game\n", resumed.Replace("\r", ""));
         Assert.Contains("[GamePanel]", resumed);
         Assert.DoesNotContain("[PausePanel]", resumed);
         Assert.Contains("[Android stand-in] dialog: Quit and return to the title screen? [Ok/No]", output);

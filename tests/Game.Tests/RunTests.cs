@@ -6,12 +6,13 @@ using Xunit;
 public class RunTests
 {
     const string Start = "seconds 6; show; click TitlePanel PlayButton_OnClick; seconds 2; show; ";
-    /// <summary>A fresh save's first run (the first tutorial's set): short jumps up to the pit at step 16, then long jumps only.</summary>
-    static readonly string Tutorial = Start + string.Concat(Enumerable.Repeat("press; frames 3; release; frames 40; ", 13));
-    const string LongJump = "press; frames 30; release; frames 30; ";
+    const string ShortJump = "press; frames 3; release; frames 40; ", LongJump = "press; frames 30; release; frames 30; ";
+    /// <summary>A fresh save's first run (the first tutorial's set): short jumps up to the step before the pit at step 16, at height 16.</summary>
+    static readonly string Tutorial = Start + string.Concat(Enumerable.Repeat(ShortJump, 15)) + "show; ";
 
     /// <summary>A fresh save's first run is the first tutorial: it captions the jump, and the restart from its result unlocks the second.
-    /// The title's music plays at the title and the game's in the run; the run's screens and character reach analytics.</summary>
+    /// The title's music plays at the title and the game's in the run, with the jump's sound; the run's screens and character, and at
+    /// the quit the time played, reach analytics.</summary>
     [Fact]
     public void TitleStartsARunThePlayerJumpsAndTheRunEndsInTheResultScreenWhoseShareAndRestartFollow()
     {
@@ -32,6 +33,7 @@ public class RunTests
         Assert.Contains("[Unity Analytics stand-in] event UseCharacter select=Gorio\n", starting);
         string afterFirstJump = firstRun.Substring(firstRun.IndexOf("> show", 1));
         Assert.Matches(new Regex(@"Status: Game  height [1-9]"), afterFirstJump);
+        Assert.Matches(new Regex(@"Sounds: .*JumpSE"), afterFirstJump);
         string over = output.Substring(output.IndexOf("> seconds 60"));
         Match height = Regex.Match(over, @"Status: GameOver  height (\d+)");
         Assert.True(height.Success, over);
@@ -40,21 +42,24 @@ public class RunTests
         // The share sheet gets the height reached, four digits wide.
         Assert.Matches(@"\[Share stand-in\] text: .* " + int.Parse(height.Groups[1].Value).ToString("0000") + "ｍ achieved!!", over);
         Assert.Contains("Status: Title", HostRun.LastShow(output));
+        // Quitting ends the analytics session, which sends the time played.
+        Assert.Contains("[Unity Analytics stand-in] event PlayTime", output.Substring(output.IndexOf("> quit")));
         // The run's record is kept for the next start.
         Assert.Contains("height record " + height.Groups[1].Value + "\n", HostRun.LastShow(next));
         Assert.Contains("\"PlayMode\":1,", File.ReadAllText(Path.Combine(save, "persistent", "SaveData.json")));
         Assert.True(!(output + next).Contains("Exception"), output + next);
     }
 
-    /// <summary>The run ends on the spear; a fresh save's first run is a record, so its result climbs to the height and shows "new record".</summary>
+    /// <summary>The step before the pit captions the long jump; the long jumps land on the spear, which ends the run; a fresh save's first run
+    /// is a record, so its result climbs to the height and shows "new record".</summary>
     [Fact]
     public void CoinsJumpedIntoAreCountedAndTheTutorialsSpearEndsTheRunWhoseRecordResultClimbsToTheHeightWithNewRecord()
     {
         string save = HostRun.NewSaveDir();
-        string output = HostRun.Run(Tutorial + LongJump + "show; " + LongJump + LongJump + LongJump
-            + string.Concat(Enumerable.Repeat("seconds 0.5; show; ", 12)), save);
+        string output = HostRun.Run(Tutorial + LongJump + LongJump + LongJump + string.Concat(Enumerable.Repeat("seconds 0.5; show; ", 12)), save);
 
         string[] shows = output.Split("> show");
+        Assert.Contains("Infomation: Hold the screen / for a big jump!", shows[3]);
         // The run starts on silver coins; the jumps take more.
         Match before = Regex.Match(shows[2], @"run coins gold 0 silver (\d+) "), after = Regex.Match(shows[3], @"Status: Game  height \d+  run coins gold 0 silver (\d+) copper 0");
         Assert.True(after.Success && int.Parse(after.Groups[1].Value) > int.Parse(before.Groups[1].Value), shows[2] + shows[3]);
@@ -64,6 +69,18 @@ public class RunTests
         Assert.Contains("[GameOverPanel]\n  HighScoreLabel: \n  Score: " + height.Groups[1].Value + "\n  HighScore: " + height.Groups[1].Value + "\n", last);
         Assert.Contains(shows.Skip(4), s => s.Contains("[ResultObject]"));
         Assert.Contains("\"GameOverCountTrap\":1,", File.ReadAllText(Path.Combine(save, "persistent", "SaveData.json")));
+        Assert.True(!output.Contains("Exception"), output);
+    }
+
+    /// <summary>A long jump from the step before the spear passes it: the run goes on past it to the banana, whose caption (an image in English) shows.</summary>
+    [Fact]
+    public void ALongJumpOverTheTutorialsSpearGoesOnToTheBananaAndItsCaption()
+    {
+        string output = HostRun.Run(Tutorial + LongJump + LongJump + ShortJump + LongJump + "show; " + ShortJump + ShortJump + "show");
+
+        string[] shows = output.Split("> show");
+        Assert.Contains("Status: Game  height 23 ", shows[4]);
+        Assert.Contains("[EnglishDatas0]", shows[5]);
         Assert.True(!output.Contains("Exception"), output);
     }
 }

@@ -75,4 +75,21 @@ public class SaveTests
         Assert.Contains("\"Round1SendScore\":0,", File.ReadAllText(Path.Combine(save, "persistent", "SaveData.json")));
         Assert.True(!output.Contains("Exception"), output);
     }
+
+    /// <summary>In Japanese the result keeps the score competition's button; its click opens the competition's panel, which, the server
+    /// being unreachable, shows the not-registered view with the run's height.</summary>
+    [Fact]
+    public void InJapaneseTheResultsCompetitionButtonOpensTheNotRegisteredViewWithTheRunsHeight()
+    {
+        string save = HostRun.SaveWith("{\"PlayMode\":8,\"PlayCounter\":5,\"IsShowContinue\":true,\"HeightScore\":500}");
+        File.WriteAllText(Path.Combine(save, "playerprefs.txt"), "language\ti22\n");
+        string output = HostRun.Run(HostRun.PlayUntilOver + "show; click Round1Panel OnClickRound1Button m_Round1Button; seconds 1; show", save);
+
+        System.Text.RegularExpressions.Match height = System.Text.RegularExpressions.Regex.Match(output, @"Status: Continue  height (\d+)");
+        Assert.True(height.Success, output);
+        string panel = HostRun.LastShow(output);
+        Assert.Contains("[Round1Panel]", panel);
+        Assert.Contains("NotUserNumberLabel: " + height.Groups[1].Value, panel);
+        Assert.True(!output.Contains("Exception"), output);
+    }
 }
