@@ -28,11 +28,12 @@ public class SaveTests
         return HostRun.SaveWith("{\"PlayMode\":8,\"PlayCounter\":5,\"IsShowContinue\":true,\"GameOverPosX\":5.5,\"GameOverPosY\":40,\"GameOverPosZ\":0" + more + "}");
     }
 
-    /// <summary>Left idle, the resumed run ends below the saved record of 500: its result climbs to the height without "new record".</summary>
+    /// <summary>Left idle, the resumed run ends below the saved record of 500: its result climbs to the height without "new record"
+    /// (the climb takes about a quarter of a second, so it is looked at every 5 frames).</summary>
     [Fact]
     public void YesToContinuingTheLastRunResumesItAtItsHeightAndItsResultBelowTheRecordShowsNoNewRecord()
     {
-        string output = HostRun.Run("seconds 6; dialog yes; seconds 2; show; seconds 5; " + string.Concat(Enumerable.Repeat("seconds 0.5; show; ", 16)),
+        string output = HostRun.Run("seconds 6; dialog yes; seconds 2; show; seconds 5; " + string.Concat(Enumerable.Repeat("frames 5; show; ", 96)),
             SavedPoint(",\"HeightScore\":500"));
 
         Assert.Contains("[Android stand-in] dialog: You can continue your last run. Continue? [Ok/No]", output);
