@@ -128,7 +128,7 @@ public static class Program
         Console.WriteLine("No touch handler is active");
     }
 
-    /// <summary>What the screen would show: the status, the coins and the height record, the music that plays and the sounds started since the last show, the active panels and their labels.</summary>
+    /// <summary>What the screen would show: the status, the coins and the height record, the music that plays and the sounds started since the last show, the active panels, their labels and the characters they show.</summary>
     public static string Show()
     {
         var w = new StringWriter();
