@@ -78,8 +78,9 @@ public static class Program
         string[] p = type.Split(':');
         Type t = typeof(GameManager).Assembly.GetType(p[0]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + p[0]);
         if (t == null) throw new ArgumentException("No type " + p[0]);
-        Component c = Object.FindObjectsOfType(t).Cast<Component>().FirstOrDefault(o => p.Length == 1 || o.name == p[1]);
-        if (c == null && inactive) c = EngineLoop.SceneObjects().Select(o => o.GetComponent(t)).FirstOrDefault(x => x != null);
+        Func<Component, bool> named = o => o != null && (p.Length == 1 || o.name == p[1]);
+        Component c = Object.FindObjectsOfType(t).Cast<Component>().FirstOrDefault(named);
+        if (c == null && inactive) c = EngineLoop.SceneObjects().Select(o => o.GetComponent(t)).FirstOrDefault(named);
         if (c == null) throw new InvalidOperationException("No active " + type);
         return c;
     }
