@@ -1,6 +1,6 @@
-// The run: the items that the player picks up carry their collider; the Batchy icon UI's six letter checks with
-// their meshes; the player's penalty has no chasers of its own; Stage starts before the other scripts (its pool
-// is filled before GameManager resets the stage); the chaser's start and collider; the floor traps on their step,
+// The run: the items that the player picks up carry their collider; the Batchy icon UI's five checks with
+// their meshes; the bonus character flies; the player's penalty has no chasers of its own; Stage starts before
+// the other scripts (its pool is filled before GameManager resets the stage); the chaser's start and collider; the floor traps on their step,
 // allowed on every look of a step; the number labels show the numbers that the code sets; the music's sources
 // under AudioManager, by the names it plays them by; the sound effects' sources under AudioSEManager, named after
 // their AudioSEManager.SEType (Coin, Jump, UITap...); the super jump's model with its Animator; the tutorial's
@@ -12,7 +12,8 @@ public static partial class Scenes
     static void SetupRun()
     {
         Require("Coin Banana JumpShose ManyCoin BatchyIconController BatchyChager", typeof(SphereCollider));
-        SceneBuilder.Counts["BatchyIconUICharger.m_Toggles"] = 6;
+        SceneBuilder.Counts["BatchyIconUICharger.m_Toggles"] = 5;
+        SceneBuilder.Values["BonusCharacter.m_CanFly"] = true;
         Child("BatchyIconToggle", "OnObject/ON", typeof(Animator), typeof(MeshRenderer));
         Child("BatchyIconToggle", "OnObject/ON/Particle", typeof(ParticleSystem));
         Child("BatchyIconToggle", "OffObject/Mesh", typeof(MeshRenderer));

@@ -4,15 +4,15 @@ using System.Collections.Generic;   // リストを使う
 /// <summary>
 /// バッチーアイコンのマネージャー
 /// Pool of BatchyIconController copies placed on the stage by StageSet. Each icon picked up fills
-/// the next letter of B-A-T-C-H-Y; the collection is complete once every letter is filled, and it
-/// is kept between plays until then.
+/// the next check; the collection is complete once five are filled, and it is kept between plays
+/// until then.
 /// </summary>
 public class BatchyIconManager : MonoBehaviour
 {
     /// <summary>
-    /// Letters to collect: every BatchyChager.Type before Empty, so 6.
+    /// Icons to collect: five, as the tutorial's caption says and places.
     /// </summary>
-    private const int ICON_KIND_NUM = (int)BatchyChager.Type.Empty;
+    private const int ICON_KIND_NUM = 5;
 
     [SerializeField]
     private BatchyIconController m_BatchyIconBase;

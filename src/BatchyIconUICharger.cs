@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// バッチーアイコンの UI (B-A-T-C-H-Y のチェック)
-/// One BatchyIconToggle per letter, in BatchyChager.Type order. Shown only during Game; a picked
-/// up icon flies from its world position to its letter, and shown letters sway.
+/// バッチーアイコンの UI (集めるアイコンのチェック)
+/// One BatchyIconToggle per icon to collect. Shown only during Game; a picked up icon flies from
+/// its world position to its check, and shown checks sway. Once the last flight of a complete
+/// collection ends, the bonus character comes.
 /// </summary>
 public class BatchyIconUICharger : MonoBehaviour
 {
@@ -30,6 +31,25 @@ public class BatchyIconUICharger : MonoBehaviour
         for (int i = 0; i < m_Toggles.Length; i++)
         {
             m_Toggles[i].UICamera = m_UICamera;
+            m_Toggles[i].onFinishAnimation = OnFinishIconAnimation;
+        }
+    }
+
+    /// <summary>
+    /// チェックが付いた時 (揃ったらボーナスキャラクター登場)
+    /// </summary>
+    private void OnFinishIconAnimation(BatchyIconToggle toggle)
+    {
+        for (int i = 0; i < m_Toggles.Length; i++)
+        {
+            if (m_Toggles[i].IsAnimating)
+            {
+                return;
+            }
+        }
+        if (GameManager.Instance.Stage.SceneResourceManager.BatchyIconManager.CheckIconComplete())
+        {
+            GameManager.Instance.BonusCharacter.RestartFlyingDive();
         }
     }
 
@@ -89,7 +109,7 @@ public class BatchyIconUICharger : MonoBehaviour
     public void BatchyAction(BatchyChager.Type type, Vector3 pos)
     {
         // The letter's own check is used when it is still free; otherwise the first free one, so
-        // icons that always report B fill B-A-T-C-H-Y in order.
+        // icons that always report B fill the checks in order.
         int index = (int)type;
         if (index >= m_Toggles.Length || m_Toggles[index].IsShow || m_Toggles[index].IsAnimating)
         {
@@ -123,5 +143,6 @@ public class BatchyIconUICharger : MonoBehaviour
         {
             m_CompleteAnimator.Play("Complete");
         }
+        GameManager.Instance.AudioSEManager.BatchyIconComp.Play();
     }
 }

@@ -148,8 +148,8 @@ public class Round1Panel : MonoBehaviour {
 
 
     /// <summary>
-    /// Both branches end by hiding the panel; the Jalnerel button is hidden unless the language is
-    /// Japanese and isShow is true, and it is never shown here.
+    /// Both branches end by hiding the panel; the Round1 button is shown when the language is
+    /// Japanese and isShow is true, and hidden otherwise.
     /// </summary>
     public void ShowButton(bool isShow)
     {
@@ -158,6 +158,7 @@ public class Round1Panel : MonoBehaviour {
 
             if (StatusManager.Instance.Language == SystemLanguage.Japanese)
             {
+                m_Round1Button.gameObject.SetActive(true);
             }
             else
             {

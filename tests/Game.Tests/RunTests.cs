@@ -83,4 +83,23 @@ public class RunTests
         Assert.Contains("[EnglishDatas0]", shows[5]);
         Assert.True(!output.Contains("Exception"), output);
     }
+
+    /// <summary>The third tutorial's five icons bring the bonus character, which its caption (an image in English) shows; its touch gives
+    /// the jump shoes, whose pickup is a super jump, and its leaving plays the icons' completion. The touch and the super jump are saved.</summary>
+    [Fact]
+    public void TheThirdTutorialsFiveIconsBringTheBonusCharacterWhoseTouchGivesTheSuperJump()
+    {
+        string save = HostRun.SaveWith("{\"PlayMode\":2,\"PlayCounter\":2}");
+        string output = HostRun.Run("seconds 6; click TitlePanel PlayButton_OnClick; seconds 2; " + string.Concat(Enumerable.Repeat(ShortJump, 3))
+            + string.Concat(Enumerable.Repeat(LongJump, 5)) + "show; " + string.Concat(Enumerable.Repeat(LongJump, 7)) + "show; quit", save);
+
+        string[] shows = output.Split("> show");
+        Assert.Contains("[EnglishDatas2]", shows[1]);
+        Assert.Matches(@"Sounds: .*Shakin", shows[1]);
+        foreach (string sound in new[] { "TouchSE", "SuperJumpSE", "BatchyIconComp" }) Assert.Matches(@"Sounds: .*" + sound, shows[2]);
+        string data = File.ReadAllText(Path.Combine(save, "persistent", "SaveData.json"));
+        Assert.Contains("\"SuperJumpCount\":1,", data);
+        Assert.Contains("\"BatchyHitCount\":1,", data);
+        Assert.True(!output.Contains("Exception"), output);
+    }
 }

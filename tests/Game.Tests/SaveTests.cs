@@ -77,17 +77,19 @@ public class SaveTests
         Assert.True(!output.Contains("Exception"), output);
     }
 
-    /// <summary>In Japanese the result keeps the score competition's button; its click opens the competition's panel, which, the server
-    /// being unreachable, shows the not-registered view with the run's height.</summary>
+    /// <summary>In Japanese the result of a new record shows the score competition's button again; its click opens the competition's panel,
+    /// which, the server being unreachable, shows the not-registered view with the run's height.</summary>
     [Fact]
-    public void InJapaneseTheResultsCompetitionButtonOpensTheNotRegisteredViewWithTheRunsHeight()
+    public void InJapaneseTheNewRecordsCompetitionButtonOpensTheNotRegisteredViewWithTheRunsHeight()
     {
-        string save = HostRun.SaveWith("{\"PlayMode\":8,\"PlayCounter\":5,\"IsShowContinue\":true,\"HeightScore\":500}");
+        string save = HostRun.SaveWith("{\"PlayMode\":8,\"PlayCounter\":5,\"IsShowContinue\":true}");
         File.WriteAllText(Path.Combine(save, "playerprefs.txt"), "language\ti22\n");
         string output = HostRun.Run(HostRun.PlayUntilOver + "show; click Round1Panel OnClickRound1Button m_Round1Button; seconds 1; show", save);
 
         System.Text.RegularExpressions.Match height = System.Text.RegularExpressions.Regex.Match(output, @"Status: Continue  height (\d+)");
         Assert.True(height.Success, output);
+        Assert.Contains("height record " + height.Groups[1].Value + "\n", output.Replace("\r", ""));
+        Assert.DoesNotContain("The button can't be touched now", output);
         string panel = HostRun.LastShow(output);
         Assert.Contains("[Round1Panel]", panel);
         Assert.Contains("NotUserNumberLabel: " + height.Groups[1].Value, panel);
