@@ -1,10 +1,10 @@
-// The run: the items that the player picks up carry their collider; the Batchy icon UI's five checks with
-// their meshes; the bonus character flies; the player's penalty has no chasers of its own; Stage starts before
-// the other scripts (its pool is filled before GameManager resets the stage); the chaser's start and collider; the floor traps on their step,
-// allowed on every look of a step; the number labels show the numbers that the code sets; the music's sources
-// under AudioManager, by the names it plays them by; the sound effects' sources under AudioSEManager, named after
-// their AudioSEManager.SEType (Coin, Jump, UITap...); the super jump's model with its Animator; the tutorial's
-// English caption images. The spear stands on its own step only.
+// The run: the items that the player picks up carry their collider; the Batchy icon UI's five checks with their
+// meshes; the bonus character flies; the player's penalty has no chasers of its own; Stage starts before the other
+// scripts (its pool is filled before GameManager resets the stage); the chaser's start and collider; the floor
+// traps on their step, allowed on every look of a step; the number labels show the numbers that the code sets; the
+// music's sources under AudioManager, by the names it plays them by, all looped but the GameOver jingle; the sound
+// effects' sources under AudioSEManager, named after their AudioSEManager.SEType (Coin, Jump, UITap...); the super
+// jump's model with its Animator; the tutorial's English caption images. The spear stands on its own step only.
 using UnityEngine;
 
 public static partial class Scenes
@@ -54,6 +54,15 @@ public static partial class Scenes
             ((Component)Field(c, "m_IconLabel")).transform.SetParent(background, false);
         });
         foreach (string music in "Title Game Banana SJShose GameOver GameResult".Split(' ')) Child("AudioManager", music, typeof(AudioSource));
+        // Each track's clip is a blank placeholder of 3 s; the game stops the music that loops itself, and waits for the GameOver jingle to end.
+        Chain("AudioManager", c =>
+        {
+            foreach (AudioSource music in c.GetComponentsInChildren<AudioSource>(true))
+            {
+                music.clip = new AudioClip { name = music.name, length = 3f };
+                music.loop = music.name != "GameOver";
+            }
+        });
         Chain("AudioSEManager", c =>
         {
             var sounds = (AudioSource[])Field(c, "m_SEList");

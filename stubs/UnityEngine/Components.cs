@@ -87,22 +87,35 @@ namespace UnityEngine
 
     public class AudioClip : Object { public float length { get; set; } = 1f; }
 
-    /// <summary>Plays, pauses and stops; nothing is heard, so a play lasts until it is stopped, and the sources started are kept for the host to show.</summary>
+    /// <summary>Plays, pauses and stops; nothing is heard. A source plays by the engine's unscaled clock: one that loops until it is stopped,
+    /// one that doesn't until its clip's length has played (without a clip, not at all). The sources started are kept for the host to show.</summary>
     public class AudioSource : Behaviour
     {
         bool m_Playing, m_Paused;
+        float m_Time, m_StartedAt;
         /// <summary>The sources started since the host last cleared the list.</summary>
         public static readonly List<AudioSource> started = new List<AudioSource>();
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public float time { get; set; }
-        public bool isPlaying { get { return m_Playing; } }
-        public void Play() { m_Playing = true; m_Paused = false; time = 0; started.Add(this); }
+        public float time
+        {
+            get { return m_Playing ? Time.unscaledTime - m_StartedAt : m_Time; }
+            set { m_Time = value; m_StartedAt = Time.unscaledTime - value; }
+        }
+        public bool isPlaying
+        {
+            get
+            {
+                if (m_Playing && !loop && (clip == null || time >= clip.length)) Stop();
+                return m_Playing;
+            }
+        }
+        public void Play() { time = 0; m_Playing = true; m_Paused = false; started.Add(this); }
         public void Stop() { m_Playing = m_Paused = false; time = 0; }
-        /// <summary>Pauses a source that plays; UnPause resumes only a paused one.</summary>
-        public void Pause() { m_Paused |= m_Playing; m_Playing = false; }
-        public void UnPause() { m_Playing |= m_Paused; m_Paused = false; }
+        /// <summary>Pauses a source that plays; UnPause resumes only a paused one, from where it was.</summary>
+        public void Pause() { if (isPlaying) { m_Time = time; m_Paused = true; m_Playing = false; } }
+        public void UnPause() { if (m_Paused) { time = m_Time; m_Playing = true; } m_Paused = false; }
     }
 
     /// <summary>The engine's master volume.</summary>

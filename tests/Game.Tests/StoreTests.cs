@@ -26,13 +26,18 @@ public class StoreTests
     }
 
     [Fact]
-    public void InNormalPlayARunThatEndsOffersAContinueAndTheAdLetsTheRunGoOn()
+    public void InNormalPlayARunThatEndsExplainsTheContinueThenOffersItAndTheAdLetsTheRunGoOn()
     {
-        // Save data past the tutorial plays (PlayMode NormalPlay) with the continue offer already introduced.
-        string save = HostRun.SaveWith("{\"PlayMode\":8,\"PlayCounter\":5,\"IsShowContinue\":true}");
-        string output = HostRun.Run(HostRun.PlayUntilOver + "show; click GameOverContinuePanel OnContinueButtonClick; seconds 4; show", save);
+        // Save data past the tutorial plays (PlayMode NormalPlay), the continue offer not yet introduced.
+        string save = HostRun.SaveWith("{\"PlayMode\":8,\"PlayCounter\":5,\"IsShowContinue\":false}");
+        string output = HostRun.Run(HostRun.PlayUntilOver + "show; click InfoPanel HideInfoPanel; seconds 1; show; "
+            + "click GameOverContinuePanel OnContinueButtonClick; seconds 4; show", save);
 
-        string offer = output.Substring(output.IndexOf("> seconds 60"));
+        // The explanation's music: the GameOver jingle ends, then the result's plays.
+        string explanation = output.Substring(output.IndexOf("> seconds 60"));
+        Assert.Contains("Status: ContinueInfo  height", explanation);
+        Assert.Contains("Playing: GameResult\n", explanation.Replace("\r", ""));
+        string offer = output.Substring(output.IndexOf("HideInfoPanel"));
         Assert.Contains("Status: Continue", offer);
         Assert.Contains("[GameOverContinuePanel]", offer);
         string afterAd = output.Substring(output.IndexOf("OnContinueButtonClick"));
