@@ -11,7 +11,9 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    static readonly string[] s_Languages = { "Japanese", "English" };
+    /// <summary>The languages that StatusManager.SetLanguage and LocalizedManager name, a column each in Localize.txt.</summary>
+    static readonly string[] s_Languages = { "Japanese", "English", "Italian", "Swedish", "Spanish", "Danish", "Turkish", "German", "French",
+        "Portuguese", "Russian", "ChineseSimplified", "ChineseTraditional", "Korean" };
 
     static void SetupOption()
     {
