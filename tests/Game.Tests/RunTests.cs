@@ -84,19 +84,21 @@ public class RunTests
         Assert.True(!output.Contains("Exception"), output);
     }
 
-    /// <summary>The third tutorial's five icons bring the bonus character, which its caption (an image in English) shows; its touch gives
-    /// the jump shoes, whose pickup is a super jump, and its leaving plays the icons' completion. The touch and the super jump are saved.</summary>
+    /// <summary>The third tutorial's five icons bring the bonus character, which its caption (an image in English) shows; it flies down to
+    /// the player who waits, its touch gives the jump shoes, whose pickup is a super jump, and its leaving plays the icons' completion.
+    /// The touch and the super jump are saved. Seeded: the icons stand at chance heights, up to one that the long jump can't reach.</summary>
     [Fact]
     public void TheThirdTutorialsFiveIconsBringTheBonusCharacterWhoseTouchGivesTheSuperJump()
     {
         string save = HostRun.SaveWith("{\"PlayMode\":2,\"PlayCounter\":2}");
         string output = HostRun.Run("seconds 6; click TitlePanel PlayButton_OnClick; seconds 2; " + string.Concat(Enumerable.Repeat(ShortJump, 3))
-            + string.Concat(Enumerable.Repeat(LongJump, 5)) + "show; " + string.Concat(Enumerable.Repeat(LongJump, 7)) + "show; quit", save);
+            + string.Concat(Enumerable.Repeat(LongJump, 5)) + "show; seconds 6; show; " + LongJump + LongJump + LongJump + "show; quit", save, 4);
 
         string[] shows = output.Split("> show");
         Assert.Contains("[EnglishDatas2]", shows[1]);
         Assert.Matches(@"Sounds: .*Shakin", shows[1]);
-        foreach (string sound in new[] { "TouchSE", "SuperJumpSE", "BatchyIconComp" }) Assert.Matches(@"Sounds: .*" + sound, shows[2]);
+        Assert.Matches(@"Sounds: .*TouchSE", shows[2]);
+        foreach (string sound in new[] { "SuperJumpSE", "BatchyIconComp" }) Assert.Matches(@"Sounds: .*" + sound, shows[3]);
         string data = File.ReadAllText(Path.Combine(save, "persistent", "SaveData.json"));
         Assert.Contains("\"SuperJumpCount\":1,", data);
         Assert.Contains("\"BatchyHitCount\":1,", data);
