@@ -137,9 +137,9 @@ public class AchievementManager : MonoBehaviour
     }
 
     /// <summary>
-    /// With reset, rebuilds m_SortDatas in the order Unlock, then Lock, then Finish. Without reset,
-    /// the existing order is kept and newly unlocked entries are moved up to the end of the
-    /// unlocked block.
+    /// With reset, rebuilds m_SortDatas in the order Unlock, then Lock, then Finish (only when
+    /// m_isShowFinishedData). Without reset, the existing order is kept and newly unlocked entries
+    /// are moved up to the end of the unlocked block.
     /// </summary>
     public void SortDatas(bool reset = true)
     {
@@ -172,7 +172,7 @@ public class AchievementManager : MonoBehaviour
 
                     for (int i = 0; i < m_Datas.Count; ++i)
                     {
-                        if (m_Datas[i].Status == AchievementData.DataStatus.Finish)
+                        if (m_Datas[i].Status == AchievementData.DataStatus.Finish && m_isShowFinishedData == true)
                         {
                             m_SortDatas.Add(m_Datas[i]);
                         }
@@ -735,6 +735,10 @@ public class AchievementManager : MonoBehaviour
                             {
                                 curGenreNum ++;
                             }
+                        }
+                        else if (m_Mode == Mode.PickUpTwo)
+                        {
+                            curGenreNum ++;
                         }
 
                         num++;

@@ -56,7 +56,7 @@ public class GachaTests
         string save = PastTutorialSave();
         const string ToList = Start + "click TitlePanel AchievementButton_OnClick m_AchievementButton; seconds 2; show; ";
         string output = HostRun.Run(ToList + "send AchievementListCell OnClick; seconds 1; show; quit", save);
-        string next = HostRun.Run(ToList, save);
+        string next = HostRun.Run(ToList + "send AchievementList NextButton_Click; seconds 1; show", save);
 
         string list = output.Substring(output.IndexOf("> show"));
         Assert.Contains("[AchievementPanel]", list);
@@ -66,8 +66,9 @@ public class GachaTests
         string claimed = HostRun.LastShow(output);
         Assert.Contains("UnlockCountLabel: Achievements unlocked： 1/15", claimed);
         Assert.Contains("Coins held: gold 0 silver 200 copper 30", claimed);
-        // On the next start the claimed one has left the list, which opens on the next one, and its coins are kept.
+        // On the next start the claimed one has left the list, which opens on the next one, also from its last page, and its coins are kept.
         Assert.Contains("DescriptionText: Raise Basic Gorio to Lv 3", next);
+        Assert.Contains("ActivePage: 2", HostRun.LastShow(next));
         Assert.DoesNotContain("Play 5 times", next);
         Assert.Contains("Coins held: gold 0 silver 200 copper 30", next);
         Assert.True(!(output + next).Contains("Exception"), output + next);
