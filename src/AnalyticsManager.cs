@@ -36,9 +36,8 @@ public class AnalyticsManager : MonoBehaviour{
 	public bool CanSingleTon{
 		set{
 			if (value) {
-				// Only replaces an instance that is already set; when the static is null, true
-				// leaves it null.
-				if(s_AnalyticsManager != null){
+				// Only sets the instance when none is set; an existing instance is kept.
+				if(s_AnalyticsManager == null){
 					s_AnalyticsManager = this;
 				}
 			}else{
