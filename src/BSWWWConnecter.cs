@@ -49,6 +49,12 @@ public class BSWWWConnecter : MonoBehaviour
             {
                 if( null != end )
                 {
+                    if( !string.IsNullOrEmpty( w.error ) )
+                    {
+                        end( url, "error : " + w.error );
+                        finish = true;
+                        break;
+                    }
                     // 通信処理して終了
                     string text = w.text;
                     // The text is trimmed and CR characters are removed, so the callback sees
