@@ -181,6 +181,10 @@ public class BloomEffect : MonoBehaviour
 		// Stretches the quad to the screen aspect, for example 1920x1080 gives an x scale of about
 		// 1.78. The 1f factor avoids integer division.
 		transform.localScale = new Vector3(1f * Screen.width / Screen.height, 1f, 1f);
+		if (m_BaseCamera == null || m_Camera == null || m_Renderer == null)
+		{
+			return;
+		}
 		// The base camera's target is recreated only when the screen size changes or none exists
 		// yet.
 		if (m_RenderTexture == null || m_RenderTexture.width != Screen.width || m_RenderTexture.height != Screen.height)
