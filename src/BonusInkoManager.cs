@@ -69,7 +69,10 @@ public class BonusInkoManager : MonoBehaviour {
         }
 
         //初期は非表示
-        m_InkoCharacters[0].gameObject.SetActive(false);
+        for ( int i = 0; i < m_InkoCharacters.Count; i++ )
+        {
+            m_InkoCharacters[i].gameObject.SetActive(false);
+        }
         // The template is hidden so that only the copies take part in play.
         m_InkoBase.gameObject.SetActive(false);
     }
@@ -197,7 +200,7 @@ public class BonusInkoManager : MonoBehaviour {
         float height = this.transform.position.y;
 
         //ボーナス配置
-        m_SceneResourceManager.CoinManager.SetCoinTopRecord(m_BonusBoxAnimator.transform.position);
+        m_SceneResourceManager.CoinManager.SetCoinTopRecord(null != m_BonusBoxAnimator ? m_BonusBoxAnimator.transform.position : m_InkoCharacters[0].transform.position);
 
         //配置終了
         m_Status = Status.Layput;   
