@@ -89,7 +89,7 @@ public class BounceStoneSnag : Snag
     {
         base.Start();
 
-        // Gravity is built once here and applied as a velocity change each physics step, but only
+        // Gravity is built once here and applied as an acceleration each physics step, but only
         // while the rock is in the air.
         m_AccVec = new Vector3( 0, -m_gravity, 0 );
         m_Radius = GameManager.Instance.Stage.Radius;
@@ -109,9 +109,9 @@ public class BounceStoneSnag : Snag
         // 飛んでいるとき(上昇or落下)は重力発生
         if ( m_CurrentMode == Mode.JumpRise || m_CurrentMode == Mode.JumpFall )
         {
-            // VelocityChange ignores mass, so every rock falls at the same rate of 35 units per
-            // second per physics step regardless of Rigidbody mass.
-            m_RigidBody.AddForce( m_AccVec, ForceMode.VelocityChange );
+            // Acceleration ignores mass, so every rock falls at the same rate of 35 units per
+            // second squared regardless of Rigidbody mass.
+            m_RigidBody.AddForce( m_AccVec, ForceMode.Acceleration );
         }
 
     }

@@ -105,7 +105,7 @@ public class BounceStoneSnag2 : Snag
     {
         if ( m_IsPause ) return;
 
-        RigidBody.AddForce( m_AccVec, ForceMode.VelocityChange );
+        RigidBody.AddForce( m_AccVec, ForceMode.Acceleration );
     } 
 
     protected override void Update()
