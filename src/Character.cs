@@ -646,7 +646,7 @@ public class Character : MonoBehaviour {
 
 			// Jump only works while walking with ground within twice GetOverHeight. This gives a
 			// short window to jump even when slightly above the ground.
-			if ( Status == Character.CharacterStatus.Walk && rayHitAll_.distance <= m_GetOverHeight * 2.0f)
+			if ( Status == Character.CharacterStatus.Walk && IsRayHitAll_ && rayHitAll_.distance <= m_GetOverHeight * 2.0f)
 			{
 				m_BeJump = true;				
 			}
@@ -754,6 +754,10 @@ public class Character : MonoBehaviour {
 	private void JumpEffect()
 	{
 		// StageScaffold is null until a ScaffoldCollider has been hit.
+		if( null == StageScaffold )
+		{
+			return;
+		}
 		m_JumpEffect.PlayEffect( m_GroundPos, StageScaffold.GroundType );
 	}
 
