@@ -131,7 +131,7 @@ public class CharacterSelectPage : MonoBehaviour {
 				// placed character is left as is.
 				if( m_CharacterObject.transform.localPosition.y != m_BaseCharacterPos.y ){
 
-					m_CharacterObject.transform.localPosition = new Vector3( 10 , m_BaseCharacterPos.y , m_CharacterObject.transform.position.z );
+					m_CharacterObject.transform.localPosition = new Vector3( m_BaseCharacterPos.x , m_BaseCharacterPos.y , m_CharacterObject.transform.localPosition.z );
 					m_CharacterObject.transform.localScale = m_BaseCharacter.transform.localScale;
 
 				}
