@@ -142,10 +142,10 @@ public class CoinAnimBehaviour : MonoBehaviour
 		if(m_fBaseAnimTime == -1f){
 			m_fBaseAnimTime = m_fAnimTime;
 		}
-		// Shortens the base time by devTime. A negative result becomes 0.1, and it never exceeds
+		// Shortens the base time by devTime. A result of zero or less becomes 0.1, and it never exceeds
 		// the base. With base 0.2 and devTime 0.15, the time is 0.05.
 		m_fAnimTime = m_fBaseAnimTime - devTime;
-		if (m_fAnimTime < 0) {
+		if (m_fAnimTime <= 0) {
 			m_fAnimTime = 0.1f;
 		}
 		else if (m_fAnimTime > m_fBaseAnimTime) {
