@@ -76,6 +76,7 @@ public class CoinBehaviour : MonoBehaviour
 
     private IEnumerator m_AddAnim;
     private IEnumerator m_SubAnim;
+    private Coroutine m_CoinAnim;
 
     private List<CoinAnimBehaviour> m_AnimCoins = new List<CoinAnimBehaviour>();
 
@@ -134,6 +135,15 @@ public class CoinBehaviour : MonoBehaviour
         m_iAddCoin = coin;
     }
 
+    private void StopCoinAnim()
+    {
+        if (m_CoinAnim != null)
+        {
+            StopCoroutine(m_CoinAnim);
+            m_CoinAnim = null;
+        }
+    }
+
     /// <summary>
     /// Jumps straight to the final total and stops the add animation; flying coins are sent back to
     /// Wait so they are not counted later.
@@ -151,6 +161,7 @@ public class CoinBehaviour : MonoBehaviour
         {
             this.StopCoroutine(m_AddAnim);
             m_AddAnim = null;
+            StopCoinAnim();
         }
         for (int i = 0; i < m_AnimCoins.Count; i++)
         {
@@ -183,6 +194,7 @@ public class CoinBehaviour : MonoBehaviour
                     StopCoroutine(m_SubAnim);
                 }
                 m_SubAnim = null;
+                StopCoinAnim();
                 if (m_AnimType == AnimType.ManyCoin)
                 {
                     m_AddAnim = _AddCoinAnim();
@@ -230,6 +242,7 @@ public class CoinBehaviour : MonoBehaviour
                     StopCoroutine(m_SubAnim);
                 }
                 m_AddAnim = null;
+                StopCoinAnim();
                 m_SubAnim = _SubCoinAnim();
                 return StartCoroutine(m_SubAnim);
             }
@@ -844,7 +857,7 @@ public class CoinBehaviour : MonoBehaviour
                         m_fScaleTime = 0;
                         // Integer step; 25 coins over 10 steps gives 2 per step, and the final
                         // step jumps to the exact total.
-                        coinAnim = StartCoroutine(_CoinAnim(limit, m_iAddCoin / limit));
+                        coinAnim = m_CoinAnim = StartCoroutine(_CoinAnim(limit, m_iAddCoin / limit));
                     }
                 }
             }
