@@ -127,7 +127,9 @@ public class CoinButton : MonoBehaviour
 			SetCoinType( (int)m_Type);
 			gameObject.SetActive (true);
 		} else {
+			Coin.Type storedType = m_Type;
 			SetCoinType( -1);
+			m_Type = storedType;
 			gameObject.SetActive (false);
 		}
 	}
