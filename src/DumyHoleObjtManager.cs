@@ -107,7 +107,7 @@ public class DumyHoleObjtManager : MonoBehaviour
 			if( m_DumyHoles[i].GroundType == groundType && !m_DumyHoles[i].GameObject.activeSelf ){
 				dumyHole = m_DumyHoles [i];
 				dumyHole.GameObject.transform.position = setPos;
-				dumyHole.GameObject.transform.rotation = rotation;
+				dumyHole.GameObject.transform.rotation = groundObj != null ? groundObj.transform.rotation : rotation;
 				dumyHole.GameObject.SetActive(true);
 				return;
 			}
