@@ -86,6 +86,7 @@ public class FloorTrap : MonoBehaviour
 
         // The objects are made active but the trap starts hidden; set Displayed to true to show
         // it.
+        m_Displayed = false;
         SetDisplayed( false );
     }
 
