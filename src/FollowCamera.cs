@@ -106,9 +106,8 @@ public class FollowCamera : MonoBehaviour {
 			Vector3 startPos = this.transform.position;
 			Quaternion startQuat = this.transform.rotation;
 
-			// FOV moves away from the stored default instead of toward it, growing by the gap
-			// times the frame time.
-			m_Camera.fieldOfView = (m_Camera.fieldOfView - m_FieldOfView) * Time.deltaTime
+			// FOV eases toward the stored default, moving by the gap times the frame time.
+			m_Camera.fieldOfView = (m_FieldOfView - m_Camera.fieldOfView) * Time.deltaTime
 			+ m_Camera.fieldOfView;
 
 			this.transform.position = m_TargetPlayer.transform.position;
@@ -212,7 +211,7 @@ public class FollowCamera : MonoBehaviour {
 			var camPos = m_TargetPlayer.GameOverCamera.transform.position;
 			var camQuat = m_TargetPlayer.GameOverCamera.transform.rotation;
 
-			m_Camera.fieldOfView = (m_Camera.fieldOfView - m_TargetPlayer.GameOverCamera.fieldOfView) * Time.deltaTime
+			m_Camera.fieldOfView = (m_TargetPlayer.GameOverCamera.fieldOfView - m_Camera.fieldOfView) * Time.deltaTime
 			+ m_Camera.fieldOfView;
 
 			this.transform.position = Vector3.Slerp (this.transform.position, camPos, Time.deltaTime * speed);
