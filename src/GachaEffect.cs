@@ -187,9 +187,10 @@ public class GachaEffect : MonoBehaviour
 	{
 		if ( m_Status != Status.None )
 		{
-			// While the inspector flag stays set, this runs every frame and keeps resetting
+			// The inspector flag is consumed once, switching to the end phase and resetting
 			// m_EndTime to 0.
 			if ( EndAnimation ){
+				EndAnimation = false;
 				m_Status = Status.EndAction;
 
 				m_EndTime = 0;
