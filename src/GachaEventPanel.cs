@@ -290,11 +290,10 @@ public class GachaEventPanel : MonoBehaviour
 
                                 m_GachaButton.SetEnableButton(false);
 
-                                // Tap draws use Reality_Lock while the draw button path uses
-                                // Reality_Limit.
+                                // Tap draws use Reality_Limit, the same as the draw button path.
                                 PlayerParam param = StatusManager.Instance.GetRandomPlayerParam(
                                         (int)m_ActiveGachaType,
-                                        StatusManager.GachaOption.Reality_Lock);
+                                        StatusManager.GachaOption.Reality_Limit);
                                 m_GachaResultPanal.PlayerParam = param;
                                 m_GachaResultPanal.LastStatus = m_Status;
 
