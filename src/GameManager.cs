@@ -711,6 +711,10 @@ public class GameManager : MonoBehaviour {
             else if(status == GameStatus.ContinueInfo)
             {
                 Time.timeScale = StatusManager.Instance.GameScale;
+                if (m_Status == GameStatus.Game)
+                {
+                    SocialRankingManager.ReportScore("Valrevel.HeightRecord", PlayScore);
+                }
                 m_AudioManager.StopAudio("Game");
                 m_AudioManager.StopAudio("Banana");
                 m_AudioManager.PlayAudio("GameOver");
@@ -724,7 +728,7 @@ public class GameManager : MonoBehaviour {
                 if (m_Status == GameStatus.Game)
                 {
                     Time.timeScale = StatusManager.Instance.GameScale;
-                    // The score is reported only on the Game to Continue/GameOver edge, so a run
+                    // The score is reported only on the edge out of Game, so a run
                     // is not submitted again when the screens switch between Continue and
                     // GameOver.
                     SocialRankingManager.ReportScore("Valrevel.HeightRecord", PlayScore);
