@@ -94,6 +94,21 @@ public class GameOverCoinPanel : MonoBehaviour {
 				}
 			}		
 		}
+		else if(type == Coin.Type.Copper) 
+		{
+			if(m_GoldCoinS.gameObject.activeSelf != show) 
+			{
+				m_GoldCoinS.gameObject.SetActive( show );			
+			}
+			if(show) 
+			{
+				Animation a = m_GoldCoinS.GetComponent<Animation>();
+				if(a != null) 
+				{
+					a.Play();
+				}
+			}		
+		}
 	}
 	
 	/// <summary>
