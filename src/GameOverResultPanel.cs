@@ -176,6 +176,8 @@ public class GameOverResultPanel : GameOverBasePanel
                     m_GetCoinButton.gameObject.SetActive( false );
                     m_GiftOpenIcon.gameObject.SetActive( false );
                     m_GiftTimeLabel.gameObject.SetActive( false );
+                    m_GiftLockIcon.gameObject.SetActive( true );
+                    m_GetGiftButton.isEnabled = true;
                     // Must run after the icons are reset, because a running cooldown turns the
                     // open icon and the time label back on.
                     LockGiftButton();
