@@ -352,6 +352,8 @@ public class GameSettingManager : MonoBehaviour
 					// サーバー上のデータ末尾には禁則コードが付与されている為、取り除く。
 					string text = w.text;
 					text = text.Trim ().Replace ("\r", string.Empty);
+					if (string.IsNullOrEmpty (text) && !string.IsNullOrEmpty (w.error))
+						text = "error : " + w.error;
 					end (url, text);
 					finish = true;
 				}
