@@ -349,7 +349,7 @@ public class GorioAsset : IStoreAssets {
 	private float _ParseFloat(string text,float def)
 	{
 		float f=0;
-		if(float.TryParse(text,out f)){
+		if(float.TryParse(text,System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands,System.Globalization.CultureInfo.InvariantCulture,out f)){
 			return f;
 		}
 		return def;
