@@ -103,7 +103,7 @@ public class LoadingFilePanel : MonoBehaviour
 					UILabel label = child.GetComponent<UILabel>();
 					label.text = Path.GetFileName(fileNames[n]);
 					// The cell is renamed to the file name. LoadButton_OnClick matches that name
-					// back against the server list by substring, and the first hit wins.
+					// back against the file names in the server list, and the first hit wins.
 					go.name = label.text;
 				}
 			}
@@ -151,7 +151,7 @@ public class LoadingFilePanel : MonoBehaviour
 		string serverFileName = null;
 		for (int n = 0; n < fileNames.Length; n++)
 		{
-			if (fileNames[n].IndexOf(currentFileName) >= 0)
+			if (Path.GetFileName(fileNames[n]) == currentFileName)
 			{
 				serverFileName = fileNames[n];
 				break;
