@@ -90,7 +90,7 @@ public class NumberLabel : MonoBehaviour
 				// is hidden.
 				if (num == 0 && m_ZeroLockNum == 0)
 				{
-					for(int i = 0; i < m_Numbers.Count; i++)
+					for(int i = 0; i < m_Numbers.Count || i == 0; i++)
 					{
 						if (i == 0 || i < m_ZeroLockNum)
 						{
