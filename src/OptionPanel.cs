@@ -358,6 +358,10 @@ public class OptionPanel : MonoBehaviour
 				} );
 				GameManager.Instance.ShowIndicator(false);
 			}
+			else
+			{
+				GameManager.Instance.ShowIndicator(false);
+			}
 		}
 		
 		m_LockCollider.SetActive(false);
