@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Per-level tuning values parsed from an underscore-separated key/value string.
@@ -61,7 +62,7 @@ public class PlayerLevelParam{
                         string str = strData[i];
                         if (str == "SubChar")
                         {
-                            if (float.TryParse(strData[i + 1], out m_iSubCharIncidence))
+                            if (float.TryParse(strData[i + 1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out m_iSubCharIncidence))
                             {
                                 // The index moves past the value only when it parsed, so an
                                 // unparsable value is read again as a possible key.
@@ -70,28 +71,28 @@ public class PlayerLevelParam{
                         }
                         else if (str == "Batchy")
                         {
-                            if (float.TryParse(strData[i + 1], out m_iBatchyIncidence))
+                            if (float.TryParse(strData[i + 1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out m_iBatchyIncidence))
                             {
                                 i++;
                             }
                         }
                         else if (str == "Banana")
                         {
-                            if (float.TryParse(strData[i + 1], out m_iBananaIncidence))
+                            if (float.TryParse(strData[i + 1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out m_iBananaIncidence))
                             {
                                 i++;
                             }
                         }
                         else if (str == "Hangtime")
                         {
-                            if (float.TryParse(strData[i + 1], out m_fHangtime))
+                            if (float.TryParse(strData[i + 1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out m_fHangtime))
                             {
                                 i++;
                             }
                         }
                         else if (str == "InvincibleTime")
                         {
-                            if (float.TryParse(strData[i + 1], out m_fInvincibleTime))
+                            if (float.TryParse(strData[i + 1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out m_fInvincibleTime))
                             {
                                 i++;
                             }
