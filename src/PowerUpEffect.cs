@@ -177,9 +177,12 @@ public class PowerUpEffect : MonoBehaviour
     {
         m_Player.transform.localScale = m_Player.DefaultScale;
         m_ShiningEffect.enableEmission = false;
-        CancelInvoke();
-        // The object stays active 1 s more so the glow particles can fade before Finish hides it.
-        Invoke("Finish", 1f);
+        if (!IsInvoking("GiantStart"))
+        {
+            CancelInvoke();
+            // The object stays active 1 s more so the glow particles can fade before Finish hides it.
+            Invoke("Finish", 1f);
+        }
 
         // 終了通知
         if (H_FinishEvent != null)
