@@ -137,7 +137,7 @@ public class ResultCoinField : MonoBehaviour
 	/// </summary>
 	IEnumerator AddCoin(int total, int get)
 	{
-        yield return new WaitForSeconds(1.0f);
+        yield return new WaitForSecondsRealtime(1.0f);
 
         string uiCount = string.Empty;
         if (get <= 0)

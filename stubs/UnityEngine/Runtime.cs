@@ -219,6 +219,7 @@ namespace UnityEngine
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction { public abstract bool keepWaiting { get; } }
+    public class WaitForSecondsRealtime : CustomYieldInstruction { float m_Until; public WaitForSecondsRealtime(float time) { m_Until = Time.realtimeSinceStartup + time; } public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_Until; } } }
     /// <summary>A scene load in progress: it stops at 0.9 until activation is allowed, then the scene loads in the next frame.</summary>
     public class AsyncOperation : YieldInstruction
     {
