@@ -233,6 +233,9 @@ public class ResultPanel : MonoBehaviour
                     m_GiftOpenIcon.gameObject.SetActive(false);
                     m_TimeLabel.gameObject.SetActive(false);
 
+                    m_GetGiftButton.isEnabled = true;
+                    m_GiftLockIcon.gameObject.SetActive(true);
+
                     // Disables the gift button and shows the countdown only while the gift is
                     // still waiting.
                     LockGiftButton();
