@@ -36,7 +36,7 @@ public class RotateBehaviour : MonoBehaviour
         float sa = 0.0f;
         if (m_lastAng < ang)
         {
-            sa = m_lastAng + 360 - ang;
+            sa = Mathf.DeltaAngle(m_lastAng, ang);
         }
         else
         {
