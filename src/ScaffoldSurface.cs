@@ -116,7 +116,7 @@ public class ScaffoldSurface : MonoBehaviour
 			// Uses one of two sounds: a hole is placed without the contact sound, otherwise the
 			// contact sound plays with no hole.
 			if (dumyHole) {
-				m_SceneResourceManager.DumyHoleObjtManager.SetDumyHole (pos, GroundType, gameObject);
+				GameManager.Instance.Stage.SceneResourceManager.DumyHoleObjtManager.SetDumyHole (pos, GroundType, gameObject);
 			} else {
 				GameManager.Instance.AudioSEManager.ScaffoldContactSE.Play();
 			}
