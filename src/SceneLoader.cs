@@ -161,7 +161,7 @@ public class SceneLoader : MonoBehaviour
 				float time = 0.0f;
 				while(time < 2.0f)
 				{
-					time += Time.deltaTime;
+					time += 0.2f;
 					
 					if(BpAdsenceManager.Instance.IsAdmobLoadEnd)
 						break;
