@@ -209,7 +209,8 @@ public class ScreenShotCamera : MonoBehaviour {
 
 		// The order matters: the active camera renders into the capture texture, then turns off,
 		// and only then does the frame camera render the framed result.
-		m_ActiveCamera.enabled = true;
+		Camera captureCamera = m_ActiveCamera;
+		captureCamera.enabled = true;
 
 		yield return new WaitForSeconds( 0.2f );
 
@@ -218,7 +219,7 @@ public class ScreenShotCamera : MonoBehaviour {
 		
 		yield return null;
 
-		m_ActiveCamera.enabled = false;
+		captureCamera.enabled = false;
 
 		yield return null;
 
