@@ -384,7 +384,7 @@ public class SettingPanel : MonoBehaviour {
     {
       // Callbacks are set again before each write because the setting manager holds only one
       // handler of each kind.
-      if (m_Keyboard.done)
+      if (m_Keyboard.done && !m_Keyboard.wasCanceled)
       {
         //サーバに保存
         m_bufFileName = m_Keyboard.text;
