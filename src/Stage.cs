@@ -273,7 +273,7 @@ public class Stage : MonoBehaviour {
 
 		// Rounds the height down to a 30-unit set boundary and steps back two sets, because the
 		// loop adds 30 before each use. For example, height 95 gives 3 * 30 - 60 = 30, then 60, 90
-		// and 120 are built. Any height below 60 is skipped.
+		// and 120 are built. Any negative height is skipped.
 		float heightCache = (int)(height / 30f) * 30f - 60f;
 
 		for (int setCount = 0; setCount < 3; setCount++) {
@@ -282,7 +282,7 @@ public class Stage : MonoBehaviour {
 
 			// ステージセットの生成
 			// 生成する高さがマイナスの場合は処理しない
-			if (heightCache >= 60f) {
+			if (heightCache >= 0f) {
 
 				StageSet set = this.GetStageSet(heightCache);
 
@@ -303,8 +303,8 @@ public class Stage : MonoBehaviour {
 					set.Setup(heightCache, false);
 				}
 				else if (m_PlayCounterManager.Mode == PlayCounterManager.PlayMode.Tutorial1) {
-					// The layout only applies when this equals 0, and the guard above builds
-					// nothing below 60.
+					// The layout only applies when this equals 0, the lowest height the guard
+					// above builds.
 					if (heightCache == 0f) {
 						set.Setup(heightCache, true);
 						// ツルツル足場
@@ -850,6 +850,9 @@ public class Stage : MonoBehaviour {
 		StageSet.CommonParameterReset();
 
 		m_BananaGetLastPositionY = 0f;
+		m_JumpShoseGetLastPositionY = 0f;
+		m_BonusItemBananaOutCount = 0;
+		m_BonusItemJumpShoseOutCount = 0;
 		m_BatchyChagerGetLastPositionY = 0f;
 
 		//フラグ
@@ -986,14 +989,14 @@ public class Stage : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Finds the highest and lowest active sets, including parked ones at the standby position. If
+	/// Finds the highest and lowest active sets that are displayed, leaving out parked ones. If
 	/// none is active, StageTop and StageBottom keep their last values.
 	/// </summary>
 	private void SetStageScaffoldBothEnds () {
 		m_TopStageSet = null;
 		m_BottomStageSet = null;
 		for (int i = 0; i < m_StageSets.Count; i++) {
-			if (m_StageSets[i].gameObject.activeSelf) {
+			if (m_StageSets[i].gameObject.activeSelf && m_StageSets[i].Displayed) {
 				//一番上？
 				if (null == m_TopStageSet) {
 					m_TopStageSet = m_StageSets[i];
@@ -1136,9 +1139,9 @@ public class Stage : MonoBehaviour {
 		}
 		else {
 			targetSetOffset = -1;
-			targetSetOffset += (targetHeight / setHeight);
+			targetSetOffset += ((targetHeight + 1) / setHeight);
 			targetScaffoldIndex = targetHeight % setHeight;
-			targetScaffoldIndex += setHeight;
+			targetScaffoldIndex = (targetScaffoldIndex + setHeight) % setHeight;
 		}
 
 		StageSet stageSet = null;
