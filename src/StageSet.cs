@@ -279,8 +279,8 @@ public class StageSet : MonoBehaviour
         int holeMax = 0;
         int spikeMax = 0;
         int subCharMax = 0;
-        // With no balance unit all counts stay zero; the lotteries further down still read
-        // c_units, though.
+        // With no balance unit all counts stay zero, and the lotteries further down get a range
+        // of 0.
         if(c_units != null)
         {
             holeMax = c_units.HoleCount;
@@ -327,8 +327,6 @@ public class StageSet : MonoBehaviour
                 if (tmpRand[i] < m_SpikesAry.Length)
                 {
                     m_SpikesAry[tmpRand[i]] = 0;
-                    // tmpCnt counts every strike, so a slot struck twice, such as between two
-                    // adjacent holes, is counted twice.
                     tmpCnt++;
                 }
                 // When holes may not sit next to traps, the scaffolds directly above and below a
@@ -350,10 +348,8 @@ public class StageSet : MonoBehaviour
         }
 
         // トラップ生成
-        int[] tmpRand2 = new int[m_SpikesAry.Length - tmpCnt];
+        int[] tmpRand2 = new int[m_SpikesAry.Count(s => s == 1)];
         tmpCnt = 0;
-        // The tmpCnt bound keeps writes inside tmpRand2 even if the strike count and the real
-        // number of candidates differ.
         for (int i = 0; i < m_SpikesAry.Length && tmpCnt < tmpRand2.Length; i++)
         {
             if (m_SpikesAry[i] == 1)
@@ -509,7 +505,7 @@ public class StageSet : MonoBehaviour
             // バナナ抽選
             if (checkHeight > m_BananaLotteryPointH && 0.0f > m_BananaSetPointH)
             {
-                float range = c_units.BananaAppearRange;
+                float range = (c_units != null) ? c_units.BananaAppearRange : 0.0f;
                 if (range != 0.0f)
                 {
                     m_BananaLotteryPointH = checkHeight + range;
@@ -531,7 +527,7 @@ public class StageSet : MonoBehaviour
             // ばっちゃー抽選
             if (checkHeight > m_BatchyChagerLotteryPointH && 0.0f > m_BatchyChagerSetPointH)
             {
-                float range = c_units.BatchyIconRange;
+                float range = (c_units != null) ? c_units.BatchyIconRange : 0.0f;
                 if (range != 0.0f)
                 {
                     m_BatchyChagerLotteryPointH = checkHeight + range;
