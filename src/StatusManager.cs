@@ -1105,6 +1105,7 @@ public class StatusManager : MonoBehaviour
             StoreManager.Instance.ResetItem();
         }
         SingletonMonoBehaviour<GameData>.Instance.Data().SelectPlayerParamID = 0;
+        m_isDeathMode = false;
         m_isShowPlayInfoPanel = false;
         // PlayerPrefs is wiped last, so the sound, language and reminder keys return to their
         // defaults on the next load. The in-memory fields are left unchanged until then, and
