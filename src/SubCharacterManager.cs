@@ -138,13 +138,12 @@ public class SubCharacterManager : MonoBehaviour
 
     public void CheckSubCharacterLevelUp()
     {
-        // When a tier reaches the threshold, its last companion is the one that levels up. Entries
-        // 1 up to threshold-1 go into its merge list, entry 0 does not, and the whole tier list is
-        // then emptied.
+        // When a tier reaches the threshold, its last companion is the one that levels up. Every
+        // other entry goes into its merge list, and the whole tier list is then emptied.
         if (m_BronzeSubCharacters.Count >= m_LevelUpThreshold) {
             SubCharacter levelUpChara = m_BronzeSubCharacters [m_BronzeSubCharacters.Count - 1];
             levelUpChara.MargeSubCharacter.Clear ();
-            for (int i = 1; i < m_BronzeSubCharacters.Count && i < m_LevelUpThreshold; ++i) {
+            for (int i = 0; i < m_BronzeSubCharacters.Count - 1; ++i) {
                 levelUpChara.MargeSubCharacter.Add (m_BronzeSubCharacters [i]);
             }
             m_BronzeSubCharacters.Clear ();
@@ -154,7 +153,7 @@ public class SubCharacterManager : MonoBehaviour
         {
             SubCharacter levelUpChara = m_SilverSubCharacters[m_SilverSubCharacters.Count-1];
             levelUpChara.MargeSubCharacter.Clear();
-            for (int i=1; i<m_SilverSubCharacters.Count && i < m_LevelUpThreshold; ++i) {
+            for (int i=0; i<m_SilverSubCharacters.Count-1; ++i) {
                 levelUpChara.MargeSubCharacter.Add(m_SilverSubCharacters[i]);
             }
             m_SilverSubCharacters.Clear();
