@@ -100,6 +100,7 @@ public class SuperJumpController : PlayerEventController
 								//スーパジャンプ！
 								Invoke ("SuperJump", 0.2f);
 						} else {
+								m_SuperJumpRestCount++;
 								//スーパジャンプ！
 								Invoke ("SuperJump", 0.3f);
 						}
