@@ -197,6 +197,7 @@ public class TutorialTelop : MonoBehaviour
         }
         else
         {
+            SetScaleY(1.0f);
             m_Status = Status.Show;
         }
     }
@@ -232,6 +233,7 @@ public class TutorialTelop : MonoBehaviour
         }
         else
         {
+            SetScaleY(1.0f);
             m_Status = Status.Show;
         }
     }
