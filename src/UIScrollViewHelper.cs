@@ -63,7 +63,7 @@ public class UIScrollViewHelper : MonoBehaviour
     void Update()
     {
         // スクロールによってインデックスが変わった
-        if (m_CenterOnChild.centeredObject != null && m_CenterOnChild.centeredObject.name.IndexOf((m_iIndex + 1) + string.Empty) == -1)
+        if (m_CenterOnChild.centeredObject != null && m_CenterOnChild.centeredObject.name != "Page" + (m_iIndex + 1))
         {
             int nIndex = 0;
             if (int.TryParse(m_CenterOnChild.centeredObject.name.Replace("Page", string.Empty), out nIndex))
