@@ -54,39 +54,38 @@ public class UnityAnalyticsHelper : MonoBehaviour {
 		if (true == m_isInitialize) {
 			string result = string.Empty;
 
-			// Minutes is the minutes component, 0 to 59, not the total; 75 minutes gives 15 and
-			// lands in the 15-minute bucket, so the one-hour and above-one-hour labels are reached
-			// only by sessions under an hour.
+			// The total session length is counted in whole minutes.
 			var subDate = System.DateTime.Now - m_StartSessionTime;
+			int minutes = (int)subDate.TotalMinutes;
 
 			// Buckets are upper bounds: 6 to 10 minutes reports the 10-minute label.
-			if (subDate.Minutes < 1) {
+			if (minutes < 1) {
 				result = "1分未満";
-			} else if (subDate.Minutes <= 1) {
+			} else if (minutes <= 1) {
 				result = "1分";
-			} else if (subDate.Minutes <= 2) {
+			} else if (minutes <= 2) {
 				result = "2分";
-			} else if (subDate.Minutes <= 3) {
+			} else if (minutes <= 3) {
 				result = "3分";
-			} else if (subDate.Minutes <= 4) {
+			} else if (minutes <= 4) {
 				result = "4分";
-			} else if (subDate.Minutes <= 5) {
+			} else if (minutes <= 5) {
 				result = "5分";
-			} else if (subDate.Minutes <= 10) {
+			} else if (minutes <= 10) {
 				result = "10分";
-			} else if (subDate.Minutes <= 15) {
+			} else if (minutes <= 15) {
 				result = "15分";
-			} else if (subDate.Minutes <= 20) {
+			} else if (minutes <= 20) {
 				result = "20分";
-			} else if (subDate.Minutes <= 25) {
+			} else if (minutes <= 25) {
 				result = "25分";
-			} else if (subDate.Minutes <= 30) {
+			} else if (minutes <= 30) {
 				result = "30分";
-			} else if (subDate.Minutes <= 40) {
+			} else if (minutes <= 40) {
 				result = "40分";
-			} else if (subDate.Minutes <= 50) {
+			} else if (minutes <= 50) {
 				result = "50分";
-			} else if (subDate.Minutes <= 60) {
+			} else if (minutes <= 60) {
 				result = "1時間";
 			} else {
 				result = "1時間以上";
