@@ -183,7 +183,7 @@ public class ValrevelButton : MonoBehaviour {
         }
         // Onclickに追加
 
-        m_Button.onClick.Add(new EventDelegate(this, "OnClick"));
+        EventDelegate.Add(m_Button.onClick, new EventDelegate(this, "OnClick"));
       }
     }
   }

@@ -166,6 +166,17 @@ public class EventDelegate
 		return true;
 	}
 
+	/// <summary>The same callback, or the same target and method name, is the same delegate; Add skips it.</summary>
+	public override bool Equals (object obj)
+	{
+		EventDelegate other = obj as EventDelegate;
+		if (other == null) return false;
+		if (mCachedCallback != null) return mCachedCallback == other.mCachedCallback;
+		return other.mCachedCallback == null && (object)other.mTarget == (object)mTarget && other.mMethodName == mMethodName;
+	}
+
+	public override int GetHashCode () { return mCachedCallback != null ? mCachedCallback.GetHashCode() : (mMethodName ?? string.Empty).GetHashCode(); }
+
 	bool Matches (Callback callback)
 	{
 		if (mCachedCallback != null) return mCachedCallback == callback;
