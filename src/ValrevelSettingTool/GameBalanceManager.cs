@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 namespace ValrevelSettingTool
 {
@@ -633,11 +634,16 @@ namespace ValrevelSettingTool
 		{
 			int iIndex = 0;
 
+			if( m_DeathUnits.Count == 0 )
+			{
+				return null;
+			}
+
 			// The order is built once and kept for the rest of the run. Slot 0 is always the first
 			// death unit, and the next two are drawn at random.
 			if( m_deathbuf == null )
 			{
-				m_deathbuf = new int[m_DeathUnits.Count];
+				m_deathbuf = new int[Math.Max( 3, m_DeathUnits.Count )];
 				m_deathbuf[0] = 0;
 				m_deathbuf[1] = GameManager.Random.Next( 0, m_DeathUnits.Count );
 				m_deathbuf[2] = GameManager.Random.Next( 0, m_DeathUnits.Count );
@@ -951,7 +957,7 @@ namespace ValrevelSettingTool
 		float _ParseFloat(string text, float def)
 		{
 			float fValue = 0.0f;
-			if (float.TryParse(text, out fValue))
+			if (float.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
 			{
 				return fValue;
 			}
