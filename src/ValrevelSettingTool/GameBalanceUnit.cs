@@ -311,7 +311,7 @@ namespace ValrevelSettingTool
             }
 
             // 下限と上限に挟まっているかどうか
-            if (low <= m_iLimitLowRange && high >= m_iLimitLowRange || low <= m_iLimitHighRange && high >= m_iLimitHighRange)
+            if (low <= m_iLimitLowRange && high >= m_iLimitLowRange || low <= m_iLimitHighRange && high >= m_iLimitHighRange || low >= m_iLimitLowRange && high <= m_iLimitHighRange)
                 return true;
 
             return false;
