@@ -66,6 +66,9 @@ public class VersionCheck {
 
 	public int GetAppVersionToInt () {
 		string version = GetAppVersion ();
+		if (string.IsNullOrEmpty (version)) {
+			return 0;
+		}
 		return ConvertCompareInteger (version);
 	}
 
