@@ -121,9 +121,9 @@ public class GameData : SingletonMonoBehaviour<GameData> {
             if ( !string.IsNullOrEmpty(gameOver) ) {
                 // The value must be "x,y,z", since fewer than three parts throws.
                 string[] temp = gameOver.Split(',');
-                GameOverPosX = float.Parse(temp[0]);
-                GameOverPosY = float.Parse(temp[1]);
-                GameOverPosZ = float.Parse(temp[2]);
+                GameOverPosX = float.Parse(temp[0], System.Globalization.CultureInfo.InvariantCulture);
+                GameOverPosY = float.Parse(temp[1], System.Globalization.CultureInfo.InvariantCulture);
+                GameOverPosZ = float.Parse(temp[2], System.Globalization.CultureInfo.InvariantCulture);
             }
             GameOverRotationY = PlayerPrefs.GetFloat("GameOverRotationY",0);
             GameoverCountRock = PlayerPrefs.GetInt("GameOverCountRock",0);

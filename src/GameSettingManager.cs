@@ -98,7 +98,7 @@ public class GameSettingManager : MonoBehaviour
 	{
 		if (m_SettingDatas != null && m_SettingDatas.ContainsKey (key)) {
 			float result = def;
-			float.TryParse (m_SettingDatas [key] as string , out result );
+			float.TryParse (m_SettingDatas [key] as string , System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out result );
 			return result;
 		}
 		return def;
