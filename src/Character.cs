@@ -505,7 +505,7 @@ public class Character : MonoBehaviour {
 					IsRayHitStage_ = isHit_hit;
 					rayHitStage_ = hit;
 
-					ScaffoldCollider scaffoldCollider = (ScaffoldCollider)hit.transform.GetComponent<ScaffoldCollider>();
+					ScaffoldCollider scaffoldCollider = hit.transform.GetComponent<ScaffoldCollider>();
 					if( null != scaffoldCollider )
 					{
 						m_ScaffoldCollider = scaffoldCollider;

@@ -305,7 +305,7 @@ public class CharacterSelectPanel : MonoBehaviour
 					{
 						m_Cursors[i].SetActive(true);
 					}
-					m_Cursors[i].transform.localPosition = new Vector3((float)(-88 + 60 * (index % 4)), (float)(36 - 68 * (index / 4 % 2)), 0f);
+					m_Cursors[i].transform.localPosition = new Vector3(-88 + 60 * (index % 4), 36 - 68 * (index / 4 % 2), 0f);
 				}
 				else if (m_Cursors[i].activeSelf)
 				{
@@ -484,7 +484,7 @@ public class CharacterSelectPanel : MonoBehaviour
 					else
 					{
 						UIPanel component2 = m_ScrollView.GetComponent<UIPanel>();
-						float num = (float)(1350 - 70 * i);
+						float num = 1350 - 70 * i;
 						m_ScrollView.transform.localPosition = new Vector3(num, 0f, 0f);
 						component2.clipOffset = new Vector2(-num, 0f);
 					}

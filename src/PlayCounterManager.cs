@@ -34,19 +34,19 @@ public class PlayCounterManager {
 			}
 
 			if (mod == PlayMode.Tutorial1)
-				return (int)0;
+				return 0;
 
 			if (mod == PlayMode.Tutorial2)
-				return (int)1;
+				return 1;
 
 			if (mod == PlayMode.Tutorial3)
-				return (int)2;
+				return 2;
 
 			if (mod == PlayMode.Tutorial4)
-				return (int)3;
+				return 3;
 
 			if (mod == PlayMode.Tutorial5)
-				return (int)4;
+				return 4;
 
 			if (mod == PlayMode.Tutorial6)
 				return 4;
