@@ -327,7 +327,6 @@ public class StageSet : MonoBehaviour
                 if (tmpRand[i] < m_SpikesAry.Length)
                 {
                     m_SpikesAry[tmpRand[i]] = 0;
-                    tmpCnt++;
                 }
                 // When holes may not sit next to traps, the scaffolds directly above and below a
                 // hole are also removed from trap candidates.
@@ -336,12 +335,10 @@ public class StageSet : MonoBehaviour
                     if (0 <= tmpRand[i] - 1 && tmpRand[i] - 1 < m_SpikesAry.Length)
                     {
                         m_SpikesAry[tmpRand[i] - 1] = 0;
-                        tmpCnt++;
                     }
                     if (0 <= tmpRand[i] + 1 && tmpRand[i] + 1 < m_SpikesAry.Length)
                     {
                         m_SpikesAry[tmpRand[i] + 1] = 0;
-                        tmpCnt++;
                     }
                 }
             }
