@@ -95,8 +95,8 @@ public class GamePanel : MonoBehaviour {
 		// デバッグ用
 
 		// それぞれ100枚ずつ足す
-		if ( Input.GetKeyDown(KeyCode.Alpha1) )	GameManager.Instance.AddCoin( 100, Coin.Type.Gold );
-		if ( Input.GetKeyDown(KeyCode.Alpha2) )	GameManager.Instance.AddCoin( 100, Coin.Type.Silver );
+		if ( Debug.isDebugBuild && Input.GetKeyDown(KeyCode.Alpha1) )	GameManager.Instance.AddCoin( 100, Coin.Type.Gold );
+		if ( Debug.isDebugBuild && Input.GetKeyDown(KeyCode.Alpha2) )	GameManager.Instance.AddCoin( 100, Coin.Type.Silver );
 
 		// 通常モードチュートリアル
 		if(StatusManager.Instance.PlayCounterManager.Mode == PlayCounterManager.PlayMode.Tutorial1) {

@@ -164,7 +164,7 @@ public class GiftPanel : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		if( Input.GetKeyDown( KeyCode.Alpha7 ) )
+		if( Debug.isDebugBuild && Input.GetKeyDown( KeyCode.Alpha7 ) )
 		{
 			m_TreasureBehaviour.OnEnable();
 			m_iGoldCoinCount = 100;
@@ -174,7 +174,7 @@ public class GiftPanel : MonoBehaviour
 			m_NotMoveGiftCoinManager.InitShowCoin( Coin.Type.Gold );
 			StartGiftAnimation();
 		}
-		else if( Input.GetKeyDown( KeyCode.Alpha6 ) )
+		else if( Debug.isDebugBuild && Input.GetKeyDown( KeyCode.Alpha6 ) )
 		{
 			m_TreasureBehaviour.OnEnable();
 			m_iGoldCoinCount = 0;

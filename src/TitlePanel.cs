@@ -140,8 +140,8 @@ public class TitlePanel : MonoBehaviour {
     }
 
     void Update() {
-        // The Z key unlocks the gift and redraws the buttons at once.
-        if (Input.GetKeyDown(KeyCode.Z)) {
+        // In a debug build the Z key unlocks the gift and redraws the buttons at once.
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.Z)) {
             StatusManager.Instance.UnlockGift();
             ShowButtons();
         }

@@ -203,6 +203,8 @@ namespace UnityEngine
             string text = message == null ? "Null" : message.ToString();
             Console.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
         }
+        /// <summary>False: the host runs the game as the release build that a player's device has.</summary>
+        public static bool isDebugBuild { get { return false; } }
         public static void Log(object message) { Write(LogType.Log, message); }
         public static void Log(object message, Object context) { Write(LogType.Log, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }

@@ -36,8 +36,9 @@ public class GachaTests
     [Fact]
     public void TheFirstGiftAddsOneHundredCoinsThenItsWaitCountsDownAndBackReturnsToTheTitle()
     {
-        string output = HostRun.Run(Start + "click TitlePanel GiftButton_OnClick m_GiftButton; seconds 5; show; "
-            + "click GiftPanel OnClickButton m_ResultBackButton; seconds 1; show", PastTutorialSave());
+        // The debug build's keys (7 on the gift, Z on the title) give no second gift in the player's build.
+        string output = HostRun.Run(Start + "click TitlePanel GiftButton_OnClick m_GiftButton; seconds 5; show; key Alpha7; seconds 5; "
+            + "click GiftPanel OnClickButton m_ResultBackButton; seconds 1; key Z; frames 2; click TitlePanel GiftButton_OnClick m_GiftButton; seconds 5; show", PastTutorialSave());
 
         string gift = output.Substring(output.IndexOf("> show"));
         Assert.Contains("Status: GetGift", gift);
@@ -46,6 +47,7 @@ public class GachaTests
         // The chest's opening ends and the 15 minutes to the next gift count down.
         Assert.Matches(@"MessageLabel: 14:5\d", gift);
         Assert.Contains("Status: Title", HostRun.LastShow(output));
+        Assert.Contains(System.Text.RegularExpressions.Regex.Match(gift, "Coins held: .*").Value, HostRun.LastShow(output));
         Assert.True(!output.Contains("Exception"), output);
     }
 

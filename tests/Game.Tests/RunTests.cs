@@ -17,7 +17,7 @@ public class RunTests
     public void TitleStartsARunThePlayerJumpsAndTheRunEndsInTheResultScreenWhoseShareAndRestartFollow()
     {
         string save = HostRun.NewSaveDir();
-        string output = HostRun.Run(Start + "press; frames 3; release; frames 40; show; " + HostRun.JumpUntilOver + "show; "
+        string output = HostRun.Run(Start + "press; frames 3; release; key Alpha1; frames 40; show; " + HostRun.JumpUntilOver + "show; "
             + "click GameOverContinuePanel OnClickFeed; seconds 2; click GameOverContinuePanel OnClickRestart; seconds 3; show; quit", save).Replace("\r", "");
         string next = HostRun.Run("seconds 6; show", save).Replace("\r", "");
 
@@ -34,6 +34,8 @@ public class RunTests
         string afterFirstJump = firstRun.Substring(firstRun.IndexOf("> show", 1));
         Assert.Matches(new Regex(@"Status: Game  height [1-9]"), afterFirstJump);
         Assert.Matches(new Regex(@"Sounds: .*JumpSE"), afterFirstJump);
+        // The debug build's key 1, which adds 100 gold coins, does nothing in the player's build.
+        Assert.Matches(new Regex(@"Status: Game  height \d+  run coins gold 0 "), afterFirstJump);
         string over = output.Substring(output.IndexOf("> seconds 60"));
         Match height = Regex.Match(over, @"Status: GameOver  height (\d+)");
         Assert.True(height.Success, over);
