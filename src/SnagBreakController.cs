@@ -21,11 +21,11 @@ public class SnagBreakController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Speed 0 when isPause is false, and 1 when true.
+	/// Speed 0 when isPause is true, and 1 when false.
 	/// </summary>
 	public void OnPause(bool isPause)
 	{
-		if(!isPause)
+		if(isPause)
 		{
 			m_Animator.speed = 0;
 		}
