@@ -333,7 +333,7 @@ public class UIManager : MonoBehaviour
 				if (StatusManager.Instance != null && StatusManager.Instance.PlayCounterManager.LockPlayCounter != -1)
 				{
 					int count = StatusManager.Instance.PlayCounterManager.LockPlayCounter;
-					StatusManager.Instance.PlayCounterManager.LockPlayCounter = count;
+					StatusManager.Instance.PlayCounterManager.PlayCounter = count;
 				}
 
 				// Only a changed character goes through the full fade and reset; otherwise
