@@ -219,10 +219,6 @@ public class AdMobHelper
 		
 		// sender is dereferenced here, so the SDK must pass a non-null sender on close.
 		Debug.Log ("AdMob OnClosed" + sender.ToString ());
-		if(m_OnAdMobClosed != null){
- 
-			m_OnAdMobClosed (this);
-		}
 		// Unlike the failure path there is no null check: this relies on the ad still being set
 		// when it reports closing.
 		m_InterstitialAd.OnAdOpening 				-= Ad_OnOpened;
@@ -234,6 +230,12 @@ public class AdMobHelper
 		m_InterstitialAd.Destroy();
 		m_InterstitialAd 		= null;
 		m_Status = Status.None;
+
+		// As on a failed load, the listener runs once the ad is gone, so it may load the next one.
+		if(m_OnAdMobClosed != null){
+ 
+			m_OnAdMobClosed (this);
+		}
 	}
 	
 	private void Ad_OnClosing (object sender, System.EventArgs e){
