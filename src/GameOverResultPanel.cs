@@ -144,7 +144,7 @@ public class GameOverResultPanel : GameOverBasePanel
             m_RestartButton.isEnabled = false;
             StatusManager.Instance.PlayCounterManager.UnlockTutorial( m_Mode );
             _ShowBatch( true );
-        } else if( type == StatusManager.ResultPanelType.Incentive ) {
+        } else if( type == StatusManager.ResultPanelType.None ) {
             m_GetCoinButton.gameObject.SetActive( true );
             m_GetCoinButton.isEnabled = true;
             m_GetGachaButton.gameObject.SetActive( false );
