@@ -242,7 +242,7 @@ public class FollowCamera : MonoBehaviour {
 			}
 
 			// The target angle is never set here, so it stays 0 unless assigned elsewhere.
-			if (Mathf.DeltaAngle (this.transform.eulerAngles.y, m_WipeRoteteAngles) < 1.0f) {
+			if (Mathf.Abs (Mathf.DeltaAngle (this.transform.eulerAngles.y, m_WipeRoteteAngles)) < 1.0f) {
 				m_Status = CameraStatus.End;
 			}
 		}
